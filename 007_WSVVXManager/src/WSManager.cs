@@ -209,7 +209,7 @@ namespace WSVVXManager
                     //Reached max attemps, recreate socket.
                     log.Error("Connect reached max attemps, recreating the websocket");
                     String wsUrl = ws.Url.OriginalString;
-                    ws.Dispose() ;
+                    ((IDisposable)ws).Dispose() ;
                     ws = new WebSocket(wsUrl);
                     // Set the WebSocket events.
                     ws.OnMessage += (sender, e) => ws_OnMessage(sender, e);
@@ -635,7 +635,7 @@ namespace WSVVXManager
                 IntPtr pleds = Marshal.AllocHGlobal(Marshal.SizeOf(leds));
                 Marshal.StructureToPtr(leds, pleds, false);
                 // pass memory pointer as int to .Net C++ app
-                int iLedPtr = pleds.ToInt32();
+                long iLedPtr = pleds.ToInt64();
                 cCallbackDelegate((int)callback_code.WS_CB_NOE_LEDS, callbackObj, null, pleds);
                 Marshal.FreeHGlobal(pleds);
             }
@@ -657,7 +657,7 @@ namespace WSVVXManager
                 IntPtr ptermial = Marshal.AllocHGlobal(Marshal.SizeOf(terminal));
                 Marshal.StructureToPtr(terminal, ptermial, false);
                 // pass memory pointer as int to .Net C++ app
-                int iLedPtr = ptermial.ToInt32();
+                long iLedPtr = ptermial.ToInt64();
                 cCallbackDelegate((int)callback_code.WS_CB_NOE_TERMINAL, callbackObj, null, ptermial);
                 Marshal.FreeHGlobal(ptermial);
             }
