@@ -242,8 +242,8 @@ namespace VVXService
             try
             {
                 // Establish the remote endpoint for the socket. This uses port Socket_Port on the local computer.  
-                IPHostEntry ipHostInfo = Dns.GetHostEntry(Dns.GetHostName());
-                IPAddress ipAddress = ipHostInfo.AddressList[0];
+                // VVXServer listens on the loopback address only.
+                IPAddress ipAddress = IPAddress.Loopback;
                 IPEndPoint localEndPoint = new IPEndPoint(ipAddress, Socket_Port);
                 // Create a TCP/IP socket.  
                 Socket sender = new Socket(ipAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
@@ -381,7 +381,7 @@ namespace VVXService
             // Expects the service exe at <helper folder>\VVXService\VVXService.exe, so
             // C:\App\VVXService\VVXService.exe gives C:\App. If the path does not end that way, it
             // is returned unchanged.
-            return fullPathExe.Replace(@"\VVXService\VVXService.exe", "");
+            return fullPathExe.Replace(Path.DirectorySeparatorChar + "VVXService" + Path.DirectorySeparatorChar + "VVXService.exe", "");
         }
 
         protected override void Dispose(bool disposing)
