@@ -68,24 +68,16 @@ namespace AlsaVo
             public ushort padding3;
         }
 
-        [StructLayout(LayoutKind.Explicit)]
+        [StructLayout(LayoutKind.Sequential)]
         public struct Aomel_items
         {
-            [FieldOffset(0)]
             public byte type;
-            [FieldOffset(1)]
             public byte padding1;
-            [FieldOffset(2)]
             public ushort icon;
-            [FieldOffset(4)]
             public IntPtr label;
-            [FieldOffset(8)]
             public uint value;
-            [FieldOffset(12)]
             public byte ownership;
-            [FieldOffset(13)]
             public byte padding2;
-            [FieldOffset(14)]
             public ushort padding3;
         }
 
@@ -189,52 +181,31 @@ namespace AlsaVo
             public Aom_item items40;
         }
 
-        [StructLayout(LayoutKind.Explicit)]
+        [StructLayout(LayoutKind.Sequential)]
         public struct C_AOMEL_t
         {
-            [FieldOffset(0)]
             public ushort objectid;
-            [FieldOffset(2)]
             public byte address;
-            [FieldOffset(3)]
             [MarshalAs(UnmanagedType.U1)]
             public bool all_icons_off;
-            [FieldOffset(4)]
             [MarshalAs(UnmanagedType.U1)]
             public bool all_labels_off;
-            [FieldOffset(5)]
             public byte contrast;
-            [FieldOffset(6)]
             public byte eventmode;
-            [FieldOffset(7)]
             public byte count;
-            [FieldOffset(8)]
             public Aomel_items items1;
-            [FieldOffset(24)]
             public Aomel_items items2;
-            [FieldOffset(40)]
             public Aomel_items items3;
-            [FieldOffset(56)]
             public Aomel_items items4;
-            [FieldOffset(72)]
             public Aomel_items items5;
-            [FieldOffset(88)]
             public Aomel_items items6;
-            [FieldOffset(104)]
             public Aomel_items items7;
-            [FieldOffset(120)]
             public Aomel_items items8;
-            [FieldOffset(136)]
             public Aomel_items items9;
-            [FieldOffset(152)]
             public Aomel_items items10;
-            [FieldOffset(168)]
             public Aomel_items items11;
-            [FieldOffset(184)]
             public Aomel_items items12;
-            [FieldOffset(200)]
             public Aomel_items items13;
-            [FieldOffset(216)]
             public Aomel_items items14;
         }
 

@@ -23,6 +23,15 @@ namespace AlsaVo
         bool _cycling;
 
         protected Hashtable skins;
+
+        /// <summary>
+        /// The home bar frame, clickable, drawn from the skin background.
+        /// </summary>
+        public const ushort FRAME_HOME_BAR = 4112;
+        /// <summary>
+        /// Background look, see drawBackground.
+        /// </summary>
+        public int n;
         public void  timerCycling_Tick(System.Object sender, System.EventArgs e)
         {
             treatCyclingTimerTick();

@@ -351,6 +351,16 @@ namespace AlsaVo
             drawImage(g, image, x, y, image.Width, image.Height, transparency);
         }
 
+        public static void drawImage(Graphics g, Bitmap image, int x, int y)
+        {
+            drawImage(g, image, x, y, true);
+        }
+
+        public static void drawImage(Graphics g, Bitmap image, int x, int y, int width, int height)
+        {
+            drawImage(g, image, x, y, width, height, true);
+        }
+
 
         public static void getBackgroundImage(bool homebar)
         {

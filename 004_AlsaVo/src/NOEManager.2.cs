@@ -733,7 +733,7 @@ namespace AlsaVo
 /// display engine exactly as received. dest is declared without new, so every field of C_inputbox_t
 /// must be assigned before the return or the build fails.
 /// </summary>
-public static  C_inputbox_t CopySerialToUnsafe_inputbox(ref  C_inputbox_t_serial src)
+public static  C_inputbox_t CopySerialToUnsafe_inputbox(ref  WSVVXManager.C_inputbox_t_serial src)
         {
             C_inputbox_t dest;
 
@@ -775,7 +775,7 @@ public static  C_inputbox_t CopySerialToUnsafe_inputbox(ref  C_inputbox_t_serial
         /// but does not limit how many items are copied. No field goes through
         /// NativeUtf8FromString, so the result holds no converted pointers and needs no release.
         /// </summary>
-        public static C_keyboard_context_t CopySerialToUnsafe_keyboard_context(ref C_keyboard_context_t_serial src)
+        public static C_keyboard_context_t CopySerialToUnsafe_keyboard_context(ref WSVVXManager.C_keyboard_context_t_serial src)
         {
             // dest is declared without new, so the compiler rejects the return if any field is
             // left unassigned, including a field inside any itemN. An item or field added to
@@ -1182,7 +1182,7 @@ public static  C_inputbox_t CopySerialToUnsafe_inputbox(ref  C_inputbox_t_serial
         /// measured from the converted buffers. They describe data and append only as far as the
         /// sender made them agree.
         /// </summary>
-        public static C_imagebox_t CopySerialToUnsafe_imagebox(ref C_imagebox_t_serial src)
+        public static C_imagebox_t CopySerialToUnsafe_imagebox(ref WSVVXManager.C_imagebox_t_serial src)
         {
             C_imagebox_t dest;
 

@@ -386,7 +386,7 @@ namespace AlsaVo
             // The variable is concatenated directly, so it must end with a path separator. If it
             // is unset, null concatenates as empty and the bare file name is resolved against the
             // current directory.
-            NOEManager.ini = new IniFile(Environment.GetEnvironmentVariable("INI_LOCATION") + "MyPhoneIPDesktop.ini");
+            ini = new IniFile(Environment.GetEnvironmentVariable("INI_LOCATION") + "MyPhoneIPDesktop.ini");
 
             // These must run after the IniFile exists. read_lcd_type must also come before the
             // NOEScreen below, which receives lcdType.
@@ -401,7 +401,7 @@ namespace AlsaVo
             trace = new NOETrace("C:/TEMP/AlsaVo.log");
             log.Info("############### Starting application ###############");
             NOEGraphics.initPictureList();
-            this.objects = new Hashtable();
+            objects = new Hashtable();
             Graphics graphics = this.CreateGraphics();
             // dpiValue must be set before adaptFontsToDpi runs further down.
             dpiValue = graphics.DpiX;
@@ -409,30 +409,30 @@ namespace AlsaVo
 
             // Hashtable.Add throws on a duplicate key, so every OBJECTID constant registered here
             // must be distinct.
-            this.objects.Add(NOEManager.TERMINAL_OBJECTID, new NOETerminal(NOEManager.TERMINAL_OBJECTID));
-            this.terminal = (NOETerminal)this.objects[NOEManager.TERMINAL_OBJECTID];
-            this.objects.Add(NOEManager.SCREEN_OBJECTID, new NOEScreen(NOEManager.SCREEN_OBJECTID, NOEManager.SCREEN_OBJECTID, (System.Windows.Forms.UserControl)this, lcdType));
-            this.screen = (NOEScreen)this.objects[NOEManager.SCREEN_OBJECTID];
-            this.objects.Add(NOEManager.CS_OBJECTID, new NOEFrameBox(NOEManager.CS_OBJECTID, NOEManager.SCREEN_OBJECTID));
-            this.cs = (NOEFrameBox)this.objects[NOEManager.CS_OBJECTID];
-            this.cs.border = 10;
-            this.objects.Add(NOEManager.PS_OBJECTID, new NOEFrameBox(NOEManager.PS_OBJECTID, NOEManager.SCREEN_OBJECTID));
-            this.ps = (NOEFrameBox)this.objects[NOEManager.PS_OBJECTID];
-            this.ps.border = 10;
-            this.objects.Add(NOEManager.KEYBOARD_OBJECTID, new NOEKeyboard(NOEManager.KEYBOARD_OBJECTID));
-            this.keyboard = (NOEKeyboard)this.objects[NOEManager.KEYBOARD_OBJECTID];
-            this.objects.Add(NOEManager.AOMV_OBJECTID, new NOEAomv(NOEManager.AOMV_OBJECTID));
-            this.aomv = (NOEAomv)this.objects[NOEManager.AOMV_OBJECTID];
-            this.objects.Add(NOEManager.LEDS_OBJECTID, new NOELeds(NOEManager.LEDS_OBJECTID));
-            this.leds = (NOELeds)this.objects[NOEManager.LEDS_OBJECTID];
-            this.objects.Add(NOEManager.CONTEXT_OBJECTID, new NOEContext(NOEManager.CONTEXT_OBJECTID));
-            this.context = (NOEContext)this.objects[NOEManager.CONTEXT_OBJECTID];
-            this.objects.Add(NOEManager.DATE_OBJECTID, new NOEDate(NOEManager.DATE_OBJECTID));
-            this.date = (NOEDate)this.objects[NOEManager.DATE_OBJECTID];
-            this.objects.Add(NOEManager.CS_KEYBOARD_CONTEXT_OBJECTID, new NOEKeyboardContext(NOEManager.CS_KEYBOARD_CONTEXT_OBJECTID));
-            this.cs_keyb_ctx = (NOEKeyboardContext)this.objects[NOEManager.CS_KEYBOARD_CONTEXT_OBJECTID];
-            this.objects.Add(NOEManager.PS_KEYBOARD_CONTEXT_OBJECTID, new NOEKeyboardContext(NOEManager.PS_KEYBOARD_CONTEXT_OBJECTID));
-            this.ps_keyb_ctx = (NOEKeyboardContext)this.objects[NOEManager.PS_KEYBOARD_CONTEXT_OBJECTID];
+            objects.Add(NOEManager.TERMINAL_OBJECTID, new NOETerminal(NOEManager.TERMINAL_OBJECTID));
+            terminal = (NOETerminal)objects[NOEManager.TERMINAL_OBJECTID];
+            objects.Add(NOEManager.SCREEN_OBJECTID, new NOEScreen(NOEManager.SCREEN_OBJECTID, NOEManager.SCREEN_OBJECTID, (System.Windows.Forms.UserControl)this, lcdType));
+            screen = (NOEScreen)objects[NOEManager.SCREEN_OBJECTID];
+            objects.Add(NOEManager.CS_OBJECTID, new NOEFrameBox(NOEManager.CS_OBJECTID, NOEManager.SCREEN_OBJECTID));
+            cs = (NOEFrameBox)objects[NOEManager.CS_OBJECTID];
+            cs.border = 10;
+            objects.Add(NOEManager.PS_OBJECTID, new NOEFrameBox(NOEManager.PS_OBJECTID, NOEManager.SCREEN_OBJECTID));
+            ps = (NOEFrameBox)objects[NOEManager.PS_OBJECTID];
+            ps.border = 10;
+            objects.Add(NOEManager.KEYBOARD_OBJECTID, new NOEKeyboard(NOEManager.KEYBOARD_OBJECTID));
+            keyboard = (NOEKeyboard)objects[NOEManager.KEYBOARD_OBJECTID];
+            objects.Add(NOEManager.AOMV_OBJECTID, new NOEAomv(NOEManager.AOMV_OBJECTID));
+            aomv = (NOEAomv)objects[NOEManager.AOMV_OBJECTID];
+            objects.Add(NOEManager.LEDS_OBJECTID, new NOELeds(NOEManager.LEDS_OBJECTID));
+            leds = (NOELeds)objects[NOEManager.LEDS_OBJECTID];
+            objects.Add(NOEManager.CONTEXT_OBJECTID, new NOEContext(NOEManager.CONTEXT_OBJECTID));
+            context = (NOEContext)objects[NOEManager.CONTEXT_OBJECTID];
+            objects.Add(NOEManager.DATE_OBJECTID, new NOEDate(NOEManager.DATE_OBJECTID));
+            date = (NOEDate)objects[NOEManager.DATE_OBJECTID];
+            objects.Add(NOEManager.CS_KEYBOARD_CONTEXT_OBJECTID, new NOEKeyboardContext(NOEManager.CS_KEYBOARD_CONTEXT_OBJECTID));
+            cs_keyb_ctx = (NOEKeyboardContext)objects[NOEManager.CS_KEYBOARD_CONTEXT_OBJECTID];
+            objects.Add(NOEManager.PS_KEYBOARD_CONTEXT_OBJECTID, new NOEKeyboardContext(NOEManager.PS_KEYBOARD_CONTEXT_OBJECTID));
+            ps_keyb_ctx = (NOEKeyboardContext)objects[NOEManager.PS_KEYBOARD_CONTEXT_OBJECTID];
 
             _activate_led_ok = false;
             _outgoing_call = false;
@@ -477,16 +477,16 @@ namespace AlsaVo
             // This must follow InitializeComponent, because it positions and sizes labelPageNb.
             adaptFontsToDpi();
 
-            this.objects.Add(NOEManager.CONNECT_DIALOGBOX_OBJECTID, new NOEDialogBox(NOEManager.CONNECT_DIALOGBOX_OBJECTID, NOEManager.SCREEN_OBJECTID));
-            this.ConnectDialogBox = (NOEDialogBox)this.objects[NOEManager.CONNECT_DIALOGBOX_OBJECTID];
+            objects.Add(NOEManager.CONNECT_DIALOGBOX_OBJECTID, new NOEDialogBox(NOEManager.CONNECT_DIALOGBOX_OBJECTID, NOEManager.SCREEN_OBJECTID));
+            ConnectDialogBox = (NOEDialogBox)objects[NOEManager.CONNECT_DIALOGBOX_OBJECTID];
 
-            this.ConnectDialogBox.visible = false;
-            this.objects.Add(NOEManager.TELEPHONIC_POPUP_OBJECTID, new NOEDialogBox(NOEManager.TELEPHONIC_POPUP_OBJECTID, NOEManager.SCREEN_OBJECTID));
-            this.telephonicBoxPopup = (NOEDialogBox)this.objects[NOEManager.TELEPHONIC_POPUP_OBJECTID];
-            this.telephonicBoxPopup.timeout = 3;
-            this.telephonicBoxPopup.mode = 1;
-            this.telephonicBoxPopup.visible = false;
-            this.ps.visible = false;
+            ConnectDialogBox.visible = false;
+            objects.Add(NOEManager.TELEPHONIC_POPUP_OBJECTID, new NOEDialogBox(NOEManager.TELEPHONIC_POPUP_OBJECTID, NOEManager.SCREEN_OBJECTID));
+            telephonicBoxPopup = (NOEDialogBox)objects[NOEManager.TELEPHONIC_POPUP_OBJECTID];
+            telephonicBoxPopup.timeout = 3;
+            telephonicBoxPopup.mode = 1;
+            telephonicBoxPopup.visible = false;
+            ps.visible = false;
             if (blind_option)
             {
                 this.labelPageNb.Visible = true;

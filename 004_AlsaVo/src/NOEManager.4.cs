@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using NOE.Comm;
-using NOE.Utils;
-using NOEGraphicManager;
 using log4net;
 
 

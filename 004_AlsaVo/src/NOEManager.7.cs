@@ -1566,7 +1566,7 @@ namespace AlsaVo
 							context.ownership = s_context->ownership;
 							trace.add_trace("set context,  ownership =" + s_context->ownership);//LOG : TRACE
 
-							bool Result = UaLink.sendNotifAndSetTickCount(UA_OPCODE.OPCODE_EVT_CONTEXT_SWITCH, 0, 0, null, context.ownership, 0);
+							bool Result = UaLink.sendNotifAndSetTickCount(OPCODE_EVT_CONTEXT_SWITCH, 0, 0, null, context.ownership, 0);
 							trace.add_trace("UaLink.snd_evt_switch_context(both servers)");//LOG : TRACE
 							break;
 

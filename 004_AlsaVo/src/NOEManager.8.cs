@@ -251,10 +251,6 @@ namespace AlsaVo
         public static IntPtr WndHandle = IntPtr.Zero;
         public static bool isConnected = false;
 
-        /// <summary>
-        /// This logger is named after the declaring type, NOEManager.
-        /// </summary>
-        public static ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         public static ILog logMain = LogManager.GetLogger("Application Main");
 
         public static int FONT_MEDUIM = 0;

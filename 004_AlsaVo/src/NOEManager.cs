@@ -64,7 +64,7 @@ namespace AlsaVo
         public const int WM_COPYDATA = 0x004A;
 
         [DllImport("user32.dll")]
-        public static extern IntPtr PostMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
+        public static extern IntPtr PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
 
         [DllImport("user32.dll")]
         public static extern IntPtr SendMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
@@ -113,6 +113,8 @@ namespace AlsaVo
                 // update.
                 noeManager.BeginInvoke(new NoeProcessDelegate(NOEManager.processNoeMessage), new Object[] { code, wparam, data});
             }
+            else
+                processNoeMessage(code, wparam, data);
             return 0;
         }
         public void registerNoeCallback()
@@ -930,7 +932,7 @@ namespace AlsaVo
         public int currentChildAccessibleElementId;
 
 
-        private NOEManagerAccessibleObject noeManagerAccessibleObject;
+        public static NOEManagerAccessibleObject noeManagerAccessibleObject;
 
         #endregion
         #region Protected Fields

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using NOE.Macros;
 using System.Windows.Forms;
 
 namespace AlsaVo

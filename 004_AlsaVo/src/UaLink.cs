@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using log4net;
 using log4net.Config;
-using Squale.Tools;
 using System.Web.Script.Serialization;
 
 
@@ -45,9 +44,9 @@ namespace AlsaVo
         /// <summary>
         /// Only forwards the event to the manager's notify call and reports its result.
         /// </summary>
-        public static bool sendNotifAndSetTickCount(byte evtopcode, short objid, byte index, byte[] value, uint contextorslidebarvalue, byte iRoutingCode)
+        public static bool sendNotifAndSetTickCount(byte evtopcode, short objid, int index, byte[] value, uint contextorslidebarvalue, byte iRoutingCode)
         {
-            if (squaleMgr != null && squaleMgr.pcmmNoeSndNotify(evtopcode, objid, index, value, contextorslidebarvalue, iRoutingCode) )
+            if (squaleMgr != null && squaleMgr.pcmmNoeSndNotify(evtopcode, objid, (byte)index, value, contextorslidebarvalue, iRoutingCode) )
                 return true;
             return false;
         }

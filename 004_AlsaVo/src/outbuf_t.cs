@@ -4,16 +4,17 @@ using System.Runtime.InteropServices;
 namespace AlsaVo
 {
     #region structure
-    [StructLayout(LayoutKind.Explicit)]
+    [StructLayout(LayoutKind.Sequential)]
     public struct outbuf_t
     {
         /// <summary>
-        /// Offsets assume a 4-byte buf pointer. off, len and max cap at 65535.
+        /// off follows the buf pointer at 4 in a 32-bit process, at 8 with 8-byte pointers. off,
+        /// len and max cap at 65535.
         /// </summary>
-        [FieldOffset(0)]  public IntPtr buf;
-        [FieldOffset(4)]  public UInt16 off;
-        [FieldOffset(6)]  public UInt16 len;
-        [FieldOffset(8)]  public UInt16 max;
+        public IntPtr buf;
+        public UInt16 off;
+        public UInt16 len;
+        public UInt16 max;
     };
     #endregion
 }

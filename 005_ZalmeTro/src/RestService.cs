@@ -6,6 +6,7 @@ using System.Reflection;
 using log4net;
 using log4net.Config;
 using System.ComponentModel;
+using AlsaVo;
 
 
 namespace ZalmeTro

@@ -6,296 +6,296 @@ namespace VVXServer
 	/// <summary>
 	/// NOE listbox.
 	/// </summary>
-	[StructLayout(LayoutKind.Explicit)]
+	[StructLayout(LayoutKind.Sequential)]
 	public struct C_listbox_t
 	{
 		/// <summary>
 		/// u16
 		/// *< Listbox object ID
 		/// </summary>
-		[FieldOffset (0)]public ushort objectid;
+		public ushort objectid;
 		/// <summary>
 		/// u16
 		/// *< Listbox anchor object ID
 		/// </summary>
-		[FieldOffset (2)]public ushort anchorid;
+		public ushort anchorid;
 		/// <summary>
 		/// u8
 		/// *< Object grid
 		/// </summary>
-		[FieldOffset (4)]public byte grid;
+		public byte grid;
 		/// <summary>
 		/// u8
 		/// *< Listbox x position
 		/// </summary>
-		[FieldOffset (5)]public byte x;
+		public byte x;
 		/// <summary>
 		/// u8
 		/// *< Listbox y position
 		/// </summary>
-		[FieldOffset (6)]public byte y;
+		public byte y;
 		/// <summary>
 		/// u8
 		/// *< Listbox width
 		/// </summary>
-		[FieldOffset (7)]public byte w;
+		public byte w;
 		/// <summary>
 		/// u8
 		/// *< Listbox height
 		/// </summary>
-		[FieldOffset (8)]public byte h;
+		public byte h;
 		/// <summary>
 		/// bool
 		/// *< Listbox visibility
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (9)]public bool visible;
+		public bool visible;
 		/// <summary>
 		/// u16
 		/// *< Cycling function call-back period
 		/// </summary>
-		[FieldOffset (10)]public ushort cycling_time;
+		public ushort cycling_time;
 		/// <summary>
 		/// u8
 		/// *< List font ID
 		/// </summary>
-		[FieldOffset (12)]public byte fontid;
+		public byte fontid;
 		/// <summary>
 		/// u8
 		/// *< Text horizontal alignment
 		/// </summary>
-		[FieldOffset (13)]public byte halign;
+		public byte halign;
 		/// <summary>
 		/// u8
 		/// *< Text vertical alignment
 		/// </summary>
-		[FieldOffset (14)]public byte valign;
+		public byte valign;
 		/// <summary>
 		/// u8
 		/// *< Selecting mode
 		/// </summary>
-		[FieldOffset (15)]public byte mode;
+		public byte mode;
 		/// <summary>
 		/// u8
 		/// *< Active item ID (0 is for no selected item)
 		/// </summary>
-		[FieldOffset (16)]public byte active;
+		public byte active;
 		/// <summary>
 		/// bool
 		/// *< Event item showing (activated when used as call log list)
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (17)]public bool showevent;
+		public bool showevent;
 		/// <summary>
 		/// bool
 		/// *< Active item showing (activated when used as call log list)
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (18)]public bool showactive;
+		public bool showactive;
 		/// <summary>
 		/// bool
 		/// *< Circular list mode
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (19)]public bool circular;
+		public bool circular;
 		/// <summary>
 		/// u8
 		/// *< Real items number of present items
 		/// </summary>
-		[FieldOffset (20)]public byte realcount;
+		public byte realcount;
 		/// <summary>
 		/// u8
 		/// *< List scrolling start position
 		/// </summary>
-		[FieldOffset (21)]public byte start;
+		public byte start;
 		/// <summary>
 		/// u8
 		/// *< Items count to be shown
 		/// </summary>
-		[FieldOffset (22)]public byte count;
+		public byte count;
 		/// <summary>
 		/// u8
 		/// *< Border size
 		/// </summary>
-		[FieldOffset (23)]public byte border;
+		public byte border;
 		/// <summary>
 		/// bool
 		/// *< Disable item long press
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (24)]public bool disablelongpress;
+		public bool disablelongpress;
 		/// <summary>
 		/// Bytes 25 to 27 are filler so the first item starts at offset 28, a multiple of four.
 		/// Removing or resizing either padding field shifts every item offset below it.
 		/// </summary>
-		[FieldOffset (25)]public byte padding_1 ;
+		public byte padding_1 ;
 		/// <summary>
-		/// The items that follow sit 16 bytes apart, so s_listbox_item must marshal to exactly 16
-		/// bytes. Item n is at 28 + (n - 1) * 16: item2 at 44, item32 at 524, and the record ends
-		/// at byte 540. All 32 slots are always carried, whatever realcount or count hold, so a
+		/// The items that follow sit one s_listbox_item apart, 16 bytes in a 32-bit process: item n
+		/// is at 28 + (n - 1) * 16, item32 at 524, and the record ends at byte 540 (1056 with
+		/// 8-byte pointers). All 32 slots are always carried, whatever realcount or count hold, so a
 		/// list longer than 32 has no slot to go in.
 		/// </summary>
-		[FieldOffset (26)]public short padding_2 ;
+		public short padding_2 ;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (28)]public s_listbox_item item1;
+		public s_listbox_item item1;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (44)]public s_listbox_item item2;
+		public s_listbox_item item2;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (60)]public s_listbox_item item3;
+		public s_listbox_item item3;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (76)]public s_listbox_item item4;
+		public s_listbox_item item4;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (92)]public s_listbox_item item5;
+		public s_listbox_item item5;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (108)]public s_listbox_item item6;
+		public s_listbox_item item6;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (124)]public s_listbox_item item7;
+		public s_listbox_item item7;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (140)]public s_listbox_item item8;
+		public s_listbox_item item8;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (156)]public s_listbox_item item9;
+		public s_listbox_item item9;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (172)]public s_listbox_item item10;
+		public s_listbox_item item10;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (188)]public s_listbox_item item11;
+		public s_listbox_item item11;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (204)]public s_listbox_item item12;
+		public s_listbox_item item12;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (220)]public s_listbox_item item13;
+		public s_listbox_item item13;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (236)]public s_listbox_item item14;
+		public s_listbox_item item14;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (252)]public s_listbox_item item15;
+		public s_listbox_item item15;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (268)]public s_listbox_item item16;
+		public s_listbox_item item16;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (284)]public s_listbox_item item17;
+		public s_listbox_item item17;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (300)]public s_listbox_item item18;
+		public s_listbox_item item18;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (316)]public s_listbox_item item19;
+		public s_listbox_item item19;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (332)]public s_listbox_item item20;
+		public s_listbox_item item20;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (348)]public s_listbox_item item21;
+		public s_listbox_item item21;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (364)]public s_listbox_item item22;
+		public s_listbox_item item22;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (380)]public s_listbox_item item23;
+		public s_listbox_item item23;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (396)]public s_listbox_item item24;
+		public s_listbox_item item24;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (412)]public s_listbox_item item25;
+		public s_listbox_item item25;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (428)]public s_listbox_item item26;
+		public s_listbox_item item26;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (444)]public s_listbox_item item27;
+		public s_listbox_item item27;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (460)]public s_listbox_item item28;
+		public s_listbox_item item28;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (476)]public s_listbox_item item29;
+		public s_listbox_item item29;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (492)]public s_listbox_item item30;
+		public s_listbox_item item30;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (508)]public s_listbox_item item31;
+		public s_listbox_item item31;
 		/// <summary>
 		/// s_listbox_item
 		/// *< List items
 		/// </summary>
-		[FieldOffset (524)]public s_listbox_item item32;
+		public s_listbox_item item32;
 	}
 
 	/// <summary>

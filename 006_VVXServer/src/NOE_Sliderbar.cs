@@ -6,90 +6,90 @@ namespace VVXServer
 	/// <summary>
 	/// NOE sliderbar.
 	/// </summary>
-	[StructLayout(LayoutKind.Explicit)]
+	[StructLayout(LayoutKind.Sequential)]
 	public struct C_sliderbar_t
 	{
 		/// <summary>
 		/// Object id, anchor id, grid and position use the same offsets 0 to 6 as the listbox,
 		/// textbox and timerbox records.
 		/// </summary>
-		[FieldOffset (0)]public ushort objectid;
-		[FieldOffset (2)]public ushort anchorid;
-		[FieldOffset (4)]public byte grid;
-		[FieldOffset (5)]public byte x;
-		[FieldOffset (6)]public byte y;
+		public ushort objectid;
+		public ushort anchorid;
+		public byte grid;
+		public byte x;
+		public byte y;
 		/// <summary>
 		/// u8
 		/// *< Sliderbar width
 		/// </summary>
-		[FieldOffset (7)]public byte w;
+		public byte w;
 		/// <summary>
 		/// u8
 		/// *< Sliderbar height
 		/// </summary>
-		[FieldOffset (8)]public byte h;
+		public byte h;
 		/// <summary>
 		/// bool
 		/// *< Sliderbar visibility
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (9)]public bool visible;
+		public bool visible;
 		/// <summary>
 		/// u16
 		/// *< Cycling function call-back period
 		/// </summary>
-		[FieldOffset (10)]public ushort cycling_time;
+		public ushort cycling_time;
 		/// <summary>
 		/// u8
 		/// *< Text font ID
 		/// </summary>
-		[FieldOffset (12)]public byte fontid;
+		public byte fontid;
 		/// <summary>
 		/// u8
 		/// *< Text horizontal alignment
 		/// </summary>
-		[FieldOffset (13)]public byte halign;
+		public byte halign;
 		/// <summary>
 		/// u8
 		/// *< Text vertical alignment
 		/// </summary>
-		[FieldOffset (14)]public byte valign;
+		public byte valign;
 		/// <summary>
 		/// Filler so icon starts at offset 16.
 		/// </summary>
-		[FieldOffset (15)]public byte paddig1;
+		public byte paddig1;
 		/// <summary>
 		/// u16
 		/// *< Sliderbar icon ID
 		/// </summary>
-		[FieldOffset (16)]public ushort icon;
+		public ushort icon;
 		/// <summary>
-		/// Filler so label starts at offset 20. The next field sits at 24, leaving the pointer four
-		/// bytes, which matches a 32-bit process.
+		/// Filler so label starts at offset 20 in a 32-bit process; the next field follows the
+		/// pointer, at 24 there and at 32 with 8-byte pointers.
 		/// </summary>
-		[FieldOffset (18)]public ushort paddig2;
+		public ushort paddig2;
 		/// <summary>
 		/// u32
 		/// *< Pointer to sliderbar label
 		/// </summary>
-		[FieldOffset (20)]public IntPtr label;
+		public IntPtr label;
 		/// <summary>
 		/// u32
 		/// *< Sliderbar value
 		/// </summary>
-		[FieldOffset (24)]public int value;
+		public int value;
 		/// <summary>
 		/// min and max are signed, so ranges below zero can be expressed; incdec at 36 and border
 		/// at 37 end the record.
 		/// </summary>
-		[FieldOffset (28)]public int min;
-		[FieldOffset (32)]public int max;
-		[FieldOffset (36)]public byte incdec;
+		public int min;
+		public int max;
+		public byte incdec;
 		/// <summary>
 		/// u8
 		/// *< Border size
 		/// </summary>
-		[FieldOffset (37)]public byte border;
+		public byte border;
 	}
 	
 	/// <summary>

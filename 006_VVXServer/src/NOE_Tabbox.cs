@@ -7,153 +7,153 @@ namespace VVXServer
 	/// NOE tabbox.
 	/// </summary>
 	// strongly typed struct
-	[StructLayout(LayoutKind.Explicit)]
+	[StructLayout(LayoutKind.Sequential)]
 	public struct C_tabbox_t
 	{
 		/// <summary>
 		/// Bytes 0 to 11 follow the header shared with the other boxes here; only bytes 12 to 14
 		/// are tab-specific.
 		/// </summary>
-		[FieldOffset (0)]public ushort objectid;
-		[FieldOffset (2)]public ushort anchorid;
+		public ushort objectid;
+		public ushort anchorid;
 		/// <summary>
 		/// u8
 		/// *< Object grid
 		/// </summary>
-		[FieldOffset (4)]public byte grid;
+		public byte grid;
 		/// <summary>
 		/// u8
 		/// *< Tabbox x position
 		/// </summary>
-		[FieldOffset (5)]public byte x;
+		public byte x;
 		/// <summary>
 		/// u8
 		/// *< Tabbox y position
 		/// </summary>
-		[FieldOffset (6)]public byte y;
+		public byte y;
 		/// <summary>
 		/// u8
 		/// *< Tabbox width
 		/// </summary>
-		[FieldOffset (7)]public byte w;
+		public byte w;
 		/// <summary>
 		/// u8
 		/// *< Tabbox height
 		/// </summary>
-		[FieldOffset (8)]public byte h;
+		public byte h;
 		/// <summary>
 		/// bool
 		/// *< Tabbox visibility
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (9)]public bool visible;
+		public bool visible;
 		/// <summary>
 		/// u16
 		/// *< Cycling function call-back period
 		/// </summary>
-		[FieldOffset (10)]public ushort cycling_time;
+		public ushort cycling_time;
 		/// <summary>
 		/// u8
 		/// *< Tabbox font ID
 		/// </summary>
-		[FieldOffset (12)]public byte fontid;
+		public byte fontid;
 		/// <summary>
 		/// u8
 		/// *< Currently activated tab index
 		/// </summary>
-		[FieldOffset (13)]public byte active;
+		public byte active;
 		/// <summary>
 		/// u8
 		/// *< Tabs count (with visible tab)
 		/// </summary>
-		[FieldOffset (14)]public byte count;
+		public byte count;
 		/// <summary>
-		/// Filler byte so tab1 starts at offset 16. Tabs then follow every 12 bytes, so
-		/// s_tabbox_item must marshal to exactly 12 bytes. Tab n is at 16 + (n - 1) * 12: tab2 at
-		/// 28, tab16 at 196, and the record ends at byte 208. All sixteen slots are always present
+		/// Filler byte so tab1 starts at offset 16. Tabs then follow one s_tabbox_item apart, 12
+		/// bytes in a 32-bit process: tab n is at 16 + (n - 1) * 12, tab16 at 196, and the record
+		/// ends at byte 208 (400 with 8-byte pointers). All sixteen slots are always present
 		/// whatever count holds, so a count above 16 has no slot to refer to.
 		/// </summary>
-		[FieldOffset (15)]public byte padding_1;
+		public byte padding_1;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (16)]public s_tabbox_item tab1;
+		public s_tabbox_item tab1;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (28)]public s_tabbox_item tab2;
+		public s_tabbox_item tab2;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (40)]public s_tabbox_item tab3;
+		public s_tabbox_item tab3;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (52)]public s_tabbox_item tab4;
+		public s_tabbox_item tab4;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (64)]public s_tabbox_item tab5;
+		public s_tabbox_item tab5;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (76)]public s_tabbox_item tab6;
+		public s_tabbox_item tab6;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (88)]public s_tabbox_item tab7;
+		public s_tabbox_item tab7;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (100)]public s_tabbox_item tab8;
+		public s_tabbox_item tab8;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (112)]public s_tabbox_item tab9;
+		public s_tabbox_item tab9;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (124)]public s_tabbox_item tab10;
+		public s_tabbox_item tab10;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (136)]public s_tabbox_item tab11;
+		public s_tabbox_item tab11;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (148)]public s_tabbox_item tab12;
+		public s_tabbox_item tab12;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (160)]public s_tabbox_item tab13;
+		public s_tabbox_item tab13;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (172)]public s_tabbox_item tab14;
+		public s_tabbox_item tab14;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (184)]public s_tabbox_item tab15;
+		public s_tabbox_item tab15;
 		/// <summary>
 		/// s_tabbox_item
 		/// *< Tabs items to be shown
 		/// </summary>
-		[FieldOffset (196)]public s_tabbox_item tab16;
+		public s_tabbox_item tab16;
 	}
 
 	/// <summary>

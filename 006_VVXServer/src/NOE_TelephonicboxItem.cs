@@ -6,36 +6,36 @@ namespace VVXServer
 	/// <summary>
 	/// NOE telephonicbox item.
 	/// </summary>
-	[StructLayout(LayoutKind.Explicit)]
+	[StructLayout(LayoutKind.Sequential)]
 	public struct C_telephonicboxitem_t
 	{
 		/// <summary>
 		/// This record has no grid, position or size; icon follows anchorid directly at offset 4,
 		/// and label lands on offset 8 with no filler.
 		/// </summary>
-		[FieldOffset (0)]public ushort objectid;
-		[FieldOffset (2)]public ushort anchorid;
+		public ushort objectid;
+		public ushort anchorid;
 		/// <summary>
 		/// u16
 		/// *< Telephonicboxitem icon ID
 		/// </summary>
-		[FieldOffset (4)]public ushort icon;
+		public ushort icon;
 		/// <summary>
 		/// u8
 		/// *< Direct access key index
 		/// </summary>
-		[FieldOffset (6)]public byte accesskey;
+		public byte accesskey;
 		/// <summary>
 		/// bool
 		/// *< Telephonicboxitem focus 1: enable, 0:disable
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (7)]public bool focus;
+		public bool focus;
 		/// <summary>
 		/// u32
 		/// *< Pointer to telephonicboxitem label
 		/// </summary>
-		[FieldOffset (8)]public IntPtr label;
+		public IntPtr label;
 	}
 	
 	/// <summary>

@@ -6,95 +6,95 @@ namespace VVXServer
 	/// <summary>
 	/// NOE textbox.
 	/// </summary>
-	[StructLayout(LayoutKind.Explicit)]
+	[StructLayout(LayoutKind.Sequential)]
 	public struct C_textbox_t
 	{
 		/// <summary>
 		/// u16
 		/// *< Textbox object ID
 		/// </summary>
-		[FieldOffset (0)]public ushort objectid;
+		public ushort objectid;
 		/// <summary>
 		/// u16
 		/// *< Textbox anchor object ID
 		/// </summary>
-		[FieldOffset (2)]public ushort anchorid;
+		public ushort anchorid;
 		/// <summary>
 		/// u8
 		/// *< Object grid
 		/// </summary>
-		[FieldOffset (4)]public byte grid;
+		public byte grid;
 		/// <summary>
 		/// u8
 		/// *< Textbox x position
 		/// </summary>
-		[FieldOffset (5)]public byte x;
+		public byte x;
 		/// <summary>
 		/// u8
 		/// *< Textbox y position
 		/// </summary>
-		[FieldOffset (6)]public byte y;
+		public byte y;
 		/// <summary>
 		/// u8
 		/// *< Textbox width
 		/// </summary>
-		[FieldOffset (7)]public byte w;
+		public byte w;
 		/// <summary>
 		/// u8
 		/// *< Textbox height
 		/// </summary>
-		[FieldOffset (8)]public byte h;
+		public byte h;
 		/// <summary>
 		/// bool
 		/// *< Textbox visibility
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (9)]public bool visible;
+		public bool visible;
 		/// <summary>
 		/// u16
 		/// *< Cycling function call-back period
 		/// </summary>
-		[FieldOffset (10)]public ushort cycling_time;
+		public ushort cycling_time;
 		/// <summary>
 		/// u8
 		/// *< Text font ID
 		/// </summary>
-		[FieldOffset (12)]public byte fontid;
+		public byte fontid;
 		/// <summary>
 		/// u8
 		/// *< Text horizontal alignment
 		/// </summary>
-		[FieldOffset (13)]public byte halign;
+		public byte halign;
 		/// <summary>
 		/// u8
 		/// *< Text vertical alignment
 		/// </summary>
-		[FieldOffset (14)]public byte valign;
+		public byte valign;
 		/// <summary>
 		/// Filler so icon lands on offset 16, matching the sliderbar and timerbox records.
 		/// </summary>
-		[FieldOffset (15)]public byte padding_1;
-		[FieldOffset (16)]public ushort icon;
+		public byte padding_1;
+		public ushort icon;
 		/// <summary>
-		/// Filler so label starts at offset 20. Label and append each get four bytes (20 and 24)
-		/// before mode at 28, which matches 32-bit pointers.
+		/// Filler so label starts at offset 20 (24 with 8-byte pointers). Label and append each take
+		/// a pointer, so mode is at 28 in a 32-bit process and at 40 with 8-byte pointers.
 		/// </summary>
-		[FieldOffset (18)]public ushort padding_2;
+		public ushort padding_2;
 		/// <summary>
 		/// u32
 		/// *< Pointer to textbox label
 		/// </summary>
-		[FieldOffset (20)]public IntPtr label;
+		public IntPtr label;
 		/// <summary>
 		/// u32
 		/// *< Pointer to textbox append label
 		/// </summary>
-		[FieldOffset (24)]public IntPtr append;
+		public IntPtr append;
 		/// <summary>
 		/// u8
 		/// *< Text horizontal autoscroll mode
 		/// </summary>
-		[FieldOffset (28)]public byte mode;
+		public byte mode;
 	}
 
 	/// <summary>

@@ -6,121 +6,121 @@ namespace VVXServer
 	/// <summary>
 	/// NOE timerbox.
 	/// </summary>
-	[StructLayout(LayoutKind.Explicit)]
+	[StructLayout(LayoutKind.Sequential)]
 	public struct C_timerbox_t
 	{
-		[FieldOffset (0)]public ushort objectid;
-		[FieldOffset (2)]public ushort anchorid;
+		public ushort objectid;
+		public ushort anchorid;
 		/// <summary>
 		/// u8
 		/// *< Object grid
 		/// </summary>
-		[FieldOffset (4)]public byte grid;
+		public byte grid;
 		/// <summary>
 		/// u8
 		/// *< Timerbox x position
 		/// </summary>
-		[FieldOffset (5)]public byte x;
+		public byte x;
 		/// <summary>
 		/// u8
 		/// *< Timerbox y position
 		/// </summary>
-		[FieldOffset (6)]public byte y;
+		public byte y;
 		/// <summary>
 		/// u8
 		/// *< Timerbox width
 		/// </summary>
-		[FieldOffset (7)]public byte w;
+		public byte w;
 		/// <summary>
 		/// u8
 		/// *< Timerbox height
 		/// </summary>
-		[FieldOffset (8)]public byte h;
+		public byte h;
 		/// <summary>
 		/// bool
 		/// *< Timerbox visibility
 		/// </summary>
 		[MarshalAs( UnmanagedType.U1 )]
-		[FieldOffset (9)]public bool visible;
+		public bool visible;
 		/// <summary>
 		/// u16
 		/// *< Cycling function call-back period
 		/// </summary>
-		[FieldOffset (10)]public ushort cycling_time;
+		public ushort cycling_time;
 		/// <summary>
 		/// u8
 		/// *< Text font ID
 		/// </summary>
-		[FieldOffset (12)]public byte fontid;
+		public byte fontid;
 		/// <summary>
 		/// u8
 		/// *< Text horizontal alignment
 		/// </summary>
-		[FieldOffset (13)]public byte halign;
+		public byte halign;
 		/// <summary>
 		/// u8
 		/// *< Text vertical alignment
 		/// </summary>
-		[FieldOffset (14)]public byte valign;
+		public byte valign;
 		/// <summary>
 		/// Filler so icon starts at offset 16.
 		/// </summary>
-		[FieldOffset (15)]public byte paddig1;
+		public byte paddig1;
 		/// <summary>
 		/// u16
 		/// *< Timerbox icon ID
 		/// </summary>
-		[FieldOffset (16)]public ushort icon;
+		public ushort icon;
 		/// <summary>
-		/// Filler so label starts at offset 20; the pointer gets bytes 20 to 23 before state at 24.
+		/// Filler so label starts at offset 20 in a 32-bit process (24 with 8-byte pointers).
 		/// </summary>
-		[FieldOffset (18)]public ushort paddig2;
+		public ushort paddig2;
 		/// <summary>
 		/// u32
 		/// *< Pointer to timerbox label
 		/// </summary>
-		[FieldOffset (20)]public IntPtr label;
+		public IntPtr label;
 		/// <summary>
 		/// u8
 		/// *< Timerbox stopped/started state
 		/// </summary>
-		[FieldOffset (24)]public byte state;
+		public byte state;
 		/// <summary>
 		/// u8
 		/// *< Timerbox increasing/dicreasing state
 		/// </summary>
-		[FieldOffset (25)]public byte incdec;
+		public byte incdec;
 		/// <summary>
 		/// Two filler bytes after state and incdec so format starts at offset 28, a four-byte
 		/// boundary.
 		/// </summary>
-		[FieldOffset (26)]public ushort paddig3;
+		public ushort paddig3;
 		/// <summary>
 		/// u32
 		/// *< Timerbox format string
 		/// </summary>
-		[FieldOffset (28)]public IntPtr format;
+		public IntPtr format;
 		/// <summary>
 		/// u8
 		/// *< Timerbox mode
 		/// </summary>
-		[FieldOffset (32)]public byte mode;
+		public byte mode;
 		/// <summary>
 		/// u8
 		/// *< not used yet
 		/// </summary>
-		[FieldOffset (33)]public byte paddig4;
+		public byte paddig4;
 		/// <summary>
 		/// u16
 		/// *< not used yet
 		/// </summary>
-		[FieldOffset (34)]public ushort paddig5;
+		public ushort paddig5;
 		/// <summary>
 		/// value is signed while value_notify is unsigned; with 32-bit pointers the record ends at
-		/// byte 44.
+		/// byte 44, with 8-byte pointers at 64.
 		/// </summary>
-		[FieldOffset (36)]public int value;
-		[FieldOffset (40)]public uint value_notify;
+		public int value;
+		public uint value_notify;
 	}
 
 	/// <summary>

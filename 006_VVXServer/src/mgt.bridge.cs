@@ -246,19 +246,14 @@ namespace VVXServer
   };
 
   /// <summary>
-  /// Offsets assume a 4-byte IntPtr, so this layout only matches a 32-bit process. A wider pointer
-  /// would overlap off and len.
+  /// off follows the buf pointer: at 4 in a 32-bit process, at 8 with 8-byte pointers.
   /// </summary>
-  [StructLayout(LayoutKind.Explicit)]
+  [StructLayout(LayoutKind.Sequential)]
   public struct outbuf_t
   {
-    [FieldOffset(0)]
     public IntPtr buf;
-    [FieldOffset(4)]
     public ushort off;
-    [FieldOffset(6)]
     public ushort len;
-    [FieldOffset(8)]
     public ushort max;
   }
 
@@ -296,19 +291,15 @@ namespace VVXServer
   /// <summary>
   /// 12 bytes in a 32-bit process. padding_1 keeps action_label on a 4-byte boundary.
   /// </summary>
-  [StructLayout(LayoutKind.Explicit)]
+  [StructLayout(LayoutKind.Sequential)]
   public struct s_dialogbox_item
   {
-    [FieldOffset(0)]
     public ushort action_icon;
 
-    [FieldOffset(2)]
     public ushort padding_1;
 
-    [FieldOffset(4)]
     public IntPtr action_label;
 
-    [FieldOffset(8)]
     public IntPtr action_value;
   }
 
@@ -327,37 +318,29 @@ namespace VVXServer
   }
 
   /// <summary>
-  /// 16 bytes in a 32-bit process. icon at 2 and ownership at 12 follow the native layout, which
-  /// puts padding_1 at the odd offset 13.
+  /// 16 bytes in a 32-bit process, 24 with 8-byte pointers. icon at 2 and ownership at 12 follow
+  /// the native layout, which puts padding_1 at the odd offset 13, hence Pack = 1.
   /// </summary>
-  [StructLayout(LayoutKind.Explicit)]
+  [StructLayout(LayoutKind.Sequential, Pack = 1)]
   public struct s_AOMV_item
   {
-    [FieldOffset(0)]
     public byte type; /* 0: label XOR value - 1: Accumulation (label+value) - 2: Ownership arbitration (icon+label+value) */
 
     /* for AOMV_TYPE_OWNERSHIP_ARBITRATION only */
-    [FieldOffset(1)]
     [MarshalAs(UnmanagedType.U1)]
     public bool all_icons_off; /* default icon = no icon (no more icon) */
 
-    [FieldOffset(2)]
     public ushort icon;
 
     /* Arbitration parameter */
-    [FieldOffset(4)]
     public IntPtr label;
 
-    [FieldOffset(8)]
     public IntPtr value;
 
-    [FieldOffset(12)]
     public byte ownership;
 
-    [FieldOffset(13)]
     public ushort padding_1;
 
-    [FieldOffset(15)]
     public byte padding_2;
     /* structure is as 4 bytes aligned */
   }
@@ -391,28 +374,21 @@ namespace VVXServer
   /// <summary>
   /// 16 bytes in a 32-bit process. The padding fields round it up after the one-byte ownership.
   /// </summary>
-  [StructLayout(LayoutKind.Explicit)]
+  [StructLayout(LayoutKind.Sequential)]
   public struct s_listbox_item
   {
-    [FieldOffset(0)]
     public ushort icon; /* 0: no icon - !0: icon id */
 
-    [FieldOffset(2)]
     public ushort padding_1;
 
-    [FieldOffset(4)]
     public IntPtr label;
 
-    [FieldOffset(8)]
     public IntPtr value; /* NULL: no value field (disable) */
 
-    [FieldOffset(12)]
     public byte ownership;
 
-    [FieldOffset(13)]
     public byte padding_2;
 
-    [FieldOffset(14)]
     public ushort padding_3;
     /* structure is as 4 bytes aligned */
   }
@@ -441,13 +417,11 @@ namespace VVXServer
   /// <summary>
   /// 8 bytes in a 32-bit process, two pointers back to back.
   /// </summary>
-  [StructLayout(LayoutKind.Explicit)]
+  [StructLayout(LayoutKind.Sequential)]
   public struct s_date_item
   {
-    [FieldOffset(0)]
     public IntPtr today;
 
-    [FieldOffset(4)]
     public IntPtr tomorrow;
   }
 
@@ -464,19 +438,15 @@ namespace VVXServer
   /// 12 bytes in a 32-bit process. It has the same first three fields as s_listbox_item but no
   /// ownership.
   /// </summary>
-  [StructLayout(LayoutKind.Explicit)]
+  [StructLayout(LayoutKind.Sequential)]
   public struct s_tabbox_item
   {
-    [FieldOffset(0)]
     public ushort icon; /* 0: no icon - !0: icon id */
 
-    [FieldOffset(2)]
     public ushort padding_1;
 
-    [FieldOffset(4)]
     public IntPtr label;
 
-    [FieldOffset(8)]
     public IntPtr value; /* NULL: no value field (disable) */
     /* structure is as 4 bytes aligned */
   }
@@ -499,22 +469,17 @@ namespace VVXServer
   /// <summary>
   /// 12 bytes in a 32-bit process. The two pointers come first, so no padding precedes them.
   /// </summary>
-  [StructLayout(LayoutKind.Explicit)]
+  [StructLayout(LayoutKind.Sequential)]
   public struct s_actionlistbox_item
   {
-    [FieldOffset(0)]
     public IntPtr label;
 
-    [FieldOffset(4)]
     public IntPtr value; /* NULL: no value field (disable) */
 
-    [FieldOffset(8)]
     public byte ownership;
 
-    [FieldOffset(9)]
     public byte padding_2;
 
-    [FieldOffset(10)]
     public ushort padding_3;
     /* structure is as 4 bytes aligned */
   }

@@ -1,31 +1,29 @@
 using System;
 using System.Runtime.InteropServices;
+using WSVVXManager;
 
-namespace VVXServer
+namespace AlsaVo
 {
     /// <summary>
-    /// Fixed native layout of a date object; every offset must match the native side byte for byte.
-    /// item0 at 12 and item1 at 20 assume each s_date_item takes exactly 8 bytes, so the whole
-    /// struct is 28 bytes.
+    /// Native layout of a date object. item0 and item1 are s_date_item (two pointers): at 12 and 20,
+    /// 28 bytes in all, in a 32-bit process; at 16 and 32, 48 bytes, with 8-byte pointers.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit)] public struct C_date_t
+    [StructLayout(LayoutKind.Sequential)] public struct C_date_t
     {
-        [FieldOffset(0)]		public UInt16 objectid;
-        [FieldOffset(2)]		public UInt16 year;
-        [FieldOffset(4)]		public Byte month;
-        [FieldOffset(5)]		public Byte day;
-        [FieldOffset(6)]		public Byte h;
-        [FieldOffset(7)]		public Byte m;
-        [FieldOffset(8)]		public Byte s;
-        [FieldOffset(9)]		public Byte padding_2;
+        public UInt16 objectid;
+        public UInt16 year;
+        public Byte month;
+        public Byte day;
+        public Byte h;
+        public Byte m;
+        public Byte s;
+        public Byte padding_2;
         /// <summary>
-        /// These padding fields keep item0 at offset 12. Removing them or changing their type would
-        /// not move item0, because the offsets are explicit, but it would leave those bytes
-        /// unnamed.
+        /// These padding fields fill bytes 9 to 11 so item0 starts at offset 12 in a 32-bit process.
         /// </summary>
-        [FieldOffset(10)]		public UInt16 padding_3;
-        [FieldOffset(12)]	public s_date_item item0;
-        [FieldOffset(20)]	public s_date_item item1;
+        public UInt16 padding_3;
+        public s_date_item item0;
+        public s_date_item item1;
     }
     /// <summary>
     /// Plain mirror of C_date_t for serialising. It has no layout attributes, so the field order
@@ -54,31 +52,30 @@ namespace VVXServer
     /// offsets 0 to 11 here and in every box struct below. Keeping it identical lets the common
     /// fields sit in the same place across box kinds.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit)] public struct C_datebox_t
+    [StructLayout(LayoutKind.Sequential)] public struct C_datebox_t
     {
-        [FieldOffset(0)]		public UInt16 objectid;
-        [FieldOffset(2)]		public UInt16 anchorid;
-        [FieldOffset(4)]		public Byte grid;
-        [FieldOffset(5)]		public Byte x;
-        [FieldOffset(6)]		public Byte y;
-        [FieldOffset(7)]		public Byte w;
-        [FieldOffset(8)]		public Byte h;
+        public UInt16 objectid;
+        public UInt16 anchorid;
+        public Byte grid;
+        public Byte x;
+        public Byte y;
+        public Byte w;
+        public Byte h;
         /// <summary>
         /// MarshalAs U1 makes the bool one byte, as the layout needs. The default Win32 BOOL is
         /// four bytes and would run into cycling_time at offset 10.
         /// </summary>
-        [FieldOffset(9), MarshalAs(UnmanagedType.U1)] public bool visible;
-        [FieldOffset(10)]		public UInt16 cycling_time;
-        [FieldOffset(12)]		public Byte fontid;
-        [FieldOffset(13)]		public Byte halign;
-        [FieldOffset(14)]		public Byte valign;
-        [FieldOffset(15)]		public Byte padding_1;
+        [MarshalAs(UnmanagedType.U1)] public bool visible;
+        public UInt16 cycling_time;
+        public Byte fontid;
+        public Byte halign;
+        public Byte valign;
+        public Byte padding_1;
         /// <summary>
-        /// An IntPtr is 4 bytes only in a 32-bit process. This layout, and every other one here
-        /// that places a field straight after a pointer, holds only when the process runs as
-        /// 32-bit. In a 64-bit process the pointer would grow to 8 bytes.
+        /// An IntPtr is 4 bytes in a 32-bit process and 8 in a 64-bit one. The layouts here are
+        /// sequential, so a field after a pointer moves with the pointer width.
         /// </summary>
-        [FieldOffset(16)]		public IntPtr format;
+        public IntPtr format;
     }
     public struct C_datebox_t_serial
     {
@@ -102,48 +99,48 @@ namespace VVXServer
     	public string format ;
     }
     /// <summary>
-    /// Fixed native layout of a dialog box, 84 bytes in a 32-bit process. The four items start at
-    /// 36 and are 12 bytes apart, which assumes each s_dialogbox_item occupies exactly 12 bytes.
+    /// Native layout of a dialog box, 84 bytes in a 32-bit process (144 with 8-byte pointers). The
+    /// four items start at 36 (48) and are one s_dialogbox_item, 12 (24) bytes, apart.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit)] public struct C_dialogbox_t
+    [StructLayout(LayoutKind.Sequential)] public struct C_dialogbox_t
     {
-        [FieldOffset(0)]		public UInt16 objectid;
-        [FieldOffset(2)]		public UInt16 anchorid;
-        [FieldOffset(4)]		public Byte grid;
-        [FieldOffset(5)]		public Byte x;
-        [FieldOffset(6)]		public Byte y;
-        [FieldOffset(7)]		public Byte w;
-        [FieldOffset(8)]		public Byte h;
-        [FieldOffset(9), MarshalAs(UnmanagedType.U1)] public bool visible;
-        [FieldOffset(10)]		public UInt16 cycling_time;
-        [FieldOffset(12)]		public Byte fontid;
-        [FieldOffset(13)]		public Byte halign;
-        [FieldOffset(14)]		public Byte valign;
-        [FieldOffset(15)]		public Byte border;
-        [FieldOffset(16), MarshalAs(UnmanagedType.U1)] public bool modal;
-        [FieldOffset(17)]		public Byte mode;
-        [FieldOffset(18)]		public UInt16 padding_1;
+        public UInt16 objectid;
+        public UInt16 anchorid;
+        public Byte grid;
+        public Byte x;
+        public Byte y;
+        public Byte w;
+        public Byte h;
+        [MarshalAs(UnmanagedType.U1)] public bool visible;
+        public UInt16 cycling_time;
+        public Byte fontid;
+        public Byte halign;
+        public Byte valign;
+        public Byte border;
+        [MarshalAs(UnmanagedType.U1)] public bool modal;
+        public Byte mode;
+        public UInt16 padding_1;
         /// <summary>
         /// The padding at offset 18 keeps this int on a 4-byte boundary at offset 20.
         /// </summary>
-        [FieldOffset(20)]		public int timeout;
-        [FieldOffset(24)]		public UInt16 icon;
-        [FieldOffset(26)]		public UInt16 padding_2;
+        public int timeout;
+        public UInt16 icon;
+        public UInt16 padding_2;
         /// <summary>
-        /// Pointer at offset 28. count at offset 32 assumes the pointer is 4 bytes, so this layout
-        /// also needs a 32-bit process.
+        /// Pointer at offset 28; count follows it, at 32 in a 32-bit process and at 40 with 8-byte
+        /// pointers.
         /// </summary>
-        [FieldOffset(28)]		public IntPtr label;
+        public IntPtr label;
         /// <summary>
         /// count is one byte, so at most 255. The fixed layout only has room for item1 to item4.
         /// </summary>
-        [FieldOffset(32)]		public Byte count;
-        [FieldOffset(33)]		public Byte padding_3;
-        [FieldOffset(34)]		public UInt16 padding_4;
-        [FieldOffset(36)]	public s_dialogbox_item item1;
-        [FieldOffset(48)]	public s_dialogbox_item item2;
-        [FieldOffset(60)]	public s_dialogbox_item item3;
-        [FieldOffset(72)]	public s_dialogbox_item item4;
+        public Byte count;
+        public Byte padding_3;
+        public UInt16 padding_4;
+        public s_dialogbox_item item1;
+        public s_dialogbox_item item2;
+        public s_dialogbox_item item3;
+        public s_dialogbox_item item4;
     }
     /// <summary>
     /// Serial mirror of C_dialogbox_t. label carries the text behind the native pointer.
@@ -205,21 +202,21 @@ namespace VVXServer
     /// Fixed native layout of a header box. icon at offset 14 keeps label on a 4-byte boundary at
     /// 16.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit)] public struct C_headerbox_t
+    [StructLayout(LayoutKind.Sequential)] public struct C_headerbox_t
     {
-        [FieldOffset(0)]		public UInt16 objectid;
-        [FieldOffset(2)]		public UInt16 anchorid;
-        [FieldOffset(4)]		public Byte grid;
-        [FieldOffset(5)]		public Byte x;
-        [FieldOffset(6)]		public Byte y;
-        [FieldOffset(7)]		public Byte w;
-        [FieldOffset(8)]		public Byte h;
-        [FieldOffset(9), MarshalAs(UnmanagedType.U1)] public bool visible;
-        [FieldOffset(10)]		public UInt16 cycling_time;
-        [FieldOffset(12)]		public Byte fontid;
-        [FieldOffset(13)]		public Byte padding_1;
-        [FieldOffset(14)]		public UInt16 icon;
-        [FieldOffset(16)]		public IntPtr label;
+        public UInt16 objectid;
+        public UInt16 anchorid;
+        public Byte grid;
+        public Byte x;
+        public Byte y;
+        public Byte w;
+        public Byte h;
+        [MarshalAs(UnmanagedType.U1)] public bool visible;
+        public UInt16 cycling_time;
+        public Byte fontid;
+        public Byte padding_1;
+        public UInt16 icon;
+        public IntPtr label;
     }
     public struct C_headerbox_t_serial
     {
@@ -255,38 +252,38 @@ namespace VVXServer
         [FieldOffset(12)]		public UInt16 icon;
     }
     /// <summary>
-    /// Fixed native layout of an image box. data, append and uri are pointers at 20, 28 and 36.
-    /// Each pointer is followed at once by a 4-byte field, so the offsets again assume a 32-bit
-    /// process.
+    /// Native layout of an image box, packed as paddig1 sits at the odd offset 13. data, append and
+    /// uri are pointers at 20, 28 and 36 in a 32-bit process (40 bytes in all), at 20, 32 and 44
+    /// with 8-byte pointers (52 bytes).
     /// </summary>
-    [StructLayout(LayoutKind.Explicit)] public struct C_imagebox_t
+    [StructLayout(LayoutKind.Sequential, Pack = 1)] public struct C_imagebox_t
     {
-        [FieldOffset(0)]		public UInt16 objectid;
-        [FieldOffset(2)]		public UInt16 anchorid;
-        [FieldOffset(4)]		public Byte grid;
-        [FieldOffset(5)]		public Byte x;
-        [FieldOffset(6)]		public Byte y;
-        [FieldOffset(7)]		public Byte w;
-        [FieldOffset(8)]		public Byte h;
-        [FieldOffset(9), MarshalAs(UnmanagedType.U1)] public bool visible;
-        [FieldOffset(10)]		public UInt16 cycling_time;
-        [FieldOffset(12)]		public Byte format;
+        public UInt16 objectid;
+        public UInt16 anchorid;
+        public Byte grid;
+        public Byte x;
+        public Byte y;
+        public Byte w;
+        public Byte h;
+        [MarshalAs(UnmanagedType.U1)] public bool visible;
+        public UInt16 cycling_time;
+        public Byte format;
         /// <summary>
-        /// With explicit offsets this UInt16 sits unaligned at 13 to 14, and paddig2 fills byte 15.
+        /// Packed, this UInt16 sits unaligned at 13 to 14, and paddig2 fills byte 15.
         /// Together they bring size to offset 16.
         /// </summary>
-        [FieldOffset(13)]		public UInt16 paddig1;
-        [FieldOffset(15)]		public Byte paddig2;
-        [FieldOffset(16)]		public UInt32 size;
+        public UInt16 paddig1;
+        public Byte paddig2;
+        public UInt32 size;
         /// <summary>
         /// datasize and appendsize give the byte lengths of the blocks these pointers refer to. Any
         /// copy of the bytes has to use these counts.
         /// </summary>
-        [FieldOffset(20)]		public IntPtr data;
-        [FieldOffset(24)]		public UInt32 datasize;
-        [FieldOffset(28)]		public IntPtr append;
-        [FieldOffset(32)]		public UInt32 appendsize;
-        [FieldOffset(36)]		public IntPtr uri;
+        public IntPtr data;
+        public UInt32 datasize;
+        public IntPtr append;
+        public UInt32 appendsize;
+        public IntPtr uri;
     }
     /// <summary>
     /// Serial mirror of C_imagebox_t. data and append become strings here, so binary content at
@@ -314,40 +311,40 @@ namespace VVXServer
     	public string uri ;
     }
     /// <summary>
-    /// Fixed native layout of an input box. Its pointers at 20, 24 and 32 follow the same 32-bit
-    /// rule. The last field, count, is at offset 38.
+    /// Native layout of an input box. Its pointers are at 20, 24 and 32 and the last field, count,
+    /// at 38 in a 32-bit process; at 24, 32 and 48, count at 58, with 8-byte pointers.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit)] public struct C_inputbox_t
+    [StructLayout(LayoutKind.Sequential)] public struct C_inputbox_t
     {
-        [FieldOffset(0)]		public UInt16 objectid;
-        [FieldOffset(2)]		public UInt16 anchorid;
-        [FieldOffset(4)]		public Byte grid;
-        [FieldOffset(5)]		public Byte x;
-        [FieldOffset(6)]		public Byte y;
-        [FieldOffset(7)]		public Byte w;
-        [FieldOffset(8)]		public Byte h;
-        [FieldOffset(9), MarshalAs(UnmanagedType.U1)] public bool visible;
-        [FieldOffset(10)]		public UInt16 cycling_time;
-        [FieldOffset(12)]		public Byte fontid;
-        [FieldOffset(13)]		public Byte halign;
-        [FieldOffset(14)]		public Byte valign;
-        [FieldOffset(15)]		public Byte padding_1;
-        [FieldOffset(16)]		public UInt16 icon;
-        [FieldOffset(18)]		public UInt16 padding_2;
-        [FieldOffset(20)]		public IntPtr label;
-        [FieldOffset(24)]		public IntPtr value;
+        public UInt16 objectid;
+        public UInt16 anchorid;
+        public Byte grid;
+        public Byte x;
+        public Byte y;
+        public Byte w;
+        public Byte h;
+        [MarshalAs(UnmanagedType.U1)] public bool visible;
+        public UInt16 cycling_time;
+        public Byte fontid;
+        public Byte halign;
+        public Byte valign;
+        public Byte padding_1;
+        public UInt16 icon;
+        public UInt16 padding_2;
+        public IntPtr label;
+        public IntPtr value;
         /// <summary>
         /// enable, password, focus and inputborder are one-byte bools, so each one takes a single
         /// offset.
         /// </summary>
-        [FieldOffset(28), MarshalAs(UnmanagedType.U1)] public bool enable;
-        [FieldOffset(29), MarshalAs(UnmanagedType.U1)] public bool password;
-        [FieldOffset(30)]		public Byte border;
-        [FieldOffset(31)]		public Byte size;
-        [FieldOffset(32)]		public IntPtr mask;
-        [FieldOffset(36), MarshalAs(UnmanagedType.U1)] public bool focus;
-        [FieldOffset(37), MarshalAs(UnmanagedType.U1)] public bool inputborder;
-        [FieldOffset(38)]		public Byte count;
+        [MarshalAs(UnmanagedType.U1)] public bool enable;
+        [MarshalAs(UnmanagedType.U1)] public bool password;
+        public Byte border;
+        public Byte size;
+        public IntPtr mask;
+        [MarshalAs(UnmanagedType.U1)] public bool focus;
+        [MarshalAs(UnmanagedType.U1)] public bool inputborder;
+        public Byte count;
     }
     /// <summary>
     /// Serial mirror of C_inputbox_t. label, value and mask carry the text behind the native

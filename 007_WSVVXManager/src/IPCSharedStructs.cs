@@ -193,6 +193,8 @@ namespace WSVVXManager
         public int param;
         public String realmac;
         public String pseudomac;
+        public String dtls_pass;
+        public String fingerprint_filename;
     };
     /// <summary>
     /// Explicit offsets pin mode to byte 0 and color to byte 1, so each LED item is exactly 2 bytes

@@ -714,7 +714,7 @@ namespace WSVVXManager
             String jsonString = serializer.Serialize(message);
             instance().sendData(jsonString);
         }
-        public void sndPcmmInitialize(Int32 aom_type, bool fsne_enable, Int32 aom_count, Int32 httpstftpmode, String port, string lanpbxremotepath, Int32 bypass_name)
+        public void sndPcmmInitialize(Int32 aom_type, bool fsne_enable, Int32 aom_count, Int32 httpstftpmode, String port, string lanpbxremotepath, Int32 bypass_name, String dtlsPass, String fingerprintFilename)
         {
             log.Info("sndPcmmInitialize aomtype " + aom_type + " fsne_enable " + fsne_enable);
             PcmmMessage message = new PcmmMessage();
@@ -726,6 +726,8 @@ namespace WSVVXManager
             message.filename = lanpbxremotepath;
             message.cmd = httpstftpmode;
             message.param = bypass_name;
+            message.dtls_pass = dtlsPass;
+            message.fingerprint_filename = fingerprintFilename;
 
 
             JavaScriptSerializer serializer = new JavaScriptSerializer();

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Media;
 
 namespace AlsaVo {
-    public class GALBERENAomv : GALBERENObject
+    public class NOEAomv : NOEObject
     {
 		public class AomvItem {
 			public Label label1;
@@ -17,7 +17,7 @@ namespace AlsaVo {
 					if(_ownership != 0) 
 						return this._ownership; 
 					else
-					    return (GALBERENManager.objects[GALBERENManager.CONTEXT_OBJECTID] as GALBERENContext).ownership;
+					    return (NOEManager.objects[NOEManager.CONTEXT_OBJECTID] as NOEContext).ownership;
 				} 
 				set {
 					// Values other than 0, 1 and 2 are ignored and the old value stays.
@@ -41,7 +41,7 @@ namespace AlsaVo {
 				set { 
 					// Shares the lock with the timer tick, so frames are never stepped while being
 					// rebuilt.
-					lock (GALBERENManager.thisLock) {
+					lock (NOEManager.thisLock) {
 						ushort aux = 0;
 						iconBitmap = null;
 						// Values from 32768 + 500 up are animated sequences; the base is value -
@@ -51,9 +51,9 @@ namespace AlsaVo {
 						if (value >= 32768 + 500) {
 							// The flag keeps the shared timer from being started again for every
 							// animated item.
-							if (!GALBERENAomvBox._iconTimerChanged) {
-								GALBERENAomvBox.startTimerIcons ();
-								GALBERENAomvBox._iconTimerChanged = true;
+							if (!NOEAomvBox._iconTimerChanged) {
+								NOEAomvBox.startTimerIcons ();
+								NOEAomvBox._iconTimerChanged = true;
 							}
 
 							bool achou = false;
@@ -62,31 +62,31 @@ namespace AlsaVo {
 								ushort icon_intervalo_final = (ushort)(aux + 1);
 								string v = aux.ToString();
 								v = v + "_" + icon_intervalo_final.ToString();
-								if (GALBERENGraphics.isIconAvailable (v)) {
-									iconBitmap = GALBERENGraphics.getIcon (v);
+								if (NOEGraphics.isIconAvailable (v)) {
+									iconBitmap = NOEGraphics.getIcon (v);
 									aux++;
 								} else {
 								    icon_intervalo_final = (ushort)(value - 32768);
 								    v = aux.ToString();
 								    v = v + "_" + icon_intervalo_final.ToString();
 								    aux = icon_intervalo_final;
-									if (GALBERENGraphics.isIconAvailable (v))
-										iconBitmap = GALBERENGraphics.getIcon (v);
-									else if (GALBERENGraphics.isIconAvailable (aux.ToString()))
-										iconBitmap = GALBERENGraphics.getIcon (aux.ToString());
+									if (NOEGraphics.isIconAvailable (v))
+										iconBitmap = NOEGraphics.getIcon (v);
+									else if (NOEGraphics.isIconAvailable (aux.ToString()))
+										iconBitmap = NOEGraphics.getIcon (aux.ToString());
 									else 
 										iconBitmap = null;
 									achou = true;
 								}
 							} // end while
 						} else {
-							iconBitmap = GALBERENGraphics.getIcon (value);
+							iconBitmap = NOEGraphics.getIcon (value);
 						}
 						// Each frame was inserted at index 0, so the list is backwards until
 						// reversed here.
 						iconBitmapMap.Reverse();
 						this._icon = value;
-						GALBERENManager.aomv.refreshAomvBoxes();
+						NOEManager.aomv.refreshAomvBoxes();
 					} // end lock
 				} 
 			}
@@ -94,7 +94,7 @@ namespace AlsaVo {
 				get { return this._label; }
 				set { 
 					this._label = value; 
-					GALBERENManager.getLabelFont(ref this._label, ref this._labelfont);
+					NOEManager.getLabelFont(ref this._label, ref this._labelfont);
 				} 
 			}
 			public bool all_icons_off { 	
@@ -140,25 +140,25 @@ namespace AlsaVo {
 				this._type = __type;
 				this._all_icons_off = __allIconsOff;
 				// Set before label, because the label setter passes this font by ref.
-				this._labelfont = GALBERENManager.fontRegular;
+				this._labelfont = NOEManager.fontRegular;
 				label = __label;
 				this._value = __value;
 				this._ownership = __ownership;
 
-			    if (GALBERENManager.getStaticThis().blind_option) {
+			    if (NOEManager.getStaticThis().blind_option) {
                     this.label1 = new System.Windows.Forms.Label();
 
                     this.label1.BackColor = System.Drawing.Color.Transparent;
                     this.label1.ForeColor = System.Drawing.Color.Black;
 
-                    this.label1.Font = new System.Drawing.Font(GALBERENManager.fontBold, GALBERENManager.getStaticThis().Font.Style | System.Drawing.FontStyle.Bold);
+                    this.label1.Font = new System.Drawing.Font(NOEManager.fontBold, NOEManager.getStaticThis().Font.Style | System.Drawing.FontStyle.Bold);
 			    }
 			}
 	
 		}
         private static log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
-		public GALBERENAomvBox _aomvbox;
-		public GALBERENAomv(ushort __objectid) : base(__objectid)
+		public NOEAomvBox _aomvbox;
+		public NOEAomv(ushort __objectid) : base(__objectid)
 		{
 			_aomvbox = null;
 			listaomvbox = new Hashtable();
@@ -173,17 +173,17 @@ namespace AlsaVo {
 			set {}
 		}
 		
-		public void addAomvBox(GALBERENAomvBox _obj) {
+		public void addAomvBox(NOEAomvBox _obj) {
 			if (!this.listaomvbox.Contains(_obj.objectid))
 				this.listaomvbox.Add(_obj.objectid, _obj);
 		}
-		public void removeAomvBox(GALBERENAomvBox _obj) {
+		public void removeAomvBox(NOEAomvBox _obj) {
 			if (this.listaomvbox.Contains(_obj.objectid))
 				this.listaomvbox.Remove(_obj.objectid);
 		}
 		public void refreshAomvBoxes() {
 			foreach (DictionaryEntry x in this.listaomvbox) {
-				((GALBERENAomvBox)x.Value).hasChanged = true;
+				((NOEAomvBox)x.Value).hasChanged = true;
 			}
 		}
 		public bool isaomvBoxListEmpty() {
@@ -195,9 +195,9 @@ namespace AlsaVo {
 		public void insertItem(byte __index, byte __type, bool __allIconsOff, ushort __icon, string __label, string __value, byte __ownership) {
 			// Index must also not exceed the current count, or ArrayList.Insert throws.
 			if (__index >= 0 && __index < MAX_ITEMS) {
-				GALBERENManager.trace.add_trace("GALBERENAomv::InsertItem: label = " + __label);
+				NOEManager.trace.add_trace("NOEAomv::InsertItem: label = " + __label);
 
-                items.Insert(__index, new GALBERENAomv.AomvItem(__type, __allIconsOff, __icon, __label, __value, __ownership));
+                items.Insert(__index, new NOEAomv.AomvItem(__type, __allIconsOff, __icon, __label, __value, __ownership));
 			}
 		}
 		
@@ -217,13 +217,13 @@ namespace AlsaVo {
 			foreach (DictionaryEntry de in this.listaomvbox) {
 				// After this loop _aomvbox holds the last box enumerated, and only that box is
 				// flagged below.
-				this._aomvbox = (GALBERENAomvBox)de.Value;
+				this._aomvbox = (NOEAomvBox)de.Value;
 				if (this._aomvbox != null && this._aomvbox.visible)
 					tem_box_visivel = true;
 			}
 			if (tem_box_visivel) {
 				try {
-					lock (GALBERENManager.thisLock) {
+					lock (NOEManager.thisLock) {
 						bool no_more_icons = true;
 						bool refreshAomvBoxes = false;
 						foreach (AomvItem _item in this.items) {
@@ -239,14 +239,14 @@ namespace AlsaVo {
 						// With no animated item left, the flag is cleared so the next animated
 						// icon restarts the timer.
 						if (no_more_icons) {
-							GALBERENAomvBox._iconTimerChanged=false;
-							GALBERENAomvBox.stopTimerIcons();
+							NOEAomvBox._iconTimerChanged=false;
+							NOEAomvBox.stopTimerIcons();
 						}
 					}
 				} catch (Exception) {
 				}
 			}
-            GALBERENManager.screen.Refresh();
+            NOEManager.screen.Refresh();
 		}
     }
 }
