@@ -14,7 +14,6 @@ using System.Net.Sockets;
 using System.IO;
 
 using System.Runtime.InteropServices;
-using LogManager;
 using System.Collections.Generic;
 
 namespace BravaRio

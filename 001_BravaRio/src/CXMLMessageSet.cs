@@ -13,7 +13,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Net.Sockets;
 using System.IO;
-using PeltezaCommon;
 namespace BravaRio
 {
     /// <summary>

@@ -175,7 +175,7 @@ namespace VVXService
 
             // The helper's folder is derived from the service's own path, not taken from the
             // working directory, which for a service differs from the exe folder.
-            string vvxserverExe = vvxserver_path + "\\VVXServer.exe";
+            string vvxserverExe = Path.Combine(vvxserver_path, "VVXServer.exe");
             WriteToFile(" vvxserverExe = " + vvxserverExe);
             // Starts the helper in the logged-on user's session, since the service itself runs as
             // LocalSystem.

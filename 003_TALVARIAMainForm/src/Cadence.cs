@@ -1,17 +1,11 @@
 using System.Windows.Forms;
-public  class  portion{
-  public int time;
-  // true for sound on
-  // false for sound off
-  public bool state;
-};
 namespace TALVARIAMainForm
 {
     class Cadence
     {
         /// <summary>
-        /// Slots start null; initCadence and the setters write fields without creating objects, so
-        /// each slot needs an instance first.
+        /// Slots are portion structs (DeviceInterface.cs: time in ms, state true for sound on),
+        /// starting at 0 ms OFF until initCadence marks them unused.
         /// </summary>
         public  portion[]    sequence=new portion[MAX_SEQUENCE];
         public const int MAX_SEQUENCE = 15;

@@ -52,8 +52,6 @@ namespace TALVARIAMainForm
 	/// </summary>
 	public enum loudSpeakerState {DISABLED, ON, OFF = 3};
 
-    public enum guiThemes { DARK, LIGHT };
-
     public enum notifyiconState {ICON_IDLE, ICON_TALK, ICON_TALK2, ICON_SOUNDOFF, ICON_SOUNDON, 
                                  ICON_CONNECTING, ICON_CONNECTING2, ICON_FORWARDED, ICON_RESET};
 

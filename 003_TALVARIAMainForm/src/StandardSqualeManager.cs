@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using AudioConf.AudioConfControl;
 using log4net;
 using Microsoft.Win32;
 using NAudio.CoreAudioApi;

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using log4net;
 using log4net.Config;
-using NOE;
 using AlsaVo;
 using WSVVXManager;
 

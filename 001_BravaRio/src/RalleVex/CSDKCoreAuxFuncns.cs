@@ -11,8 +11,6 @@ using Microsoft.Win32;
 using BravaRio;
 using PelteZaSFSDKDataManager;
 using PelteZaSFSDKAppDefs;
-using PeltezaPluginInterface;
-using PeltezaTelephonyInterface_8;
 using PeltezaHeadset;
 
 
@@ -637,7 +635,7 @@ namespace RalleVex
         ///<param name="f_boIsConfCall">Conf. call Indication.</param>
         ///<param name="f_hStrConfID">Conf. call id.</param>
         ///<param name="f_hlstRegisteredSF">List of registered softphones.</param>
-        ///<param name="f_hStrMessage">holds the result message.</param>
+        ///<param name="f_hStrHSPath">Path of the headset the event comes from.</param>
         ///<returns>boolean Indicates whether sending call event success or not.</returns>
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool sendCallEvent(   string f_hStrCallEvent, 
@@ -646,7 +644,7 @@ namespace RalleVex
                                             [MarshalAs(UnmanagedType.U1)] bool f_boIsConfCall,
                                             string f_hStrConfID,
                                             List<CVSFInfo> f_hlstRegisteredSF, 
-                                            string f_hStrMessage)
+                                            string f_hStrHSPath)
         {
             bool l_boRetStatus;
 
@@ -675,11 +673,11 @@ namespace RalleVex
             // result false.
             if (0 == f_hStrCallEvent.CompareTo("EvtInCallAccepted"))
             {
-                l_boRetStatus = l_hSFInfo.SendInCallAccepted(f_hStrSFID, f_hStrCallID, f_hStrMessage);
+                l_boRetStatus = l_hSFInfo.SendInCallAccepted(f_hStrSFID, f_hStrCallID, f_hStrHSPath);
             }
             else if (0 == f_hStrCallEvent.CompareTo("EvtInCallRejected"))
             {
-                l_boRetStatus = l_hSFInfo.SendInCallRejected(f_hStrSFID, f_hStrCallID, f_hStrMessage);
+                l_boRetStatus = l_hSFInfo.SendInCallRejected(f_hStrSFID, f_hStrCallID, f_hStrHSPath);
             }
             else if (0 == f_hStrCallEvent.CompareTo("EvtCallEnded"))
             {
@@ -694,16 +692,16 @@ namespace RalleVex
 				{
 					l_hStrCallID = f_hStrCallID;
 				}
-                l_boRetStatus = l_hSFInfo.SendCallEndEvent(f_boIsConfCall, l_hStrCallID, f_hStrMessage);
+                l_boRetStatus = l_hSFInfo.SendCallEndEvent(f_boIsConfCall, l_hStrCallID, f_hStrHSPath);
             }
             else if (0 == f_hStrCallEvent.CompareTo("EvtCallOnHold"))
             {
                 // Hold and resume always pass the call ID, also for conference calls.
-                l_boRetStatus = l_hSFInfo.SendCallHoldEvent(f_hStrCallID, f_hStrMessage);
+                l_boRetStatus = l_hSFInfo.SendCallHoldEvent(f_hStrCallID, f_hStrHSPath);
             }
             else if (0 == f_hStrCallEvent.CompareTo("EvtHeldCallResumed"))
             {
-                l_boRetStatus = l_hSFInfo.SendCallResumeEvent(f_hStrCallID, f_hStrMessage);
+                l_boRetStatus = l_hSFInfo.SendCallResumeEvent(f_hStrCallID, f_hStrHSPath);
             }
 			return l_boRetStatus;
         }//public static bool sendCallEvent(...)
@@ -912,8 +910,8 @@ namespace RalleVex
             // one, so an unchanged port causes no write.
             if (l_PortNumber != f_nPortNumber)
             {
-                l_hSDKDataManager.m_hAppPDSData.m_nXMLMsgListenerPort = l_PortNumber;
-                l_hSDKDataManager.write("PortNumber", (object)f_nPortNumber);
+                l_hSDKDataManager.m_hAppPDSData.m_nXMLMsgListenerPort = f_nPortNumber;
+                l_hSDKDataManager.write(CSDKPDSStrings.PDS_XML_MSG_LISTENER_PORT, (object)f_nPortNumber);
             }
         }
 
@@ -1553,11 +1551,32 @@ namespace RalleVex
         ///<param name="f_hStrSFID">Softphone ID</param>
         ///<param name="f_nReturnCode">Return code/reason</param>
         ///<param name="f_hStrMessage">Response message</param>
-        private static void sendAcknowledge(Socket f_hSocket, string f_hStrMessageType, XmlDefines.XMLMessageType f_eMessageType,
+        public static void sendAcknowledge(Socket f_hSocket, string f_hStrMessageType, XmlDefines.XMLMessageType f_eMessageType,
                                             CParsedMessageBundle f_hMsgObject, string f_hStrSFID,
                                             ReturnCode f_nReturnCode, ref string f_hStrMessage)
         {
-        }//private static void sendAcknowledge(...)
+            // ReqX is answered with AckX; the first incoming call and the DND accept have the Acks
+            // of the incoming call and of the accepted call.
+            string l_hStrAckName = f_hStrMessageType.Replace("ReqFirstIncomingCall", "ReqIncomingCall")
+                                                    .Replace("ReqDNDIncomingCallAccepted", "ReqInCallAccepted")
+                                                    .Substring(3);
+            Type l_hAckType = Type.GetType(string.Format("BravaRio.CAck{0}", l_hStrAckName));
+            IXMLMessageInterface l_hAck = (IXMLMessageInterface)Activator.CreateInstance(l_hAckType);
+
+            // The Ack repeats the request's fields of the same name (request, call, conference and
+            // headset values), then carries the softphone ID and the return code.
+            foreach (System.Reflection.FieldInfo l_hAckField in l_hAckType.GetFields())
+            {
+                System.Reflection.FieldInfo l_hReqField = f_hMsgObject.m_hMessageObject.GetType().GetField(l_hAckField.Name);
+                if (null != l_hReqField)
+                {
+                    l_hAckField.SetValue(l_hAck, l_hReqField.GetValue(f_hMsgObject.m_hMessageObject));
+                }
+            }
+            l_hAckType.GetField("m_hStrSoftPhoneId").SetValue(l_hAck, f_hStrSFID);
+            l_hAckType.GetField("m_nReturnCode").SetValue(l_hAck, (int)f_nReturnCode);
+            l_hAck.send(f_hSocket, ref f_hStrMessage);
+        }//public static void sendAcknowledge(...)
 
         ///<summary>This function creates the Vendor Softphone Info file with default entries(empty).
         ///</summary>

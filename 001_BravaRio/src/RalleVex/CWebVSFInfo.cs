@@ -4,8 +4,6 @@ using System.Net.Sockets;
 using System.Xml.Serialization;
 
 
-using PeltezaSFSDKInterface;
-using PeltezaSFSDKLogger;
 
 namespace RalleVex {
   /// <summary>

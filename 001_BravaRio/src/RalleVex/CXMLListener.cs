@@ -380,8 +380,8 @@ namespace RalleVex
 
         /// <summary>
         /// Completes one receive on a pool thread. Zero bytes means the peer closed the connection;
-        /// no new receive is started and the core is not notified. A thrown exception, such as a
-        /// reset connection, is reported to the UI thread as WM_SOCKET_CONNECTION_CLOSED.
+        /// no new receive is started. That close and a thrown exception, such as a reset
+        /// connection, are reported to the UI thread as WM_SOCKET_CONNECTION_CLOSED.
         /// </summary>
         private static void receiveDataFromClient(IAsyncResult result)
         {
@@ -435,6 +435,11 @@ namespace RalleVex
                         // The receive is re-armed on the same shared buffer for the next chunk
                         // from this client.
                         ReceivingSocket.BeginReceive(ms_ReceiveBuffer, 0, SDK_RECEIVE_BUFFER_SIZE, SocketFlags.None, new AsyncCallback(receiveDataFromClient), ReceivingSocket);
+                    }
+                    else
+                    {
+                        ms_hClosedClientSocket = ReceivingSocket;
+                        sendMessageToAdapter(WM_SOCKET_CONNECTION_CLOSED);
                     }
                 }
             }
@@ -566,7 +571,8 @@ namespace RalleVex
                 return;
             }
             writeToLog(string.Format("Received data length= {0}", f_hReceivedData.Length));
-            f_hReceivedData = f_hReceivedData.Trim();
+            // The zero bytes that sendObject puts after each message are trimmed like white space.
+            f_hReceivedData = f_hReceivedData.Trim(' ', '\t', '\r', '\n', '\0');
             nStartIndex = f_hReceivedData.IndexOf("<");
 
             if (nStartIndex >= 0)
