@@ -7,7 +7,7 @@ root=$PWD
 mkdir -p out
 
 # Projects that do not compile yet stay out of the build until their issue brings them in.
-LEFT_OUT="006_VVXServer/src/VVXServer.csproj
+LEFT_OUT="
 "
 
 # Native stand-ins: every stubs/ folder with a Makefile builds its libraries into out/.

@@ -117,7 +117,7 @@ namespace VVXService
         /// </summary>
         private void Check_Running_VVXServer()
         {
-            Process[] processes = Process.GetProcessesByName("VVXServer");
+            Process[] processes = ProcessExtensions.GetProcessesByName("VVXServer");
             
             WriteToFile(" # Check_Running_VVXServer: Nb of process = " + processes.Length);
             if ( (processes.Length == 0) )
@@ -133,7 +133,7 @@ namespace VVXService
 
                 WriteToFile(" CRV VVXServer Task Info: " + proc_str);
 
-                if (proc.Responding)
+                if (ProcessExtensions.IsResponding(proc))
                 {
                     Server_Resp _server_resp = Connect_To_VVXServer("IS_VVXSERVER_OK<EOF>");
                     if (_server_resp == Server_Resp.SR_NOK)
@@ -193,7 +193,7 @@ namespace VVXService
         private void Kill_VVXServer()
         {
             WriteToFile(" # Kill_VVXServer");
-            Process[] processes = Process.GetProcessesByName("VVXServer");
+            Process[] processes = ProcessExtensions.GetProcessesByName("VVXServer");
             WriteToFile("Kill_VVXServer Nb of process = " + processes.Length);
             if (processes.Length != 0)
             {

@@ -173,7 +173,7 @@ namespace VVXServer
                         // The settings are sent from the per-user LOCALAPPDATA file before the
                         // properties are reloaded from AudioManager.iniFileName and the handset is
                         // reactivated.
-                        AudioManager.sendLocalAudioSettings(System.Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\Example Vendor\\IP Desktop Softphone\\config\\audio-settings.ini");
+                        AudioManager.sendLocalAudioSettings(System.Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\RenbeZa Enterprise\\IP Desktop Softphone\\config\\audio-settings.ini");
 
                         SqualePcmmManager.instance().loadaudioproperties(AudioManager.iniFileName);
                         AudioHandsetManager.initAndActivateAudioHandset();

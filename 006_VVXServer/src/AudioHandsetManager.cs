@@ -6,6 +6,7 @@ using System;
 using log4net;
 using System.Reflection;
 using System.IO;
+using AlsaVo;
 
 namespace VVXServer
 {
@@ -15,7 +16,7 @@ namespace VVXServer
         public static ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         public const string LOCALAPPDATA = "LOCALAPPDATA";
-        public const string INI_PATH = @"\Alcatel-Lucent Enterprise\IP Desktop Softphone\config\";
+        public const string INI_PATH = @"\RenbeZa Enterprise\IP Desktop Softphone\config\";
         public const string INI_FILE = "audio-settings.ini";
         public const string AUDIO_SECTION = "AudioVideoSettings";
         public const string AUDIO_OUT_DEVICENAME = "OutVoiceDeviceName";

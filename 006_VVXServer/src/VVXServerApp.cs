@@ -18,6 +18,8 @@ namespace VVXServer
     class VVXServerApp
     {
         public static ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+        // The watchdog server's socket, closed by a restart so the new instance can listen.
+        public static Socket serviceListener;
 
         [STAThread]
         static void Main(string[] args)
@@ -115,7 +117,7 @@ namespace VVXServer
             IPEndPoint localEndPoint = new IPEndPoint(ipAddress, port);
 
 
-            Socket listener = new Socket(ipAddress.AddressFamily,
+            Socket listener = serviceListener = new Socket(ipAddress.AddressFamily,
                                 SocketType.Stream, ProtocolType.Tcp);
             try
             {

@@ -9,8 +9,6 @@ using System.Windows.Forms;
 using System.Configuration.Install;
 
 using Microsoft.Toolkit.Uwp.Notifications; // Notifications library
-using Windows.UI.Notifications;
-using Windows.Foundation;
 
 using System.Drawing.Imaging;
 using System.Net.Sockets;
