@@ -833,6 +833,7 @@ namespace AlsaVo
 				f_set.StartPosition = FormStartPosition.CenterScreen;
 			}
 			f_set.ShowDialog (); 
+			f_set.Dispose ();
         }
 
         // User clicked on the slider to open AOM panel
@@ -926,6 +927,8 @@ namespace AlsaVo
             AomUserControl thisAom = cbObj as AomUserControl;
             if (thisAom.InvokeRequired)
                 thisAom.BeginInvoke(new NOEManager.NoeProcessDelegate(processNoeMessage), new object[] { code, wparam, data });
+            else
+                processNoeMessage(code, wparam, data);
 
             return 0;
         }

@@ -206,12 +206,12 @@ namespace AlsaVo
 		private void ok_button_Click(object sender, System.EventArgs e)
 		{
 			write_Aom_info();
-			// Both buttons dispose the form. Cancel writes nothing.
-			this.Dispose();
+			// Both buttons close the form (the caller of ShowDialog disposes it). Cancel writes nothing.
+			this.Close();
 		}
 		private void Cancel_button_Click(object sender, System.EventArgs e)
 		{
-			this.Dispose();
+			this.Close();
 		}
 
 		private void Aom_setup_Load(object sender, System.EventArgs e)

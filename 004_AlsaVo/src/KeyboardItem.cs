@@ -6,7 +6,7 @@ namespace AlsaVo
 {
     /// <summary>
     /// One key of the add-on module panel: an icon and a label. A click presses the key whose
-    /// number is the item's row in the panel's layout table.
+    /// number is the item's row in the panel's layout table; a right click opens its setup.
     /// </summary>
     public class KeyboardItem : Button
     {
@@ -44,6 +44,17 @@ namespace AlsaVo
             TableLayoutPanel table = Parent as TableLayoutPanel;
             if (table != null && AomUserControl.getStaticThis() != null)
                 AomUserControl.getStaticThis().OnKeyPressed((UInt32)table.GetRow(this));
+        }
+
+        /// <summary>
+        /// A right click opens the key's setup (Aom_setup): bind the key to a program.
+        /// </summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            TableLayoutPanel table = Parent as TableLayoutPanel;
+            if (e.Button == MouseButtons.Right && table != null && AomUserControl.getStaticThis() != null)
+                AomUserControl.getStaticThis().OnkeyRightPress((UInt32)table.GetRow(this));
         }
     }
 }

@@ -84,7 +84,7 @@ namespace AlsaVo
                 if (this._hasChanged || this._redraw)
                 {
                     // A non-zero data pointer takes precedence over uri.
-                    if (this.data.ToInt32() != 0)
+                    if (this.data != IntPtr.Zero)
                     {
                         // The temp file name includes objectid, so each image box writes its own
                         // file; an unknown format falls back to the .png extension.

@@ -301,8 +301,10 @@ namespace AlsaVo
                     {
                         WSVVXManager.C_tabbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_tabbox_t_serial>(data);
                         C_tabbox_t dataToWnd = CopySerialToUnsafe_tabbox(ref s);
-                        Type type = typeof(C_listbox_t);
+                        Type type = typeof(C_tabbox_t);
                         SendMessage_to_WndProc(type, dataToWnd, code, wparam);
+                        // The tab box must not keep the lParam buffer, freed once the send returns.
+                        if (objects.Contains(s.objectid)) ((NOETabBox)objects[s.objectid]).unsafe_item = IntPtr.Zero;
                         // 16 tabs, each with a label and a value, make 32 native buffers for
                         // freeUnsafe_tabbox.
                         freeUnsafe_tabbox(dataToWnd);

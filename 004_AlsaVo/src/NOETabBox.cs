@@ -195,11 +195,10 @@ namespace AlsaVo
                     else if (value > (_viewIndex + (_nbTabToDisplay - 1)))
                         _viewIndex = (byte)(value - (_nbTabToDisplay - 1));
                     _active = value;
-                    // The constructor leaves unsafe_item at IntPtr.Zero, so it must point to a
-                    // live C_tabbox_t before any in-range value is assigned; the native item's
-                    // active field is kept equal to _active.
+                    // While unsafe_item points to a live C_tabbox_t (the engine's, or the
+                    // websocket path's during its send), its active field is kept equal to _active.
                     C_tabbox_t* item = (C_tabbox_t*)unsafe_item.ToPointer();
-                    item->active = value;
+                    if (item != null) item->active = value;
                 }
                 // Set even when the value is out of range and ignored, so a repaint still follows.
                 hasChanged = true;

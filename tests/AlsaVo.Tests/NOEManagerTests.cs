@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Web.Script.Serialization;
 using System.Windows.Forms;
 using AlsaVo;
@@ -96,6 +97,7 @@ namespace AlsaVo.Tests
         {
             form.Invoke(new Action(() => form.Close()));
             ui.Join();
+            Directory.Delete(Path.GetDirectoryName(ini), true);
         }
     }
 
@@ -110,7 +112,7 @@ namespace AlsaVo.Tests
 
         void noe(int code, object s)
         {
-            WSManager.instance().processNoeMessage(new noeCallbackMessage { code = code, wparam = 0, data = new JavaScriptSerializer().Serialize(s) });
+            WSManager.instance().processNoeMessage(new noeCallbackMessage { code = code, wparam = 0, data = s as string ?? new JavaScriptSerializer().Serialize(s) });
             d.run(() => { });
         }
 
@@ -146,6 +148,61 @@ namespace AlsaVo.Tests
 
             noe(73, new C_actionbox_t_serial { objectid = 900, anchorid = NOEManager.CS_OBJECTID });
             Assert.False(NOEManager.objects.Contains((ushort)900));
+        }
+
+        [Fact]
+        public void TabBoxArrowMovesTheTabToThePbxAndWritesNoFreedBuffer()
+        {
+            noe(33, new C_tabbox_t_serial { objectid = 902, anchorid = NOEManager.CS_OBJECTID, grid = 1, y = 1, w = 20, h = 1, visible = true, count = 3,
+                tab1 = new s_tabbox_item_serial { label = "T1", value = "v1" }, tab2 = new s_tabbox_item_serial { label = "T2", value = "v2" }, tab3 = new s_tabbox_item_serial { label = "T3", value = "v3" } });
+            d.squale.events.Clear();
+            bool untouched = true;
+            d.run(() =>
+            {
+                // The lParam buffer of the message is freed; the next block of its size takes its place.
+                IntPtr other = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(C_tabbox_t)));
+                for (int i = 0; i < 32; i++) Marshal.WriteByte(other, i, 0x55);
+                d.noe.OnKeyPressed('\uE112');
+                for (int i = 0; i < 32; i++) untouched &= Marshal.ReadByte(other, i) == 0x55;
+                Marshal.FreeHGlobal(other);
+            });
+            Assert.Equal(1, ((NOETabBox)NOEManager.objects[(ushort)902]).active);
+            Assert.Equal(new[] { NOEManager.OPCODE_EVT_TABBOX + "/902/1/v2/0/21" }, d.squale.events);
+            Assert.True(untouched);
+            noe(79, new C_tabbox_t_serial { objectid = 902, anchorid = NOEManager.CS_OBJECTID });
+        }
+
+        [Fact]
+        public void EveryOtherWidgetKindIsCreatedDrawnSetAndDeleted()
+        {
+            // create, set and delete codes: frame, action list, icon, header, dialog, telephonic,
+            // input, check, date, popup, AOMV, image, timer and slider boxes
+            int[,] kinds = { { 32, 39, 56 }, { 35, 42, 72 }, { 37, 44, 75 }, { 45, 46, 55 }, { 47, 48, 74 }, { 50, 51, 80 }, { 57, 58, 59 },
+                             { 60, 61, 62 }, { 66, 67, 68 }, { 76, 77, 78 }, { 83, 85, 84 }, { 86, 87, 88 }, { 91, 92, 93 }, { 94, 95, 96 } };
+            for (int i = 0; i < kinds.GetLength(0); i++)
+            {
+                ushort id = (ushort)(910 + i);
+                string json = "{\"objectid\":" + id + ",\"anchorid\":" + NOEManager.CS_OBJECTID + ",\"grid\":1,\"y\":1,\"w\":10,\"h\":2,\"visible\":true,\"label\":\"Kind " + i + "\",\"count\":1,\"item1\":{\"label\":\"I\",\"value\":\"V\"}}";
+                noe(kinds[i, 0], json);
+                Assert.True(NOEManager.objects.Contains(id), "created by " + kinds[i, 0]);
+                noe(kinds[i, 1], json);
+                d.run(() => d.noe.Refresh());
+                noe(kinds[i, 2], json);
+                Assert.False(NOEManager.objects.Contains(id), "deleted by " + kinds[i, 2]);
+            }
+        }
+
+        [Fact]
+        public void ListArrowAndEnterSendTheItemToThePbx()
+        {
+            noe(34, new C_listbox_t_serial { objectid = 920, anchorid = NOEManager.CS_OBJECTID, grid = 1, y = 2, w = 20, h = 3, visible = true, count = 2, realcount = 2, active = 0, showactive = true,
+                item1 = new s_listbox_item_serial { label = "Alice", value = "a1", ownership = 1 }, item2 = new s_listbox_item_serial { label = "Bob", value = "b2", ownership = 1 } });
+            d.squale.events.Clear();
+            NOEManager.SendMessage(NOEManager.WndHandle, 0x100, (IntPtr)0x28, IntPtr.Zero); // WM_KEYDOWN Down
+            NOEManager.SendMessage(NOEManager.WndHandle, 0x100, (IntPtr)0x0D, IntPtr.Zero); // Enter
+            // Down reaches the last item of a non-circular list; Enter picks it.
+            Assert.Equal(new[] { NOEManager.OPCODE_EVT_LISTBOX_LAST + "/920/0//0/21", NOEManager.OPCODE_EVT_LISTBOX + "/920/1/b2/0/21" }, d.squale.events);
+            noe(49, new C_listbox_t_serial { objectid = 920, anchorid = NOEManager.CS_OBJECTID });
         }
 
         [Fact]
@@ -204,6 +261,28 @@ namespace AlsaVo.Tests
             noe(54, callerBox(""));
         }
 
+        C_listbox_t_serial infoList(string messages, string missed)
+        {
+            return new C_listbox_t_serial { objectid = NOEManager.INFO_LISTBOX_OBJECTID, anchorid = 0x1303, grid = 1, w = 20, h = 4, visible = true, count = 4, realcount = 4, active = 255,
+                item1 = new s_listbox_item_serial { label = messages }, item2 = new s_listbox_item_serial { label = missed },
+                item3 = new s_listbox_item_serial { label = "Phone: 5012" }, item4 = new s_listbox_item_serial { label = "Name: Bob" } };
+        }
+
+        [Fact]
+        public void InfoListGivesTheCounterAndOwnNumberToTheMainWindow()
+        {
+            Environment.SetEnvironmentVariable("PBX_TYPE", NOEManager.OXE_TYPE);
+            d.window.notes.Clear();
+            noe(32, new C_framebox_t { objectid = 0x1303, anchorid = NOEManager.CS_OBJECTID, grid = 1, w = 20, h = 6, visible = true });
+            noe(34, infoList("2 messages", "3 missed calls"));
+            noe(41, infoList("none", "-2 missed calls")); // not a number: 0; below 0: counts 0
+            Environment.SetEnvironmentVariable("PBX_TYPE", null);
+            Assert.Equal(new[] { "own 5012", "counter 5", "own 5012", "counter 0" }, d.window.notes);
+            Assert.Equal("5012", d.noe.myOwnNumber);
+            noe(49, new C_listbox_t_serial { objectid = NOEManager.INFO_LISTBOX_OBJECTID, anchorid = 0x1303 });
+            noe(56, new C_framebox_t { objectid = 0x1303, anchorid = NOEManager.CS_OBJECTID });
+        }
+
         [Fact]
         public void RingingIconNotifiesTheCallerOnceThenEnds()
         {
@@ -219,14 +298,49 @@ namespace AlsaVo.Tests
             Assert.Equal(new[] { "call 0612", "end" }, d.window.notes);
         }
 
+        void aom10()
+        {
+            if (!AomUserControl.objects.Contains(AomUserControl.AOM10_OBJECTID))
+                noe(101, new AomUserControl.C_AOM_t { objectid = AomUserControl.AOM10_OBJECTID, count = 10, eventmode = 1, items1 = new AomUserControl.Aom_item { type = 1, value = 7 } });
+        }
+
         [Fact]
         public void AddOnModuleKeyPressedAndReleasedToThePbx()
         {
-            var item = new AomUserControl.Aom_item { type = 1, value = 7 };
-            noe(101, new AomUserControl.C_AOM_t { objectid = AomUserControl.AOM10_OBJECTID, count = 10, eventmode = 1, items1 = item });
+            aom10();
             d.squale.events.Clear();
             d.run(() => d.aom.getAssociatedKeyboardItem(0).PerformClick());
             Assert.Equal(new[] { NOEManager.OPCODE_EVT_AOM_KEY_PRESS + "/148/0//7/21", NOEManager.OPCODE_EVT_AOM_KEY_RELEASE + "/148/0//7/21" }, d.squale.events);
+        }
+
+        [Fact]
+        public void AddOnModuleKeyBoundToAProgramByRightClickLaunchesIt()
+        {
+            aom10();
+            string dir = Path.GetDirectoryName(d.ini), prog = Path.Combine(dir, "prog.sh"), mark = Path.Combine(dir, "launched");
+            File.WriteAllText(prog, "#!/bin/sh\ntouch " + mark + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + prog).WaitForExit();
+            IntPtr key = IntPtr.Zero;
+            d.run(() => key = d.aom.getAssociatedKeyboardItem(1).Handle);
+            NOEManager.PostMessage(key, 0x205, IntPtr.Zero, IntPtr.Zero); // WM_RBUTTONUP
+            Form setup = null;
+            for (int i = 0; i < 100 && setup == null; i++, System.Threading.Thread.Sleep(50))
+                d.run(() => { foreach (Form f in Application.OpenForms) if (f is Aom_setup) setup = f; });
+            Assert.NotNull(setup);
+            d.run(() =>
+            {
+                ((CheckBox)setup.Controls["check_aom"]).Checked = true;
+                setup.Controls["name_application"].Text = prog;
+                ((Button)setup.Controls["ok_button"]).PerformClick();
+            });
+            Assert.Equal("0", new IniFile(d.ini).IniReadValue("AOM10", "button_aom1", ""));
+            Assert.Equal(prog, new IniFile(d.ini).IniReadValue("AOM10", "button_app1", ""));
+
+            d.squale.events.Clear();
+            d.run(() => d.aom.getAssociatedKeyboardItem(1).PerformClick());
+            for (int i = 0; i < 100 && !File.Exists(mark); i++) System.Threading.Thread.Sleep(50);
+            Assert.True(File.Exists(mark));
+            Assert.Empty(d.squale.events);
         }
 
         [Fact]
