@@ -12,10 +12,11 @@
 #include <stdint.h>
 #include <strings.h>
 
-#define API(X) X(get_root_domain) X(thread_attach) X(image_loaded) X(class_from_name) \
+#define API(X) X(get_root_domain) X(image_loaded) X(class_from_name) \
 	X(class_get_method_from_name) X(runtime_invoke) X(object_unbox) X(string_to_utf8) X(free) \
 	X(value_box) X(array_new) X(get_object_class) X(get_intptr_class) X(array_addr_with_size) \
-	X(gc_wbarrier_set_arrayref) X(method_get_object) X(type_get_object) X(class_get_type) X(get_corlib)
+	X(gc_wbarrier_set_arrayref) X(method_get_object) X(type_get_object) X(class_get_type) X(get_corlib) \
+	X(threads_attach_coop) X(threads_detach_coop)
 #define DECL(n) static void *(*n)();
 API(DECL)
 
@@ -31,7 +32,7 @@ static void *method(const char *ns, const char *cls, const char *name, int n)
 
 /* Attaches the calling thread to Mono (first of all: the embedding API needs it) and looks the
  * Windows Forms members up once Windows Forms is loaded. */
-static int ready(void)
+static int ready(void **st)
 {
 	pthread_mutex_lock(&lock);
 	if (!dom) {
@@ -43,7 +44,8 @@ out:
 	pthread_mutex_unlock(&lock);
 	if (!dom)
 		return 0;
-	thread_attach(dom);
+	st[1] = threads_attach_coop(dom, st);
+	st[2] = st;
 	pthread_mutex_lock(&lock);
 	if (!m_mkdelegate && (img = image_loaded("System.Windows.Forms"))) {
 		c_msg = class_from_name(img, "System.Windows.Forms", "Msg");
@@ -68,6 +70,17 @@ out:
 	return m_mkdelegate != 0;
 }
 
+/* ready and done bracket each call, as Mono's own native-to-managed wrappers do: the thread (new,
+ * or a P/Invoke caller in GC-safe state) is attached and GC-unsafe in between, and afterwards back
+ * as it was; st (on the caller's stack) holds the cookie, the former domain and "entered". done
+ * gives back r, worked out before it is called. */
+static intptr_t done(void **st, intptr_t r)
+{
+	if (st[2])
+		threads_detach_coop(st[1], st);
+	return r;
+}
+
 /* Runs a managed method; NULL when it throws. */
 static void *call(void *m, void *obj, void **args)
 {
@@ -83,8 +96,9 @@ static intptr_t unbox_ptr(void *o)
 intptr_t SendMessage(void *hWnd, unsigned int Msg, intptr_t wParam, intptr_t lParam)
 {
 	void *args[] = { &hWnd, &Msg, &wParam, &lParam }, *ctl, *req;
-	if (!ready())
-		return 0;
+	void *st[3] = { 0 };
+	if (!ready(st))
+		return done(st, 0);
 	ctl = call(m_from, 0, args);
 	req = ctl ? call(m_invreq, ctl, 0) : 0;
 	if (req && *(char *)object_unbox(req)) {
@@ -97,17 +111,18 @@ intptr_t SendMessage(void *hWnd, unsigned int Msg, intptr_t wParam, intptr_t lPa
 			gc_wbarrier_set_arrayref(arr, array_addr_with_size(arr, (int)sizeof(void *), i), box[i]);
 		del = call(m_mkdelegate, 0, mk);
 		void *inv[] = { del, arr };
-		return del ? unbox_ptr(call(m_invoke, ctl, inv)) : 0;
+		return done(st, del ? unbox_ptr(call(m_invoke, ctl, inv)) : 0);
 	}
-	return unbox_ptr(call(m_send, 0, args));
+	return done(st, unbox_ptr(call(m_send, 0, args)));
 }
 
 intptr_t PostMessage(void *hWnd, unsigned int Msg, intptr_t wParam, intptr_t lParam)
 {
 	void *args[] = { &hWnd, &Msg, &wParam, &lParam }, *r;
-	if (!ready() || !(r = call(m_post, 0, args)))
-		return 0;
-	return *(char *)object_unbox(r);
+	void *st[3] = { 0 };
+	if (!ready(st) || !(r = call(m_post, 0, args)))
+		return done(st, 0);
+	return done(st, *(char *)object_unbox(r));
 }
 
 /* The class name is not looked at (Windows class names do not exist here): with no title, nothing
@@ -115,9 +130,10 @@ intptr_t PostMessage(void *hWnd, unsigned int Msg, intptr_t wParam, intptr_t lPa
 intptr_t FindWindow(const char *lpClassName, const char *lpWindowName)
 {
 	void *forms, *form, *text;
+	void *st[3] = { 0 };
 	intptr_t found = 0;
-	if (!lpWindowName || !ready() || !(forms = call(m_forms, 0, 0)))
-		return 0;
+	if (!lpWindowName || !ready(st) || !(forms = call(m_forms, 0, 0)))
+		return done(st, 0);
 	for (int i = 0, n = *(int *)object_unbox(call(m_count, forms, 0)); i < n && !found; i++) {
 		void *arg[] = { &i };
 		if (!(form = call(m_item, forms, arg)) || !(text = call(m_text, form, 0)))
@@ -127,18 +143,20 @@ intptr_t FindWindow(const char *lpClassName, const char *lpWindowName)
 			found = unbox_ptr(call(m_handle, form, 0));
 		free(s);
 	}
-	return found;
+	return done(st, found);
 }
 
 int IsWindow(void *hWnd)
 {
 	void *args[] = { &hWnd };
-	return ready() && call(m_hwnd, 0, args) != 0;
+	void *st[3] = { 0 };
+	return done(st, ready(st) && call(m_hwnd, 0, args) != 0);
 }
 
 intptr_t GetForegroundWindow(void)
 {
-	return ready() ? unbox_ptr(call(m_active, 0, 0)) : 0;
+	void *st[3] = { 0 };
+	return done(st, ready(st) ? unbox_ptr(call(m_active, 0, 0)) : 0);
 }
 
 /* No window menus here. */
