@@ -125,3 +125,18 @@ public class VVXServerTests : IClassFixture<VVXServerTests.Server>
         }
     }
 }
+
+// The start's version setup: the program's version and the OS name in the environment, where the
+// native libraries read them too.
+public class VersionSetupTests
+{
+    [Fact]
+    public void VersionsOfTheProgramAndTheOsGoIntoTheEnvironment()
+    {
+        VVXServer.VVXServerApp.setOSandTALVARIAVersion();
+        string[] v = System.Diagnostics.FileVersionInfo.GetVersionInfo(typeof(VVXServer.VVXServerApp).Assembly.Location).FileVersion.Split('.');
+        Assert.Equal(v[0] + v[1] + v[2].PadLeft(2, '0'), System.Environment.GetEnvironmentVariable("TALVARIA_VERSION"));
+        string os = System.Array.Find(System.IO.File.ReadAllLines("/etc/os-release"), l => l.StartsWith("PRETTY_NAME="));
+        Assert.Equal(os.Substring(12).Trim('"'), System.Environment.GetEnvironmentVariable("OS_VERSION"));
+    }
+}
