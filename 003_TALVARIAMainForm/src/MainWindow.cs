@@ -348,6 +348,11 @@ namespace TALVARIAMainForm
 
         private void notify(string text)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new Action(() => notify(text)));
+                return;
+            }
             log.Info("notification: " + text);
             labelNotification.Text = text;
             if (trayIcon.Visible)

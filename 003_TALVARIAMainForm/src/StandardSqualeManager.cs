@@ -331,8 +331,14 @@ namespace TALVARIAMainForm
         {
         }
 
+        /// <summary>
+        /// Ends the native instance and its thread (under Mono a native thread that has called back
+        /// would otherwise keep the process from exiting).
+        /// </summary>
         public override void deleteInterface()
         {
+            pcmm_delete(myPcmm);
+            myPcmm = IntPtr.Zero;
         }
 
         public override bool connect(string local_ip_address, string cpu, string tftp, string mac, bool protectedmode)

@@ -28,6 +28,7 @@ namespace TALVARIAMainForm
         private Timer cadenceTimer = new Timer();
         private int cadenceStep;
         private int connectionAttempts;
+        private bool stopped;
         public CallData lastRestCall;
 
         public static TALVARIAMainController instance()
@@ -85,10 +86,12 @@ namespace TALVARIAMainForm
 
         /// <summary>
         /// The MAC and IP addresses of this machine go to the engine, then it connects to the
-        /// configured PBX.
+        /// configured PBX. In VDI mode this comes on the websocket's thread.
         /// </summary>
         public void reconnectToConfiguredPbx()
         {
+            if (onMainThread(reconnectToConfiguredPbx))
+                return;
             TALVARIAMainConfiguration configuration = TALVARIAMainConfiguration.instance();
             string mac = MacIdManager.macId(0);
             string pseudoMac = MacIdManager.macId(configuration.sharedMode);
@@ -102,6 +105,8 @@ namespace TALVARIAMainForm
 
         public void restartIpDesktopSoftphone()
         {
+            if (onMainThread(restartIpDesktopSoftphone))
+                return;
             log.Info("restartIpDesktopSoftphone");
             squaleManager.disconnect(false);
             reconnectToConfiguredPbx();
@@ -110,6 +115,10 @@ namespace TALVARIAMainForm
         public void cleanStopOfApplication(bool exitApplication)
         {
             log.Info("cleanStopOfApplication " + exitApplication);
+            // Exit closes the window, which asks for a clean stop again.
+            if (stopped)
+                return;
+            stopped = true;
             stopRinging();
             NetworkDetectionManager.stopDetectingChanges();
             squaleManager.disconnect(false);
@@ -120,10 +129,13 @@ namespace TALVARIAMainForm
 
         /// <summary>
         /// Runs fn on the main window's thread and waits for it, so that the engine's pointers stay
-        /// valid while the window reads them.
+        /// valid while the window reads them. Once the application stops, the engine's late
+        /// callbacks are dropped (true), the window being gone.
         /// </summary>
         private bool onMainThread(Action fn)
         {
+            if (stopped)
+                return true;
             if (mainTALVARIAWindow == null || !mainTALVARIAWindow.InvokeRequired)
                 return false;
             mainTALVARIAWindow.Invoke(fn);
