@@ -396,12 +396,17 @@ namespace AlsaVo
         }
 
         /// <summary>
-        /// Draws the changed parts of the screen into the buffer, then the buffer on the control.
+        /// Draws the screen into the buffer, then the buffer on the control.
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
+            // Each paint draws the whole screen again: the background first, so that a widget's
+            // old content does not stay under its new one.
             lock (thisLock)
+            {
+                screen.redraw = true;
                 screen.paint(buffGraphics);
+            }
             e.Graphics.DrawImage(buffImage, 0, 0);
             base.OnPaint(e);
         }
