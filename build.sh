@@ -36,8 +36,7 @@ set +e
 mono "$runner" $tests -noshadow -parallel none | tee out/test.log
 rc=${PIPESTATUS[0]}
 set -e
-total=$(sed -n 's/.*GRAND TOTAL: *\([0-9]*\) *\([0-9]*\) *\([0-9]*\).*/\1 \2 \3/p' out/test.log)
-[ -n "$total" ] || total=$(sed -n 's/.*Total: *\([0-9]*\), Errors: [0-9]*, Failed: *\([0-9]*\), Skipped: *\([0-9]*\).*/\1 \2 \3/p' out/test.log | head -1)
-set -- ${total:-0 0 0}
-echo "$(( $1 - $2 - $3 )) passed, $2 failed"
+# Totals over the assemblies' summary lines: "Total: T, Errors: E, Failed: F, Skipped: S".
+sed -n 's/.*Total: *\([0-9]*\), Errors: *\([0-9]*\), Failed: *\([0-9]*\), Skipped: *\([0-9]*\).*/\1 \2 \3 \4/p' out/test.log |
+  awk '{ t += $1; f += $2 + $3; s += $4 } END { print t - f - s " passed, " f " failed" }'
 exit $rc

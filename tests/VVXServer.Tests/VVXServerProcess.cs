@@ -90,9 +90,22 @@ public class VVXServerProcess : IDisposable
         }
     }
 
-    public Client Connect()
+    /// <summary>
+    /// A client session; as the only one, it waits until the server has let the previous test's
+    /// session go (a session opened before that is refused).
+    /// </summary>
+    public Client Connect(bool only = true)
     {
-        return new Client("ws://127.0.0.1:" + wsPort + "/PcmmAction");
+        Client c = new Client("ws://127.0.0.1:" + wsPort + "/PcmmAction");
+        for (int i = 0; only && i < 20; i++)
+        {
+            Thread.Sleep(200);
+            if (c.closed == null)
+                break;
+            c.Dispose();
+            c = new Client("ws://127.0.0.1:" + wsPort + "/PcmmAction");
+        }
+        return c;
     }
 
     public static void WaitUntil(Func<bool> condition, int seconds)

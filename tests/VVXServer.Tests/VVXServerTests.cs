@@ -28,7 +28,7 @@ public class VVXServerTests : IClassFixture<VVXServerTests.Server>
     public void OneSessionOnlyAndUnknownCommandsIgnored()
     {
         using (var first = server.Connect())
-        using (var second = server.Connect())
+        using (var second = server.Connect(false))
         {
             VVXServerProcess.WaitUntil(() => second.closed != null, 10);
             Assert.Equal("One session max", second.closed.Reason);
