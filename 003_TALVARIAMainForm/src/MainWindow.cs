@@ -93,6 +93,8 @@ namespace TALVARIAMainForm
             ClientSize = new Size(Math.Max(noeManager.Width, 340) + (aomUserControl.Visible ? aomUserControl.Width + 4 : 0), buttons.Bottom + 64);
 
             mainMenu.Items.Add("Settings", null, (s, e) => openSettings());
+            mainMenu.Items.Add("Audio settings", null, (s, e) => TALVARIAMainController.instance().squaleManager.displayAudioSettingsForm());
+            mainMenu.Items.Add("Restart", null, (s, e) => TALVARIAMainController.instance().squaleManager.SendRestart());
             mainMenu.Items.Add("Exit", null, (s, e) => TALVARIAMainController.instance().cleanStopOfApplication(exitApplication: true));
             trayIcon.Text = Text;
             trayIcon.ContextMenuStrip = mainMenu;
