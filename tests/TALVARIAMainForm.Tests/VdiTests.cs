@@ -32,6 +32,8 @@ namespace TALVARIAMainForm.Tests
                     long end = mark;
                     VVXServerProcess.WaitUntil(() =>
                     {
+                        if (!File.Exists(log))
+                            return false;
                         using (FileStream s = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                         {
                             s.Position = mark;
