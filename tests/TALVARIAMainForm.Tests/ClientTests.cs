@@ -44,7 +44,7 @@ namespace TALVARIAMainForm.Tests
             thread.IsBackground = true;
             thread.Start();
             started.WaitOne();
-            WaitFor(() => controller.talvariaModel.generalState == talvariaGeneralState.IDLE);
+            WaitFor(() => controller.talvariaModel.generalState == talvariaGeneralState.IDLE && NOEManager.objects.Contains((ushort)0x1006));
         }
 
         public T Ui<T>(Func<T> fn)
