@@ -52,7 +52,7 @@ namespace VVXServer
             log.Info("RestartServer");
             trayIcon.Visible = false;
             WSManager.instance().stopWSManager();
-            VVXServerApp.serviceListener.Close();
+            VVXServerApp.serviceListener?.Close();
             Application.Restart();
         }
 

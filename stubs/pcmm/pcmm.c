@@ -132,8 +132,9 @@ static int post(pcmm *p, int kind, uint8_t opcode, int16_t objid, uint8_t index)
     return ok;
 }
 
-static void status(pcmm *p, int code, void *param) { if (p->status_cb) p->status_cb(code, param); }
-static void noe(pcmm *p, int code, void *param) { if (p->noe_cb) p->noe_cb(code, param, 0); }
+/* Each callback pointer is read once: pcmm_delete may clear it meanwhile. */
+static void status(pcmm *p, int code, void *param) { status_cb_t cb = p->status_cb; if (cb) cb(code, param); }
+static void noe(pcmm *p, int code, void *param) { noe_cb_t cb = p->noe_cb; if (cb) cb(code, param, 0); }
 
 static void send_leds(pcmm *p)
 {
@@ -402,13 +403,13 @@ int pcmm_is_microphone_muted(pcmm *p) { return p->muted; }
 int pcmm_test_microphone(pcmm *p, int start_test, const unsigned char *deviceName)
 {
     (void)p; (void)start_test; (void)deviceName;
-    return 1;
+    return 0; /* no audio device to test on this host */
 }
 
 int pcmm_test_speaker(pcmm *p, int start_test, const unsigned char *deviceName, const unsigned char *soundPath)
 {
     (void)p; (void)start_test; (void)deviceName; (void)soundPath;
-    return 1;
+    return 0; /* no audio device to test on this host */
 }
 
 int pcmm_load_audio_properties(pcmm *p, const char *fileName)

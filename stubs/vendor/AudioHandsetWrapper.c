@@ -28,7 +28,6 @@
 #define MM_AUDIO_HANDSET_ON_MUTE 951
 #define MM_AUDIO_HANDSET_ON_HOOK 952
 
-typedef intptr_t (*post_fn)(void *, unsigned int, intptr_t, intptr_t);
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static char fifo[4096];
@@ -37,28 +36,7 @@ static void *capture_wnd;
 static pthread_t watcher;
 static int talking, speaker, ringing, mute;
 
-/* PostMessageW of libuser32.so: the copy beside this library, else one the loader finds. */
-static post_fn find_post(void)
-{
-    static post_fn fn;
-    Dl_info info;
-    char path[4096];
-    void *h = NULL;
-    if (fn)
-        return fn;
-    if (dladdr((void *)find_post, &info) && info.dli_fname && strlen(info.dli_fname) < sizeof path - 16) {
-        char *slash;
-        strcpy(path, info.dli_fname);
-        slash = strrchr(path, '/');
-        strcpy(slash ? slash + 1 : path, "libuser32.so");
-        h = dlopen(path, RTLD_NOW);
-    }
-    if (!h)
-        h = dlopen("libuser32.so", RTLD_NOW);
-    if (h)
-        fn = (post_fn)dlsym(h, "PostMessageW");
-    return fn;
-}
+#include "find_post.h"
 
 static void write_state(void)
 {
