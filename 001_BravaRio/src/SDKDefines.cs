@@ -214,6 +214,8 @@ namespace PeltezaLogManager
             }
             lock (this)
             {
+                // The folder of the file is made when missing, as for the exception log.
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_hStrLogFileName)));
                 File.AppendAllText(m_hStrLogFileName, string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} {1}: {2}{3}",
                                    DateTime.Now, f_eLogType, f_hStrMessage, Environment.NewLine));
             }

@@ -277,9 +277,9 @@ namespace BravaRio.Tests
         }
 
         [Fact]
-        public void P1_4_LoggingOnAndOff()
+        public void P1_4_LoggingOnAndOffIntoAFolderNotYetMade()
         {
-            string l_hStrLog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".log");
+            string l_hStrLog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "SDK.log");
             using (Softphone l_hSP = new Softphone(m_hCore.Port).Register("SP-Logging"))
             {
                 l_hSP.Ack(new CReqEnableLogging { m_hStrSoftPhoneId = l_hSP.SFID, m_hStrRequestId = l_hSP.ReqID(), m_hStrLogFileName = l_hStrLog }, "AckEnableLogging");
@@ -289,7 +289,7 @@ namespace BravaRio.Tests
                 l_hSP.LogIn();
                 Assert.Equal(l_nSize, new FileInfo(l_hStrLog).Length);
             }
-            File.Delete(l_hStrLog);
+            Directory.Delete(Path.GetDirectoryName(l_hStrLog), true);
         }
 
         [Fact]
