@@ -247,11 +247,19 @@ namespace VVXService
                 IPEndPoint localEndPoint = new IPEndPoint(ipAddress, Socket_Port);
                 // Create a TCP/IP socket.  
                 Socket sender = new Socket(ipAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                // A hung VVXServer must not hold a check past the next 5 s tick: connect and
+                // receive give up after 2 s each, which counts as SR_NOK.
+                sender.ReceiveTimeout = 2000;
 
                 // Connect the socket to the remote endpoint. Catch any errors.  
                 try
                 {
-                    sender.Connect(localEndPoint);               
+                    IAsyncResult connecting = sender.BeginConnect(localEndPoint, null, null);
+                    if (!connecting.AsyncWaitHandle.WaitOne(2000))
+                    {
+                        throw new SocketException((int)SocketError.TimedOut);
+                    }
+                    sender.EndConnect(connecting);
 
                     // Encode the data string into a byte array.  
                     byte[] msg = Encoding.ASCII.GetBytes(message);

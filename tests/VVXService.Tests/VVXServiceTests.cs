@@ -12,6 +12,8 @@ public class VVXServiceTests : IDisposable
 {
     static readonly string outDir = Path.GetDirectoryName(typeof(VVXServiceTests).Assembly.Location);
     static readonly string serviceDir = Path.Combine(outDir, "VVXService");
+    static readonly int port = int.Parse(System.Xml.Linq.XDocument.Load(Path.Combine(outDir, "VVXServer.exe.config")).Descendants("setting")
+        .First(s => (string)s.Attribute("name") == "serviceSocketPort").Value);
     readonly string lockFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lock");
     Process service;
 
@@ -69,8 +71,6 @@ public class VVXServiceTests : IDisposable
     public void KillsVVXServerThatKeepsFailingTheHealthCheck()
     {
         // The watchdog port is taken, so VVXServer cannot answer; each check gets a reset.
-        int port = int.Parse(System.Xml.Linq.XDocument.Load(Path.Combine(outDir, "VVXServer.exe.config")).Descendants("setting")
-            .First(s => (string)s.Attribute("name") == "serviceSocketPort").Value);
         TcpListener listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         Thread resetter = new Thread(() =>
@@ -97,5 +97,25 @@ public class VVXServiceTests : IDisposable
             StopService();
         }
         finally { listener.Stop(); }
+    }
+
+    // VVXServer listens on the watchdog port, then hangs (SIGSTOP): checks and stop must not wait for it.
+    static int Hang()
+    {
+        Assert.True(WaitFor(() => File.ReadAllText("/proc/net/tcp").Contains(string.Format("0100007F:{0:X4} 00000000:0000 0A", port)), 30), "no watchdog");
+        int id = Servers().Single();
+        Process.Start("kill", "-STOP " + id).WaitForExit();
+        return id;
+    }
+
+    [Fact]
+    public void KillsAHungVVXServerAndStopsPromptly()
+    {
+        StartService();
+        int hung = Hang();
+        Assert.True(WaitFor(() => !Servers().Contains(hung), 20), "hung VVXServer not killed");
+        Hang();
+        StopService();
+        Assert.Empty(Servers());
     }
 }
