@@ -969,13 +969,15 @@ namespace AlsaVo
 		
 		/// <summary>
 		/// An exception from painting is written to the console and swallowed, so it never reaches
-		/// the code that sent the widget update.
+		/// the code that sent the widget update. Each refresh draws the whole screen again: the
+		/// background first, so that a widget's old content does not stay under its new one.
 		/// </summary>
 		public override void Refresh()
         {
             trace.add_trace("Trace lock: test refresh");
             try
             {
+                screen.redraw = true;
                 base.Refresh();
             }
             catch (Exception e)

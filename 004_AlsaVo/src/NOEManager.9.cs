@@ -395,18 +395,22 @@ namespace AlsaVo
             timerIcon.Stop();
         }
 
+        bool painting;
+
         /// <summary>
         /// Draws the screen into the buffer, then the buffer on the control.
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
-            // Each paint draws the whole screen again: the background first, so that a widget's
-            // old content does not stay under its new one.
+            // A paint begun inside another (Mono paints the transparent panel1, and so this
+            // control, at once when hide_if_inside hides a label) only draws the buffer.
             lock (thisLock)
-            {
-                screen.redraw = true;
-                screen.paint(buffGraphics);
-            }
+                if (!painting)
+                {
+                    painting = true;
+                    screen.paint(buffGraphics);
+                    painting = false;
+                }
             e.Graphics.DrawImage(buffImage, 0, 0);
             base.OnPaint(e);
         }
@@ -419,6 +423,15 @@ namespace AlsaVo
             if (!screen.propagateCodeEvt(key))
                 UaLink.sendNotifAndSetTickCount(opcodeKey, 0, 0, Encoding.UTF8.GetBytes(key.ToString()), 0, context.getRoutingCode());
             Refresh();
+        }
+
+        /// <summary>
+        /// The arrows and Enter are the phone's navigation keys, not the dialog keys of the form.
+        /// </summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            return keyData == Keys.Up || keyData == Keys.Down || keyData == Keys.Left || keyData == Keys.Right
+                || keyData == Keys.Enter || base.IsInputKey(keyData);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
