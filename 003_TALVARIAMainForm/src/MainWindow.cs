@@ -51,11 +51,13 @@ namespace TALVARIAMainForm
             aomUserControl = new AomUserControl();
             TableLayoutPanel aomTable = new TableLayoutPanel();
             aomTable.Dock = DockStyle.Fill;
+            aomTable.AutoScroll = true;
             aomUserControl.Controls.Add(aomTable);
             aomUserControl.setTableLayoutPanel(aomTable);
             if (configuration.aom1type < (int)aomTypes.AOMNONE)
                 aomUserControl.set_Aom_type((byte)configuration.aom1type);
             aomUserControl.Location = new Point(noeManager.Right + 4, 0);
+            aomUserControl.Size = new Size(AomUserControl.width_aomel + 6 + SystemInformation.VerticalScrollBarWidth, noeManager.Height);
             aomUserControl.Visible = configuration.getNbConfiguredAoms() > 0;
             Controls.Add(aomUserControl);
 
@@ -90,7 +92,11 @@ namespace TALVARIAMainForm
             Controls.Add(labelNumber);
             Controls.Add(labelCounter);
             Controls.Add(labelNotification);
-            ClientSize = new Size(Math.Max(noeManager.Width, 340) + (aomUserControl.Visible ? aomUserControl.Width + 4 : 0), buttons.Bottom + 64);
+            // The window is as wide as the add-on module panel needs while the panel shows (its
+            // Visible is false until the window shows).
+            EventHandler fitAom = (s, e) => ClientSize = new Size(Math.Max(noeManager.Width, 340) + (aomUserControl.Visible ? aomUserControl.Width + 4 : 0), buttons.Bottom + 64);
+            fitAom(null, null);
+            aomUserControl.VisibleChanged += fitAom;
 
             mainMenu.Items.Add("Settings", null, (s, e) => openSettings());
             mainMenu.Items.Add("Audio settings", null, (s, e) => TALVARIAMainController.instance().squaleManager.displayAudioSettingsForm());

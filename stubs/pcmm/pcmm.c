@@ -5,7 +5,8 @@
  * thread: link states through the status callback (codes of pcmmCbMessagesCodes, 006
  * mgt.bridge.cs), then a home screen, the LEDs and the terminal as NOE messages through the NOE
  * parser callback (codes of callback_code, 006 callback_code.cs; the pointer is the native
- * struct the program reads, in the natural C layout of its C_*_t declarations). Events given to
+ * struct the program reads, in the natural C layout of its C_*_t declarations), and the pages of
+ * the add-on modules of the type and number the program configures. Events given to
  * pcmm_noe_snd_notify are answered the plainest way the screen allows.
  */
 #include <pthread.h>
@@ -24,9 +25,15 @@ enum { UA_LINK_UP = 8, UA_LINK_DOWN = 9, UA_REGISTERING_MODE = 17, UA_AUDIO_IDLE
 /* callback_code */
 enum { NOE_MSG_CREATE_ACTIONBOX = 31, NOE_MSG_CREATE_FRAMEBOX = 32, NOE_MSG_CREATE_LISTBOX = 34,
        NOE_MSG_CREATE_TEXTBOX = 36, NOE_MSG_SET_TEXTBOX = 43, NOE_MSG_CREATE_DATEBOX = 66,
-       NOE_MSG_SET_DATE = 70, NOE_MSG_SET_LED = 89, NOE_MSG_SET_SCREEN = 104, NOE_MSG_SET_TERMINAL = 109 };
+       NOE_MSG_SET_DATE = 70, NOE_MSG_SET_LED = 89, NOE_MSG_CREATE_AOMEL = 98, NOE_MSG_CREATE_AOM = 101,
+       NOE_MSG_SET_SCREEN = 104, NOE_MSG_CREATE_AOM40 = 105, NOE_MSG_SET_TERMINAL = 109 };
 /* event opcodes (NOEManager.OPCODE_EVT_*) */
-enum { EVT_ONHOOK = 6, EVT_OFFHOOK = 7, EVT_LISTBOX = 129, EVT_ACTIONBOX = 133 };
+enum { EVT_ONHOOK = 6, EVT_OFFHOOK = 7, EVT_LISTBOX = 129, EVT_ACTIONBOX = 133, EVT_AOM_KEY_PRESS = 146,
+       EVT_AOM_KEY_RELEASE = 149 };
+/* add-on modules: the aom_type values (AomUserControl.AOM_TYPE; 3 none), at most three pages; the
+ * first module of each type has AomUserControl's object id (AOM10_OBJECTID...), the next ones 3 on */
+enum { AOM10, AOM40, AOMEL, MAX_AOMS = 3, AOMEL_KEYS = 14 };
+static const int aom_keys[] = { 10, 40, AOMEL_KEYS }, aom_first_id[] = { 148, 149, 147 };
 /* object ids: the program's own (NOEManager) and those of the home screen served here */
 enum { TERMINAL_ID = 1, LEDS_ID = 5, SCREEN_ID = 6, DATE_ID = 7,
        HOME_FRAME = 0x1000, HOME_DATEBOX, HOME_TEXT, HOME_LIST, HOME_ACTION };
@@ -48,6 +55,15 @@ typedef struct { BOX_HEADER; uint8_t fontid, padding_1; uint16_t icon; const cha
 typedef struct { BOX_HEADER; uint8_t fontid, halign, valign, padding_1; uint16_t icon, padding_2;
                  const char *label, *append; uint8_t mode; } C_textbox_t;
 typedef struct { uint16_t objectid; uint8_t onoff, count; struct { uint8_t mode, color; } item[6]; } C_leds_t;
+/* C_AOM_t (AOM10, the first 10 items) and C_AOM40_t; C_AOMEL_t */
+typedef struct { uint8_t type, padding1; uint16_t icon; uint32_t value; uint8_t ownership, padding2;
+                 uint16_t padding3; } s_aom_item;
+typedef struct { uint16_t objectid; uint8_t address, all_icons_off, contrast, eventmode, count, padding1;
+                 s_aom_item item[40]; } C_AOM_t;
+typedef struct { uint8_t type, padding1; uint16_t icon; const char *label; uint32_t value; uint8_t ownership,
+                 padding2; uint16_t padding3; } s_aomel_item;
+typedef struct { uint16_t objectid; uint8_t address, all_icons_off, all_labels_off, contrast, eventmode, count;
+                 s_aomel_item item[AOMEL_KEYS]; } C_AOMEL_t;
 typedef struct { uint16_t objectid; uint8_t reset_mode; uint16_t mtu; uint8_t negative_ack, CS_idle_state,
                  PS_idle_state; uint16_t session_timeout; uint8_t link_type, term_type; int64_t serialnum;
                  uint32_t serialnum_size; int64_t hardversion; uint32_t hardversion_size; int64_t softversion;
@@ -59,6 +75,7 @@ _Static_assert(sizeof(C_date_t) == (P64 ? 48 : 28), "C_date_t");
 _Static_assert(sizeof(C_actionbox_t) == (P64 ? 40 : 28), "C_actionbox_t");
 _Static_assert(sizeof(C_textbox_t) == (P64 ? 48 : 32), "C_textbox_t");
 _Static_assert(sizeof(C_leds_t) == 16 && sizeof(C_terminal_t) == 80, "C_leds_t, C_terminal_t");
+_Static_assert(sizeof(C_AOM_t) == 488 && sizeof(C_AOMEL_t) == (P64 ? 344 : 232), "C_AOM40_t, C_AOMEL_t");
 
 static const char *list_labels[] = { "Voicemail", "Directory", "Call log", "Settings" };
 static const char *list_values[] = { "1", "2", "3", "4" };
@@ -99,7 +116,9 @@ typedef struct pcmm {
     C_actionbox_t action[NACTION];
     C_leds_t leds;
     C_terminal_t terminal;
-    char date_text[2][2][48], text_label[128];
+    C_AOM_t aom[MAX_AOMS];
+    C_AOMEL_t aomel[MAX_AOMS];
+    char date_text[2][2][48], text_label[128], aom_label[MAX_AOMS][AOMEL_KEYS][16];
 } pcmm;
 
 static void put(char *dst, size_t n, const char *src) { snprintf(dst, n, "%s", src ? src : ""); }
@@ -200,9 +219,37 @@ static void home_screen(pcmm *p)
     noe(p, NOE_MSG_SET_TERMINAL, &p->terminal);
 }
 
+/* The add-on module pages: NB_AOMS modules (the program's environment) of the type it gave. */
+static void aom_pages(pcmm *p)
+{
+    const char *nb = getenv("NB_AOMS");
+    int m, i, n = nb ? atoi(nb) : 0;
+
+    for (m = 0; m < n && m < MAX_AOMS && p->aom_type <= AOMEL; m++) {
+        uint16_t id = (uint16_t)(aom_first_id[p->aom_type] + 3 * m);
+        if (p->aom_type == AOMEL) {
+            p->aomel[m] = (C_AOMEL_t){ .objectid = id, .address = (uint8_t)m, .eventmode = 1, .count = AOMEL_KEYS };
+            for (i = 0; i < AOMEL_KEYS; i++) {
+                snprintf(p->aom_label[m][i], sizeof p->aom_label[m][i], "AOM %d key %d", m + 1, i + 1);
+                p->aomel[m].item[i] = (s_aomel_item){ .label = p->aom_label[m][i], .value = (uint32_t)i + 1 };
+            }
+            noe(p, NOE_MSG_CREATE_AOMEL, &p->aomel[m]);
+        } else {
+            p->aom[m] = (C_AOM_t){ .objectid = id, .address = (uint8_t)m, .eventmode = 1,
+                                   .count = (uint8_t)aom_keys[p->aom_type] };
+            for (i = 0; i < aom_keys[p->aom_type]; i++)
+                p->aom[m].item[i].value = (uint32_t)i + 1;
+            noe(p, p->aom_type == AOM10 ? NOE_MSG_CREATE_AOM : NOE_MSG_CREATE_AOM40, &p->aom[m]);
+        }
+    }
+}
+
 /* The PBX's answer to an event of the program. */
 static void answer(pcmm *p, const event_t *ev)
 {
+    int m = p->aom_type <= AOMEL ? (ev->objid - aom_first_id[p->aom_type]) / 3 : -1;
+    char key[32];
+
     if (ev->opcode == EVT_LISTBOX && ev->objid == HOME_LIST && ev->index < NLIST) {
         set_text(p, "Chosen: ", list_labels[ev->index]);
     } else if (ev->opcode == EVT_ACTIONBOX && ev->objid >= HOME_ACTION && ev->objid < HOME_ACTION + NACTION) {
@@ -216,6 +263,10 @@ static void answer(pcmm *p, const event_t *ev)
         status(p, UA_STOP_RTP, NULL);
         status(p, UA_AUDIO_IDLE, NULL);
         set_text(p, "Line closed", NULL);
+    } else if ((ev->opcode == EVT_AOM_KEY_PRESS || ev->opcode == EVT_AOM_KEY_RELEASE) && m >= 0 && m < MAX_AOMS
+               && ev->objid == aom_first_id[p->aom_type] + 3 * m && ev->index >= 1 && ev->index <= aom_keys[p->aom_type]) {
+        snprintf(key, sizeof key, "AOM %d key %d", m + 1, ev->index);
+        set_text(p, ev->opcode == EVT_AOM_KEY_PRESS ? "Pressed: " : "Released: ", key);
     }
 }
 
@@ -230,6 +281,7 @@ static void handle(pcmm *p, const event_t *ev)
         pthread_mutex_unlock(&p->lock);
         status(p, UA_NOE_CONNECTED, NULL);
         home_screen(p);
+        aom_pages(p);
         break;
     case EV_DOWN:
         if (p->in_call) {
@@ -430,7 +482,10 @@ unsigned char pcmm_noe_snd_notify(pcmm *p, unsigned char evtopcode, short objid,
                                   const unsigned char *value, unsigned int contextorslidebarvalue,
                                   unsigned char iRoutingCode)
 {
-    (void)value; (void)contextorslidebarvalue; (void)iRoutingCode;
+    (void)value; (void)iRoutingCode;
+    /* an add-on module key comes as its value (1 to 40 here) in place of an index */
+    if (evtopcode == EVT_AOM_KEY_PRESS || evtopcode == EVT_AOM_KEY_RELEASE)
+        index = (unsigned char)contextorslidebarvalue;
     return p->ua_connected && post(p, EV_NOTIFY, evtopcode, objid, index);
 }
 
