@@ -402,8 +402,10 @@ namespace AlsaVo
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
-            // A paint begun inside another (Mono paints the transparent panel1, and so this
-            // control, at once when hide_if_inside hides a label) only draws the buffer.
+            // Only what changed is drawn (Refresh asks for the whole screen): a label of blind mode
+            // paints this control too, through the transparent panel1, and must not start a redraw
+            // that hides and shows the labels again. A paint begun inside another (Mono paints
+            // panel1 at once when hide_if_inside hides a label) only draws the buffer.
             lock (thisLock)
                 if (!painting)
                 {
