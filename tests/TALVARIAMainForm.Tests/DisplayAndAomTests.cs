@@ -104,7 +104,9 @@ namespace TALVARIAMainForm.Tests
         [Fact]
         public void AddOnModule_PanelShown_KeyAnsweredByThePbx_BoundKeyRunsItsProgram()
         {
-            // Second key, then the first, in the panel right of the 512-pixel phone display.
+            // The module's keys show in the panel right of the 512-pixel phone display: the second
+            // key is pressed, then the first.
+            VVXServerProcess.WaitUntil(() => BlindAomClient.xdotool("search --onlyvisible --name \"^AOM 1 key 2$\"") == 0, 30);
             BlindAomClient.xdotool(BlindAomClient.window(c.client.Id) + "mousemove --window %1 606 70 click 1");
             c.logged("str=Pressed: AOM 1 key 2", "str=Released: AOM 1 key 2");
             BlindAomClient.xdotool(BlindAomClient.window(c.client.Id) + "mousemove --window %1 606 23 click 1");
