@@ -194,6 +194,7 @@ namespace TALVARIAMainForm
                     stopRinging();
                     talvariaModel.rtpFlowStarted = true;
                     talvariaModel.isCallInProgress = true;
+                    (squaleManager as VDISqualeManager)?.audioHandsetNotifyAction((int)audiohandset_action_code.AUDIOHANDSET_NOTIFY_CALL_CHANGE, 1);
                     talvariaModel.generalState = talvariaGeneralState.TALK;
                     break;
                 case pcmmCbMessagesCodes.UA_STOP_RTP:
@@ -202,10 +203,12 @@ namespace TALVARIAMainForm
                 case pcmmCbMessagesCodes.UA_AUDIO_IDLE:
                     stopRinging();
                     talvariaModel.isCallInProgress = false;
+                    (squaleManager as VDISqualeManager)?.audioHandsetNotifyAction((int)audiohandset_action_code.AUDIOHANDSET_NOTIFY_CALL_CHANGE, 0);
                     talvariaModel.rtpFlowStarted = false;
                     talvariaModel.generalState = talvariaGeneralState.IDLE;
                     break;
                 case pcmmCbMessagesCodes.UA_RING_ON_OFF:
+                    (squaleManager as VDISqualeManager)?.audioHandsetNotifyAction((int)audiohandset_action_code.AUDIOHANDSET_NOTIFY_RINGING_CHANGE, flag(param));
                     if (flag(param) != 0)
                     {
                         talvariaModel.generalState = talvariaGeneralState.SOUNDON;
@@ -220,6 +223,7 @@ namespace TALVARIAMainForm
                     break;
                 case pcmmCbMessagesCodes.UA_MUTE_ON_OFF:
                     talvariaModel.micMuted = flag(param) != 0;
+                    (squaleManager as VDISqualeManager)?.audioHandsetNotifyAction((int)audiohandset_action_code.AUDIOHANDSET_NOTIFY_MIC_MUTE, flag(param));
                     mainTALVARIAWindow.adaptMuteButtonImages(talvariaModel.generalState);
                     break;
                 case pcmmCbMessagesCodes.UA_SET_RING_CADENCE:

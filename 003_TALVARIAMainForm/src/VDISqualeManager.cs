@@ -24,6 +24,7 @@ namespace TALVARIAMainForm
         private const int WS_CB_DISCONNECTED = 1;
         private const int WS_CB_VERSION_CHECKED = 2;
         private const int WS_CB_WRONG_VERSION = 3;
+        private const int WS_CB_CLOSED = 4;
         private const int WS_CB_PCMM_DATA = 5;
         private const int WS_CB_NOELED = 6;
         private const int WS_CB_NOETERM = 8;
@@ -161,7 +162,7 @@ namespace TALVARIAMainForm
                     WSManager.instance().sendMsiToVxxServer();
                 }
 
-                else if (code == WS_CB_DISCONNECTED)
+                else if (code == WS_CB_DISCONNECTED || code == WS_CB_CLOSED)
                 {
                     log.Info("WS disconnected");
                     TALVARIAMainController.instance().pcmmCallbackOnMainThread(COMMAND_CONNECTION_BROKEN, data2);

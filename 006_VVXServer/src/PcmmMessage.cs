@@ -38,5 +38,8 @@ namespace VVXServer
 
 		public String realmac;
 		public String pseudomac;
+
+		public String dtls_pass;
+		public String fingerprint_filename;
 	}
 }

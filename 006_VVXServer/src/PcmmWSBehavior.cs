@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 using WebSocketSharp;
 using WebSocketSharp.Server;
@@ -98,7 +99,8 @@ namespace VVXServer
             else if (e.IsText)
             {
 
-                log.Info("received data from socket:Text data " + e.Data);
+                // The DTLS passphrase is never written to the log.
+                log.Info("received data from socket:Text data " + Regex.Replace(e.Data, "(\"dtls_pass\":\")(?:[^\"\\\\]|\\\\.)+", "$1******"));
                 try
                 {
                     PcmmMessage query = new JavaScriptSerializer().Deserialize<PcmmMessage>(e.Data);
@@ -114,6 +116,8 @@ namespace VVXServer
                             SqualePcmmManager.instance().setHttpsPort(query.device_name);
                             SqualePcmmManager.instance().setLanpbxRemotePath(query.filename);
                             SqualePcmmManager.instance().setBypassHttpsHostnameCheck(Convert.ToBoolean(query.param));
+                            SqualePcmmManager.instance().setDtlsPass(query.dtls_pass);
+                            SqualePcmmManager.instance().setCertificateName(query.fingerprint_filename);
 
                             SqualePcmmManager.instance().initialize();
                             AudioManager.instance().requestAudioSettings();

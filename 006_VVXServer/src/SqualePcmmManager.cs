@@ -30,7 +30,7 @@ namespace VVXServer
 
         private int aomType, aomCount, httpsTftpMode;
         private bool fsneEnabled, bypassHostnameCheck;
-        private string httpsPort, lanpbxRemotePath, msiFileName;
+        private string httpsPort, lanpbxRemotePath, msiFileName, dtlsPass, certificateName;
         private string cpu, tftp, mac;
         private bool protectedMode;
 
@@ -95,6 +95,15 @@ namespace VVXServer
         [DllImport("pcmm.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern void pcmm_set_https_tftp_order(IntPtr lppcmm, int mode);
 
+        [DllImport("pcmm.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void pcmm_dtls_set_pkey_cert_file(IntPtr lppcmm, [MarshalAs(UnmanagedType.LPStr)] string cert_file, [MarshalAs(UnmanagedType.LPStr)] string pkey_file);
+
+        [DllImport("pcmm.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void pcmm_dtls_set_pkey_passphrase(IntPtr lppcmm, [MarshalAs(UnmanagedType.LPStr)] string passphrase);
+
+        [DllImport("pcmm.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void pcmm_dtls_set_win_store_cert_name(IntPtr lppcmm, [MarshalAs(UnmanagedType.LPWStr)] string cn);
+
         public static SqualePcmmManager instance()
         {
             if (_instance == null)
@@ -116,6 +125,8 @@ namespace VVXServer
         public void setLanpbxRemotePath(string path) { lanpbxRemotePath = path; }
         public void setBypassHttpsHostnameCheck(bool bypass) { bypassHostnameCheck = bypass; }
         public void setMsiFileName(string name) { msiFileName = name; }
+        public void setDtlsPass(string pass) { dtlsPass = pass; }
+        public void setCertificateName(string name) { certificateName = name; }
 
         /// <summary>
         /// Creates the engine once, then applies the client's settings the way
@@ -144,6 +155,24 @@ namespace VVXServer
             pcmm_dtls_manager_cmd(myPcmm, (int)eDtlsManagerCmd.DTLS_HOSTNAME_VALIDATION_OVERRIDE, (httpsTftpMode == 0 || bypassHostnameCheck) ? 1 : 0);
             pcmm_set_custom_param(myPcmm, 3, lanpbxRemotePath);
             pcmm_set_custom_param(myPcmm, 2, httpsPort);
+            // The key pair in this program's folder; the passphrase (never logged) and the
+            // certificate name come from the client.
+            string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar;
+            if (File.Exists(path + "softphone_pkey.pem") && File.Exists(path + "softphone_cert.pem"))
+            {
+                log.Info("initialize, setting cert and pkey files : " + path + "softphone_cert.pem, " + path + "softphone_pkey.pem");
+                pcmm_dtls_set_pkey_cert_file(myPcmm, path + "softphone_cert.pem", path + "softphone_pkey.pem");
+            }
+            if (!String.IsNullOrEmpty(dtlsPass))
+            {
+                log.Info("initialize, setting pkey passphrase ******");
+                pcmm_dtls_set_pkey_passphrase(myPcmm, dtlsPass);
+            }
+            if (!String.IsNullOrEmpty(certificateName))
+            {
+                log.Info("initialize, win store certificate name " + certificateName);
+                pcmm_dtls_set_win_store_cert_name(myPcmm, certificateName);
+            }
             // Client order 0..3 -> engine mode TFTP_ONLY, HTTPS_ONLY, TFTP_THEN_HTTPS, HTTPS_THEN_TFTP.
             eHTTPS_Mode[] modes = { eHTTPS_Mode.TFTP_ONLY, eHTTPS_Mode.HTTPS_ONLY, eHTTPS_Mode.TFTP_THEN_HTTPS, eHTTPS_Mode.HTTPS_THEN_TFTP };
             eHTTPS_Mode mode = (httpsTftpMode >= 0 && httpsTftpMode < modes.Length) ? modes[httpsTftpMode] : eHTTPS_Mode.TFTP_ONLY;

@@ -41,6 +41,8 @@ namespace WSVVXManager
         public const string notificationPrefix_LoudSpeaker = "##AudioNotification2##";
         private object callbackObj = IntPtr.Zero;
         private int securityLevel = 1;
+        // The main window's thread, where the message boxes go: a box on websocket-sharp's receive thread ends the session.
+        private SynchronizationContext uiContext;
         public static WSManager instance()
         {
             if (_instance == null)
@@ -96,6 +98,7 @@ namespace WSVVXManager
             string wsUrl = "";
             wsUrl = ( (secureWS) ? "wss://" : "ws://") + host + ":" + port + serviceName;
             ws = new WebSocket(wsUrl);
+            uiContext = SynchronizationContext.Current;
             if(secureWS==true)
             {
                 log.Info("initWSManager securityLevel :" + securityLevel);
@@ -161,6 +164,7 @@ namespace WSVVXManager
 
         private void Ws_OnClose(object sender, CloseEventArgs e)
         {
+            connectionTimer.Enabled = true;
             if (e.WasClean && e.Reason!="One session max")
             {
                 Console.WriteLine("websocket closed cleanly");
@@ -172,7 +176,6 @@ namespace WSVVXManager
             {
                 Console.WriteLine("websocket closed unexpctedly trying to reconnect ...");
                 log.Info("websocket closed unexpctedly trying to reconnect ...");
-                connectionTimer.Enabled = true;
                 if (cCallbackDelegate != null)
                     cCallbackDelegate((int)callback_code.WS_CB_DISCONNECTED, callbackObj, null, IntPtr.Zero);
             }
@@ -300,7 +303,7 @@ namespace WSVVXManager
                 }
                 else
                 {
-                    MessageBox.Show("installPath doesn't exist", "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    uiContext.Post(s => MessageBox.Show("installPath doesn't exist", "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation), null);
                 }
             }
             catch (Exception e)
@@ -333,7 +336,7 @@ namespace WSVVXManager
                 }
                 else
                 {
-                    MessageBox.Show("Ini file doesn't exist : " + iniFileName, "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    uiContext.Post(s => MessageBox.Show("Ini file doesn't exist : " + iniFileName, "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation), null);
                 }
             }
             catch (Exception e)
@@ -404,13 +407,13 @@ namespace WSVVXManager
                 }
                 else
                 {
-                    MessageBox.Show("Msi file doesn't exist : " + msiFileName, "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    uiContext.Post(s => MessageBox.Show("Msi file doesn't exist : " + msiFileName, "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation), null);
                 }
             }
             catch (Exception e)
             {
                 log.Error("sendMsiToVxxServer: error to send msi file : " + e.Message);
-                MessageBox.Show("Error during sending msi file to VVXServer, Please contact your administrator to update the VVXServer with the right version: " + msiVVXServerVesrion, "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                uiContext.Post(s => MessageBox.Show("Error during sending msi file to VVXServer, Please contact your administrator to update the VVXServer with the right version: " + msiVVXServerVesrion, "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation), null);
             }
 
         }
@@ -518,7 +521,7 @@ namespace WSVVXManager
                     log.Info("ws_OnMessage message=" + tmpStr);
                     Ws_CheckVersion(tmpStr);
                 }
-                else if (tmpStr.StartsWith("[AudioVideoSettings]"))
+                else if (isTransfertInProgress || tmpStr.StartsWith("[AudioVideoSettings]"))
                 {
                     Ws_UpdateAudioSettings(tmpBytes);
                 }
