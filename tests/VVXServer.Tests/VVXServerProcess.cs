@@ -58,6 +58,7 @@ public class VVXServerProcess : IDisposable
         info.RedirectStandardOutput = true;
         info.WorkingDirectory = dir;
         info.EnvironmentVariables["LOCALAPPDATA"] = AppData;
+        info.EnvironmentVariables["XDG_DATA_HOME"] = AppData; // its log (LocalApplicationData under Mono) in that folder too
         info.EnvironmentVariables["MONO_IOMAP"] = "all";
         info.EnvironmentVariables["AUDIOHANDSET_FIFO"] = HandsetFifo;
         process = Process.Start(info);
