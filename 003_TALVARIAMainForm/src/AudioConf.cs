@@ -27,18 +27,20 @@ namespace TALVARIAMainForm
 
         /// <summary>
         /// True while the user has silenced the ringing (ringing-off key); the cadence goes on,
-        /// silent.
+        /// silent: the ring sound stops and starts again at the end of the pause.
         /// </summary>
         public static bool ringingPaused = false;
 
         public static void PauseRingingOnConfiguredDevices()
         {
             ringingPaused = true;
+            TALVARIAMainController.instance().ringingPauseChanged();
         }
 
         public static void ResumeRingingOnConfiguredDevices()
         {
             ringingPaused = false;
+            TALVARIAMainController.instance().ringingPauseChanged();
         }
     }
 

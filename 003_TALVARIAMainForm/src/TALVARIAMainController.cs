@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 using AlsaVo;
 using log4net;
@@ -22,14 +24,18 @@ namespace TALVARIAMainForm
         public TALVARIAModels talvariaModel;
         public AbstractSqualeManager squaleManager;
         public bool isRinging;
-        public bool ringSoundOn;
+        private bool ringSoundOn, ringStepOn;
+        private string ringSoundFile, ringingDevice;
         public bool applyCadence;
+        /// <summary>
+        /// The ring sound of the install folder's sounds (those pushed to VVXServer in VDI mode).
+        /// </summary>
+        public static readonly string RING_SOUND = Path.Combine(Application.StartupPath, "sounds", "ring.wav");
         internal Cadence cadence = new Cadence();
         private Timer cadenceTimer = new Timer();
         private int cadenceStep;
         private int connectionAttempts;
         private bool stopped;
-        public CallData lastRestCall;
 
         public static TALVARIAMainController instance()
         {
@@ -209,7 +215,7 @@ namespace TALVARIAMainForm
                     if (flag(param) != 0)
                     {
                         talvariaModel.generalState = talvariaGeneralState.SOUNDON;
-                        playRingingOnConfiguredDevices("");
+                        playRingingOnConfiguredDevices(RING_SOUND);
                     }
                     else
                     {
@@ -260,18 +266,22 @@ namespace TALVARIAMainForm
             log.Info("setRingCadence " + type);
             applyCadence = false;
             cadence.initCadenceTimes(type);
-            if (type == (int)cadenceCode.ContinuousRinging)
+            if (applyCadence)
                 cadence.setSequenceForContinuousCadence(type, 0);
             cadence.displayCadences();
         }
 
         /// <summary>
-        /// Rings following the cadence (sound on and off steps, repeated); without a cadence the
-        /// sound stays on. The ringing-off key keeps it silent.
+        /// Rings soundFile on the configured ringing device following the cadence (sound on and
+        /// off steps, repeated); without a cadence the sound stays on. The ringing-off key keeps
+        /// it silent.
         /// </summary>
         public void playRingingOnConfiguredDevices(string soundFile)
         {
             log.Info("playRingingOnConfiguredDevices " + soundFile);
+            ringSound(false);
+            ringSoundFile = soundFile;
+            ringingDevice = TALVARIAMainConfiguration.instance().ini.IniReadValue(AudioSettingsConfiguration.AUDIO_SECTION, "RingingDeviceName", "");
             isRinging = true;
             cadenceStep = -1;
             nextCadenceStep();
@@ -284,7 +294,7 @@ namespace TALVARIAMainForm
                 return;
             if (!cadence.isCadencesTimerSet())
             {
-                ringSoundOn = !AudioConfManager.ringingPaused;
+                ringSound(true);
                 return;
             }
             do
@@ -293,7 +303,7 @@ namespace TALVARIAMainForm
                 if (cadenceStep >= Cadence.MAX_SEQUENCE || cadence.sequence[cadenceStep].time == -1)
                     cadenceStep = 0;
             } while (cadence.sequence[cadenceStep].time == 0);
-            ringSoundOn = cadence.sequence[cadenceStep].state && !AudioConfManager.ringingPaused;
+            ringSound(cadence.sequence[cadenceStep].state);
             cadenceTimer.Interval = cadence.sequence[cadenceStep].time;
             cadenceTimer.Start();
         }
@@ -301,8 +311,32 @@ namespace TALVARIAMainForm
         public void stopRinging()
         {
             isRinging = false;
-            ringSoundOn = false;
+            ringSound(false);
             cadenceTimer.Stop();
+        }
+
+        /// <summary>
+        /// A cadence step (stepOn: an on step) starts the ring sound anew, unless AudioConfManager
+        /// pauses the ringing, or stops it: on the ringing device ([AudioVideoSettings]
+        /// RingingDeviceName), through the speaker test of the engine (of VVXServer in VDI mode).
+        /// </summary>
+        public void ringSound(bool stepOn)
+        {
+            bool on = stepOn && !AudioConfManager.ringingPaused;
+            ringStepOn = stepOn;
+            if (!on && !ringSoundOn)
+                return;
+            ringSoundOn = on;
+            squaleManager.pcmmTestSpeaker(on, Encoding.UTF8.GetBytes(ringingDevice + "\0"), Encoding.UTF8.GetBytes(ringSoundFile + "\0"));
+        }
+
+        /// <summary>
+        /// The pause stops the ring sound; its end starts it again within an on step.
+        /// </summary>
+        public void ringingPauseChanged()
+        {
+            if (ringSoundOn != (ringStepOn && !AudioConfManager.ringingPaused))
+                ringSound(ringStepOn);
         }
 
         public void updateLoudSpeakerIconState(loudSpeakerState state)
@@ -366,7 +400,6 @@ namespace TALVARIAMainForm
         {
             if (onMainThread(() => CallActionCb(call)))
                 return;
-            lastRestCall = call;
             mainTALVARIAWindow.NotifyCall(call.data1, call.data2, call.action);
         }
     }

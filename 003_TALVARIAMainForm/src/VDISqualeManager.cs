@@ -220,7 +220,7 @@ namespace TALVARIAMainForm
                     if (TALVARIAMainController.instance().isRinging)
                     {
                         // updating the loudspeaker renders the ringing useless, so we have to start it again.
-                        TALVARIAMainController.instance().playRingingOnConfiguredDevices("");
+                        TALVARIAMainController.instance().playRingingOnConfiguredDevices(TALVARIAMainController.RING_SOUND);
                     }
                 }
                 else if (code == WS_CB_DEVICE_NOTIFICATION)

@@ -6,7 +6,10 @@
  * mgt.bridge.cs), then a home screen, the LEDs and the terminal as NOE messages through the NOE
  * parser callback (codes of callback_code, 006 callback_code.cs; the pointer is the native
  * struct the program reads, in the natural C layout of its C_*_t declarations). Events given to
- * pcmm_noe_snd_notify are answered the plainest way the screen allows.
+ * pcmm_noe_snd_notify are answered the plainest way the screen allows; the list's "Incoming call"
+ * rings (double burst cadence, ring on) until off-hook answers or on-hook rejects it. No sound
+ * device: pcmm_test_speaker appends what it is asked to play ("start" or "stop", device, sound
+ * file, tab-separated) to the file that PCMM_SPEAKER names.
  */
 #include <pthread.h>
 #include <stdint.h>
@@ -20,7 +23,8 @@ typedef void (*noe_cb_t)(int code, void *param, unsigned char wparam);
 
 /* pcmmCbMessagesCodes */
 enum { UA_LINK_UP = 8, UA_LINK_DOWN = 9, UA_REGISTERING_MODE = 17, UA_AUDIO_IDLE = 38,
-       UA_MUTE_ON_OFF = 39, UA_NOE_CONNECTED = 42, UA_START_RTP = 46, UA_STOP_RTP = 47 };
+       UA_MUTE_ON_OFF = 39, UA_RING_ON_OFF = 40, UA_NOE_CONNECTED = 42, UA_START_RTP = 46, UA_STOP_RTP = 47,
+       UA_SET_RING_CADENCE = 92 };
 /* callback_code */
 enum { NOE_MSG_CREATE_ACTIONBOX = 31, NOE_MSG_CREATE_FRAMEBOX = 32, NOE_MSG_CREATE_LISTBOX = 34,
        NOE_MSG_CREATE_TEXTBOX = 36, NOE_MSG_SET_TEXTBOX = 43, NOE_MSG_CREATE_DATEBOX = 66,
@@ -60,11 +64,12 @@ _Static_assert(sizeof(C_actionbox_t) == (P64 ? 40 : 28), "C_actionbox_t");
 _Static_assert(sizeof(C_textbox_t) == (P64 ? 48 : 32), "C_textbox_t");
 _Static_assert(sizeof(C_leds_t) == 16 && sizeof(C_terminal_t) == 80, "C_leds_t, C_terminal_t");
 
-static const char *list_labels[] = { "Voicemail", "Directory", "Call log", "Settings" };
-static const char *list_values[] = { "1", "2", "3", "4" };
+static const char *list_labels[] = { "Voicemail", "Directory", "Call log", "Settings", "Incoming call" };
+static const char *list_values[] = { "1", "2", "3", "4", "5" };
 static const char *action_labels[] = { "Menu", "Redial", "Forward" };
 static const char *action_values[] = { "menu", "redial", "forward" };
-#define NLIST 4
+#define NLIST 5
+#define RING_ITEM 4
 #define NACTION 3
 
 enum { EV_CONNECT, EV_DOWN, EV_MUTE, EV_LEDS, EV_NOTIFY };
@@ -87,8 +92,9 @@ typedef struct pcmm {
     char cert_file[256], pkey_file[256], passphrase[128], audio_props[256];
     uint16_t cert_cn[128], render_dev[256], capture_dev[256];
     /* state */
-    int connected, ua_connected, muted, handsfree, in_call;
-    unsigned char mute_byte;
+    int connected, ua_connected, muted, handsfree, in_call, ringing;
+    unsigned char mute_byte, ring_byte;
+    int16_t cadence;
     /* what the engine thread sends; kept here, the program may keep pointers into it */
     C_screen_t screen;
     C_framebox_t frame;
@@ -200,14 +206,34 @@ static void home_screen(pcmm *p)
     noe(p, NOE_MSG_SET_TERMINAL, &p->terminal);
 }
 
+/* An incoming call rings (on) or stops ringing. */
+static void ring(pcmm *p, int on)
+{
+    p->ringing = on;
+    p->ring_byte = (unsigned char)on;
+    if (on) {
+        p->cadence = 1; /* cadenceCode DoubleBurst */
+        status(p, UA_SET_RING_CADENCE, &p->cadence);
+    }
+    status(p, UA_RING_ON_OFF, &p->ring_byte);
+}
+
 /* The PBX's answer to an event of the program. */
 static void answer(pcmm *p, const event_t *ev)
 {
-    if (ev->opcode == EVT_LISTBOX && ev->objid == HOME_LIST && ev->index < NLIST) {
+    if (ev->opcode == EVT_LISTBOX && ev->objid == HOME_LIST && ev->index == RING_ITEM && !p->in_call) {
+        set_text(p, "Incoming call", NULL);
+        ring(p, 1);
+    } else if (ev->opcode == EVT_LISTBOX && ev->objid == HOME_LIST && ev->index < NLIST) {
         set_text(p, "Chosen: ", list_labels[ev->index]);
     } else if (ev->opcode == EVT_ACTIONBOX && ev->objid >= HOME_ACTION && ev->objid < HOME_ACTION + NACTION) {
         set_text(p, "Chosen: ", action_labels[ev->objid - HOME_ACTION]);
+    } else if (ev->opcode == EVT_ONHOOK && p->ringing) {
+        ring(p, 0);
+        set_text(p, "Call rejected", NULL);
     } else if (ev->opcode == EVT_OFFHOOK && !p->in_call) {
+        if (p->ringing)
+            ring(p, 0);
         p->in_call = 1;
         status(p, UA_START_RTP, NULL);
         set_text(p, "Line open", NULL);
@@ -232,6 +258,7 @@ static void handle(pcmm *p, const event_t *ev)
         home_screen(p);
         break;
     case EV_DOWN:
+        p->ringing = 0;
         if (p->in_call) {
             p->in_call = 0;
             status(p, UA_STOP_RTP, NULL);
@@ -408,8 +435,17 @@ int pcmm_test_microphone(pcmm *p, int start_test, const unsigned char *deviceNam
 
 int pcmm_test_speaker(pcmm *p, int start_test, const unsigned char *deviceName, const unsigned char *soundPath)
 {
-    (void)p; (void)start_test; (void)deviceName; (void)soundPath;
-    return 0; /* no audio device to test on this host */
+    char device[256], sound[512];
+    const char *path = getenv("PCMM_SPEAKER");
+    FILE *f = path && path[0] ? fopen(path, "a") : NULL;
+    (void)p;
+    if (f) {
+        put_bytes(device, sizeof device, deviceName);
+        put_bytes(sound, sizeof sound, soundPath);
+        fprintf(f, "%s\t%s\t%s\n", start_test ? "start" : "stop", device, sound);
+        fclose(f);
+    }
+    return 0; /* no audio device to play on this host */
 }
 
 int pcmm_load_audio_properties(pcmm *p, const char *fileName)
