@@ -100,6 +100,9 @@ namespace ZalmeTro
         {
             // No endpoints are added here, so they come from the application configuration.
             ServiceHost sh = new ServiceHost(typeof(CallService));
+            if (Type.GetType("Mono.Runtime") != null)
+                foreach (System.ServiceModel.Description.ServiceEndpoint endpoint in sh.Description.Endpoints)
+                    endpoint.Binding = CallEncodingBindingElement.of(endpoint.Binding);
 
             for (int i = 0; i < sh.Description.Endpoints.Count; i++)
             {
