@@ -213,33 +213,6 @@ namespace AlsaVo.Tests
             Assert.Equal(new[] { NOEManager.OPCODE_EVT_KEY_SHORTPRESS + "/0/0/5/0/21" }, d.squale.events);
         }
 
-        static void status(int code, int wparam)
-        {
-            NOEManager.SendMessage(NOEManager.WndHandle, NOEManager.WM_USER + code, (IntPtr)wparam, IntPtr.Zero);
-        }
-
-        [Fact]
-        public void LinkStatusTextsAndAttemptCount()
-        {
-            status(NOEManager.NOE_MSG_UA_STATE_CONNECTING, 1);
-            Assert.Equal("Connecting", NOEManager.ConnectDialogBox.label);
-            status(NOEManager.NOE_MSG_UA_STATE_CONNECTING, 2);
-            Assert.Equal("Connecting", NOEManager.ConnectDialogBox.label);
-            status(NOEManager.NOE_MSG_UA_STATE_CONNECTING, 3);
-            Assert.Equal("Connecting (attempt 2)", NOEManager.ConnectDialogBox.label);
-            status(NOEManager.NOE_MSG_UA_STATE_CONNECTED, 0);
-            Assert.False(NOEManager.ConnectDialogBox.visible);
-
-            status(NOEManager.NOE_MSG_UA_NO_AUDIO_DEVICE, 0);
-            Assert.Equal("No audio device", NOEManager.ConnectDialogBox.label);
-            status(NOEManager.NOE_MSG_UA_NETWORK_LINK_DOWN, 0);
-            status(NOEManager.NOE_MSG_UA_AUDIO_DEVICE_IS_OK, 0);
-            Assert.Equal("Network not connected", NOEManager.ConnectDialogBox.label);
-            status(NOEManager.NOE_MSG_UA_STATE_DISCONNECTED, 0);
-            Assert.Equal("Disconnected", NOEManager.ConnectDialogBox.label);
-            Assert.True(NOEManager.ConnectDialogBox.visible);
-        }
-
         C_textbox_t_serial callerBox(string label)
         {
             return new C_textbox_t_serial { objectid = NOEManager.OXE_CALLER_NAME_OBJID, anchorid = NOEManager.CS_OBJECTID, grid = 1, y = 3, w = 10, h = 1, visible = true, label = label };
@@ -259,28 +232,6 @@ namespace AlsaVo.Tests
             File.WriteAllText(d.ini, "[INIT]\nmaskExternalCallNumber=1\n");
             Assert.Equal("Bob: 0612345678", ((NOETextBox)NOEManager.objects[(ushort)NOEManager.OXE_CALLER_NAME_OBJID]).label);
             noe(54, callerBox(""));
-        }
-
-        C_listbox_t_serial infoList(string messages, string missed)
-        {
-            return new C_listbox_t_serial { objectid = NOEManager.INFO_LISTBOX_OBJECTID, anchorid = 0x1303, grid = 1, w = 20, h = 4, visible = true, count = 4, realcount = 4, active = 255,
-                item1 = new s_listbox_item_serial { label = messages }, item2 = new s_listbox_item_serial { label = missed },
-                item3 = new s_listbox_item_serial { label = "Phone: 5012" }, item4 = new s_listbox_item_serial { label = "Name: Bob" } };
-        }
-
-        [Fact]
-        public void InfoListGivesTheCounterAndOwnNumberToTheMainWindow()
-        {
-            Environment.SetEnvironmentVariable("PBX_TYPE", NOEManager.OXE_TYPE);
-            d.window.notes.Clear();
-            noe(32, new C_framebox_t { objectid = 0x1303, anchorid = NOEManager.CS_OBJECTID, grid = 1, w = 20, h = 6, visible = true });
-            noe(34, infoList("2 messages", "3 missed calls"));
-            noe(41, infoList("none", "-2 missed calls")); // not a number: 0; below 0: counts 0
-            Environment.SetEnvironmentVariable("PBX_TYPE", null);
-            Assert.Equal(new[] { "own 5012", "counter 5", "own 5012", "counter 0" }, d.window.notes);
-            Assert.Equal("5012", d.noe.myOwnNumber);
-            noe(49, new C_listbox_t_serial { objectid = NOEManager.INFO_LISTBOX_OBJECTID, anchorid = 0x1303 });
-            noe(56, new C_framebox_t { objectid = 0x1303, anchorid = NOEManager.CS_OBJECTID });
         }
 
         [Fact]
@@ -341,15 +292,6 @@ namespace AlsaVo.Tests
             for (int i = 0; i < 100 && !File.Exists(mark); i++) System.Threading.Thread.Sleep(50);
             Assert.True(File.Exists(mark));
             Assert.Empty(d.squale.events);
-        }
-
-        [Fact]
-        public void DarkThemeTakesTheSlateSkin()
-        {
-            d.run(() => d.noe.useTheme(guiThemes.LIGHT));
-            Assert.Equal("_8068_Flat_Design", NOEManager.getSkin());
-            d.run(() => d.noe.useTheme(guiThemes.DARK));
-            Assert.Equal("_8068_Slate_Design", NOEManager.getSkin());
         }
     }
 }

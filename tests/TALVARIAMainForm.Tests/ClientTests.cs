@@ -1,12 +1,15 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using AlsaVo;
 using TALVARIAMainForm;
-using ZalmeTro;
 using Xunit;
 
 namespace TALVARIAMainForm.Tests
@@ -28,8 +31,10 @@ namespace TALVARIAMainForm.Tests
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", folder + "registry");
             Environment.SetEnvironmentVariable("JNIMCDO_USERS", "4100,1234,Doe,Jane");
             Environment.SetEnvironmentVariable("HOME", folder);
+            Environment.SetEnvironmentVariable("PCMM_SPEAKER", folder + "speaker");
             string ini = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), "MyPhoneIPDesktop.ini"));
-            File.WriteAllText(folder + "MyPhoneIPDesktop.ini", ini.Replace("usePassword=0", "usePassword=1").Replace("Theme=LIGHT", "Theme=DARK").Replace("nbAoms=0", "nbAoms=x").Replace("aom1type=3", "aom1type=0"));
+            File.WriteAllText(folder + "MyPhoneIPDesktop.ini", ini.Replace("usePassword=0", "usePassword=1").Replace("Theme=LIGHT", "Theme=DARK").Replace("nbAoms=0", "nbAoms=x").Replace("aom1type=3", "aom1type=0")
+                .Replace("OffHook=F5", "OffHook=F9").Replace("RingingDeviceName=", "RingingDeviceName=Desk speaker"));
             Program.setEnvironment();
             ManualResetEvent started = new ManualResetEvent(false);
             Thread thread = new Thread(() =>
@@ -98,7 +103,7 @@ namespace TALVARIAMainForm.Tests
             Assert.Equal(0, TALVARIAMainConfiguration.instance().getNbConfiguredAoms());
             Assert.Equal(f.window.Handle, f.Ui(() => f.window.noeManager.mainTalvariaFormHandle));
             Assert.False(NOEManager.ConnectDialogBox.visible);
-            Assert.Equal(4, obj<NOEListBox>(0x1003).count);
+            Assert.Equal(5, obj<NOEListBox>(0x1003).count);
             Assert.Equal("Forward", obj<NOEActionBox>(0x1006).label);
             Assert.NotNull(obj<NOEDateBox>(0x1001));
         }
@@ -231,38 +236,92 @@ namespace TALVARIAMainForm.Tests
             }
         }
 
-        [Fact]
-        public void RingingCadence_StepsSoundOnAndOff_RingingOffSilences()
+        string[] played()
         {
-            IntPtr type = Marshal.AllocHGlobal(2);
-            Marshal.WriteInt16(type, 1);
-            f.controller.pcmmCallbackOnMainThread((int)pcmmCbMessagesCodes.UA_SET_RING_CADENCE, type);
-            Marshal.FreeHGlobal(type);
-            Assert.Equal(4000, f.controller.cadence.getLengthCadence());
-            f.Ui(() => { f.controller.playRingingOnConfiguredDevices(""); return 0; });
-            Assert.True(f.controller.ringSoundOn);
-            f.WaitFor(() => !f.controller.ringSoundOn);
-            f.WaitFor(() => f.controller.ringSoundOn);
-            f.Ui(() => f.controller.talvariaModel.ringingOff = true);
-            f.WaitFor(() => lit(TALVARIAModels.LED_RINGINGOFF));
-            Thread.Sleep(700);
-            Assert.False(f.controller.ringSoundOn);
-            f.Ui(() => { f.controller.stopRinging(); f.controller.talvariaModel.ringingOff = false; return 0; });
+            return File.Exists(f.folder + "speaker") ? File.ReadAllLines(f.folder + "speaker") : new string[0];
         }
 
         [Fact]
-        public void RestCallAction_HandedToTheClient()
+        public void IncomingCall_RingsTheCadenceOnTheRingingDevice_RingOffSilences_AnswerStops()
         {
-            ThreadPool.QueueUserWorkItem(_ => new CallService().CallAction(new CallData { action = "dial", data1 = "5551234", data2 = "Jane" }));
-            f.WaitFor(() => f.controller.lastRestCall != null);
-            Assert.Contains("5551234", f.Ui(() => f.window.labelNotification.Text));
+            string start = "start\tDesk speaker\t" + TALVARIAMainController.RING_SOUND, stop = "stop\tDesk speaker\t" + TALVARIAMainController.RING_SOUND;
+            UaLink.sendNotifAndSetTickCount(NOEManager.OPCODE_EVT_LISTBOX, 0x1003, 4, null, 0, 0); // the stand-in's "Incoming call"
+            f.WaitFor(() => played().Length == 4); // double burst: 400 ms on, 200 off, 400 on, 3000 off
+            Assert.Equal(new[] { start, stop, start, stop }, played());
+            f.Ui(() => { f.window.buttonRingingOff.PerformClick(); return 0; });
+            Thread.Sleep(3500);
+            Assert.Equal(4, played().Length);
+            f.Ui(() => { f.window.buttonRingingOff.PerformClick(); return 0; });
+            f.WaitFor(() => played().Length == 5);
+            f.Ui(() => { f.window.buttonOk.PerformClick(); return 0; });
+            f.WaitFor(() => text() == "Line open");
+            Thread.Sleep(600);
+            Assert.Equal(new[] { start, stop }, played().Skip(4));
+            f.Ui(() => { f.window.buttonRelease.PerformClick(); return 0; });
+            f.WaitFor(() => text() == "Line closed");
         }
 
         [Fact]
         public void Theme_Dark_And_KeyboardShortcuts()
         {
             Assert.Equal(TALVARIAModels.DARK_COLOR_1, f.Ui(() => f.window.BackColor));
-            Assert.Equal(Keys.F5, f.window.shortcutOffHook);
+            Assert.Equal("_8068_Slate_Design", NOEManager.getSkin());
+            NOEManager.PostMessage(f.window.Handle, 0x100, (IntPtr)Keys.F9, IntPtr.Zero); // WM_KEYDOWN, the ini's off-hook key
+            f.WaitFor(() => text() == "Line open");
+            f.Ui(() => { f.window.buttonRelease.PerformClick(); return 0; });
+            f.WaitFor(() => text() == "Line closed");
+        }
+    }
+
+    /// <summary>
+    /// POST /Call at the address of TALVARIAMainForm.exe.config, to the client started as a user
+    /// starts it, in a process of its own.
+    /// </summary>
+    public class RestTests
+    {
+        static HttpStatusCode post(string url, string body)
+        {
+            using (HttpClient http = new HttpClient())
+                return http.PostAsync(url, new StringContent(body, Encoding.UTF8, "application/json")).Result.StatusCode;
+        }
+
+        [Fact]
+        public void CallPostedIsLoggedAndHandedToTheClient_EmptyOrMalformedBodyAnsweredWithAnError()
+        {
+            string outDir = Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), dir = Path.Combine(Path.GetTempPath(), "talvaria-rest-" + Guid.NewGuid().ToString("N")) + "/";
+            string url = System.Xml.Linq.XDocument.Load(Path.Combine(outDir, "TALVARIAMainForm.exe.config")).Descendants("add").First().Attribute("baseAddress").Value + "Call";
+            string log = Path.Combine(outDir, "TALVARIAMainForm.log"), output = "";
+            long mark = File.Exists(log) ? new FileInfo(log).Length : 0;
+            Directory.CreateDirectory(dir);
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(outDir, "TALVARIAMainForm.exe") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
+            info.EnvironmentVariables["INI_LOCATION"] = info.EnvironmentVariables["HOME"] = dir;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process client = Process.Start(info))
+            {
+                client.OutputDataReceived += (s, e) => output += e.Data + "\n";
+                client.BeginOutputReadLine();
+                try
+                {
+                    VVXServerProcess.WaitUntil(() => output.Contains("The service is ready."), 30);
+                    Assert.Equal(HttpStatusCode.InternalServerError, post(url, ""));
+                    Assert.Equal(HttpStatusCode.InternalServerError, post(url, "{\"action\":"));
+                    Assert.Equal(HttpStatusCode.OK, post(url, "{\"action\":\"dial\",\"data1\":\"5551234\",\"data2\":\"Jane\"}"));
+                    VVXServerProcess.WaitUntil(() =>
+                    {
+                        using (FileStream s = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                        {
+                            s.Position = mark;
+                            string text = new StreamReader(s).ReadToEnd();
+                            return text.Contains("Received CallAction dial 5551234 Jane") && text.Contains("notification: dial Jane 5551234");
+                        }
+                    }, 10);
+                }
+                finally
+                {
+                    client.Kill();
+                    client.WaitForExit();
+                }
+            }
         }
     }
 }

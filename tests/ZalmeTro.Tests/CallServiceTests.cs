@@ -29,14 +29,6 @@ namespace ZalmeTro.Tests
         }
 
         [Fact]
-        public void CallIsLoggedAndHandedToTheClient()
-        {
-            string logged = callAction("0");
-            Assert.Contains("MakeCall 0612345678 Bob", logged);
-            Assert.Equal("0612345678", received.data1);
-        }
-
-        [Fact]
         public void NumbersLeftOutOfTheLogWhenMasked()
         {
             string logged = callAction("1");
