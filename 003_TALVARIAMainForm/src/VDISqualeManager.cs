@@ -79,11 +79,12 @@ namespace TALVARIAMainForm
         }
 
         /// <summary>
-        /// The test runs on the helper side, so this reports success without doing anything
-        /// locally.
+        /// The test runs on the helper side (VVXServer plays the sound on its device), so this
+        /// reports success without doing anything locally.
         /// </summary>
         public override bool pcmmTestSpeaker(bool start_test, byte[] devicename, byte[] soundpath)
         {
+            WSManager.instance().sndTestSpeaker(start_test, Encoding.UTF8.GetString(devicename).TrimEnd('\0'), Encoding.UTF8.GetString(soundpath).TrimEnd('\0'));
             return true;
         }
 

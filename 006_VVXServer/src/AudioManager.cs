@@ -31,7 +31,6 @@ namespace VVXServer
         private static readonly Dictionary<string, bool> savedMutes = new Dictionary<string, bool>();
 
         private MMDeviceEnumerator enumerator = null;
-        private bool clientConnected = false;
         private bool audioConfDone = false;
         private string soundName = "";
 
@@ -73,8 +72,11 @@ namespace VVXServer
             getDefaultCommunicationDevices();
         }
 
-        public void setClientConnectionOpened() { clientConnected = true; }
-        public void setClientConnectionClosed() { clientConnected = false; }
+        /// <summary>
+        /// The websocket's session opens and closes (PcmmWSBehavior); nothing here depends on it.
+        /// </summary>
+        public void setClientConnectionOpened() { }
+        public void setClientConnectionClosed() { }
 
         public bool isAudioConfDone()
         {
@@ -108,6 +110,14 @@ namespace VVXServer
         {
             // The client sends its own full path; only the file name is kept.
             soundName = name.Substring(name.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
+        }
+
+        /// <summary>
+        /// Where a ringtone the client pushed is kept, by the client's own path of it.
+        /// </summary>
+        public static string soundPath(string name)
+        {
+            return Path.GetDirectoryName(iniFileName) + "\\sounds\\" + name.Substring(name.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
         }
 
         public void getAndSetSoundFile(byte[] data)

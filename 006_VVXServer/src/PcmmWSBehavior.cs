@@ -159,6 +159,10 @@ namespace VVXServer
                             log.Info("received data from socket: VOICE_AUDIO_DEVICE_VOLUME_STEP_UP_DOWN " + query.mute_or_handsfree);
                             AudioManager.instance().audioVolumeStepUpDown(query.mute_or_handsfree);
                             break;
+                        case 7:
+                            log.Info("received data from socket: PCMM_TEST_SPEAKER " + query.start_test + " " + query.device_name + " " + query.filename);
+                            SqualePcmmManager.instance().testSpeaker(query.start_test, query.device_name, AudioManager.soundPath(query.filename ?? ""));
+                            break;
                         case 9:
                             log.Info("received data from socket: PCMM_NOE_SND_NOTIFY " + query.noe_evet_opcode + " " + query.noe_object_id);
                             SqualePcmmManager.instance().sndPcmmNoeNotify(query.noe_evet_opcode, query.noe_object_id, query.noe_index, query.noe_value, query.noe_contectorsliderbarvalue, query.noe_routing_code);

@@ -74,6 +74,9 @@ namespace VVXServer
         public static extern bool pcmm_mute_microphone(IntPtr lppcmm, bool do_mute);
 
         [DllImport("pcmm.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern bool pcmm_test_speaker(IntPtr lppcmm, bool start_test, [MarshalAs(UnmanagedType.LPArray)] byte[] deviceName, [MarshalAs(UnmanagedType.LPArray)] byte[] soundPath);
+
+        [DllImport("pcmm.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern bool pcmm_load_audio_properties(IntPtr lppcmm, [MarshalAs(UnmanagedType.LPStr)] string fileName);
 
         [DllImport("pcmm.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -204,6 +207,11 @@ namespace VVXServer
         public void muteMic(bool mute)
         {
             pcmm_mute_microphone(myPcmm, mute);
+        }
+
+        public void testSpeaker(bool start, string device, string soundPath)
+        {
+            pcmm_test_speaker(myPcmm, start, Encoding.UTF8.GetBytes(device + "\0"), Encoding.UTF8.GetBytes(soundPath + "\0"));
         }
 
         public void sndPcmmLoudSpeaker(bool handsfree)

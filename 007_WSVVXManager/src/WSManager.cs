@@ -791,13 +791,14 @@ namespace WSVVXManager
             log.Info("sndTestMic " + start_test + " " + device_name);
         }
 
-        public void sndTestSpeaker(bool start_test, String device_name)
+        public void sndTestSpeaker(bool start_test, String device_name, String sound_file = null)
         {
             log.Info("sndTestSpeaker " + start_test + " " + device_name);
             PcmmMessage message = new PcmmMessage();
             message.code = (short)PCMMMANAGER_CMD.PCMMMANAGER_TESTSPEAKER;
             message.start_test = start_test;
             message.device_name = device_name;
+            message.filename = sound_file;
             JavaScriptSerializer serializer = new JavaScriptSerializer();
             String jsonString = serializer.Serialize(message);
             instance().sendData(jsonString);
