@@ -1,4 +1,12 @@
 using System.Windows.Forms;
+#if false // Left out of the build (README): DeviceInterface.cs's struct portion is built.
+public  class  portion{
+  public int time;
+  // true for sound on
+  // false for sound off
+  public bool state;
+};
+#endif
 namespace TALVARIAMainForm
 {
     class Cadence

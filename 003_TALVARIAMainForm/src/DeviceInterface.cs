@@ -52,6 +52,10 @@ namespace TALVARIAMainForm
 	/// </summary>
 	public enum loudSpeakerState {DISABLED, ON, OFF = 3};
 
+#if false // Left out of the build (README): AlsaVo's guiThemes (Theme.cs) is built.
+    public enum guiThemes { DARK, LIGHT };
+#endif
+
     public enum notifyiconState {ICON_IDLE, ICON_TALK, ICON_TALK2, ICON_SOUNDOFF, ICON_SOUNDON, 
                                  ICON_CONNECTING, ICON_CONNECTING2, ICON_FORWARDED, ICON_RESET};
 
