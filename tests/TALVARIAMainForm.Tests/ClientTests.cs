@@ -290,8 +290,8 @@ namespace TALVARIAMainForm.Tests
         {
             string outDir = Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), dir = Path.Combine(Path.GetTempPath(), "talvaria-rest-" + Guid.NewGuid().ToString("N")) + "/";
             string url = System.Xml.Linq.XDocument.Load(Path.Combine(outDir, "TALVARIAMainForm.exe.config")).Descendants("add").First().Attribute("baseAddress").Value + "Call";
-            string log = Path.Combine(outDir, "TALVARIAMainForm.log"), output = "";
-            long mark = File.Exists(log) ? new FileInfo(log).Length : 0;
+            string output = "";
+            ClientLog log = new ClientLog();
             Directory.CreateDirectory(dir);
             ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(outDir, "TALVARIAMainForm.exe") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
             info.EnvironmentVariables["INI_LOCATION"] = info.EnvironmentVariables["HOME"] = dir;
@@ -306,15 +306,7 @@ namespace TALVARIAMainForm.Tests
                     Assert.Equal(HttpStatusCode.InternalServerError, post(url, ""));
                     Assert.Equal(HttpStatusCode.InternalServerError, post(url, "{\"action\":"));
                     Assert.Equal(HttpStatusCode.OK, post(url, "{\"action\":\"dial\",\"data1\":\"5551234\",\"data2\":\"Jane\"}"));
-                    VVXServerProcess.WaitUntil(() =>
-                    {
-                        using (FileStream s = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                        {
-                            s.Position = mark;
-                            string text = new StreamReader(s).ReadToEnd();
-                            return text.Contains("Received CallAction dial 5551234 Jane") && text.Contains("notification: dial Jane 5551234");
-                        }
-                    }, 10);
+                    log.Logged("Received CallAction dial 5551234 Jane", "notification: dial Jane 5551234");
                 }
                 finally
                 {

@@ -16,14 +16,11 @@ namespace TALVARIAMainForm.Tests
     {
         public string dir = Path.Combine(Path.GetTempPath(), "talvaria-aom-" + Guid.NewGuid().ToString("N")) + "/";
         public Process client;
-        string log;
-        long mark;
+        public readonly ClientLog log = new ClientLog();
 
         public BlindAomClient()
         {
             string outDir = Path.GetDirectoryName(typeof(MainWindow).Assembly.Location);
-            log = Path.Combine(outDir, "TALVARIAMainForm.log");
-            mark = File.Exists(log) ? new FileInfo(log).Length : 0;
             Directory.CreateDirectory(dir);
             File.WriteAllText(dir + "run.sh", "#!/bin/sh\ntouch " + dir + "ran\n");
             Process.Start("chmod", "+x " + dir + "run.sh").WaitForExit();
@@ -35,26 +32,7 @@ namespace TALVARIAMainForm.Tests
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             client = Process.Start(info);
             client.BeginOutputReadLine();
-            logged("str=PBX 127.0.0.1");
-        }
-
-        /// <summary>
-        /// Waits until the log, past what was read before, has every text.
-        /// </summary>
-        public void logged(params string[] texts)
-        {
-            VVXServerProcess.WaitUntil(() =>
-            {
-                using (FileStream s = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                {
-                    s.Position = mark;
-                    string text = new StreamReader(s).ReadToEnd();
-                    if (!Array.TrueForAll(texts, text.Contains))
-                        return false;
-                    mark = s.Position;
-                    return true;
-                }
-            }, 30);
+            log.Logged("str=PBX 127.0.0.1");
         }
 
         /// <summary>
@@ -108,7 +86,7 @@ namespace TALVARIAMainForm.Tests
             // key is pressed, then the first.
             VVXServerProcess.WaitUntil(() => BlindAomClient.xdotool("search --onlyvisible --name \"^AOM 1 key 2$\"") == 0, 30);
             BlindAomClient.xdotool(BlindAomClient.window(c.client.Id) + "mousemove --window %1 606 70 click 1");
-            c.logged("str=Pressed: AOM 1 key 2", "str=Released: AOM 1 key 2");
+            c.log.Logged("str=Pressed: AOM 1 key 2", "str=Released: AOM 1 key 2");
             BlindAomClient.xdotool(BlindAomClient.window(c.client.Id) + "mousemove --window %1 606 23 click 1");
             VVXServerProcess.WaitUntil(() => File.Exists(c.dir + "ran"), 10);
         }

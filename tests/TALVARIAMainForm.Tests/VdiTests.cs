@@ -9,6 +9,41 @@ using Xunit;
 namespace TALVARIAMainForm.Tests
 {
     /// <summary>
+    /// The log of the clients started from out/ (TALVARIAMainForm.log), read past what was there
+    /// when this was made, then past what each wait read; the log may not be there yet.
+    /// </summary>
+    public class ClientLog
+    {
+        readonly string log = Path.Combine(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), "TALVARIAMainForm.log");
+        long mark;
+
+        public ClientLog()
+        {
+            mark = File.Exists(log) ? new FileInfo(log).Length : 0;
+        }
+
+        /// <summary>Waits until the log has each text since the last call; returns what it read.</summary>
+        public string Logged(params string[] texts)
+        {
+            long start = mark;
+            string text = "";
+            VVXServerProcess.WaitUntil(() =>
+            {
+                if (!File.Exists(log))
+                    return false;
+                using (FileStream s = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    s.Position = start;
+                    text = new StreamReader(s).ReadToEnd();
+                    mark = s.Position;
+                    return Array.TrueForAll(texts, text.Contains);
+                }
+            }, 30);
+            return text;
+        }
+    }
+
+    /// <summary>
     /// The client in VDI mode, started as a user starts it, in a process of its own (the controller,
     /// the configuration and the phone display are one per process, held in the standard mode by the
     /// other tests), against a real VVXServer; what its phone display draws is read in its log.
@@ -19,8 +54,7 @@ namespace TALVARIAMainForm.Tests
         public readonly string dir, outDir = Path.GetDirectoryName(typeof(MainWindow).Assembly.Location);
         public readonly ProcessStartInfo info;
         public Process client;
-        readonly string log;
-        long mark;
+        readonly ClientLog log = new ClientLog();
 
         /// <summary>The client's own folder (ini, install folder) and, with installPath, the registry value the installer writes.</summary>
         public VdiSession(bool installPath = true)
@@ -33,8 +67,6 @@ namespace TALVARIAMainForm.Tests
             if (installPath)
                 File.WriteAllText(key + "values.xml", "<values><value name=\"Path\" type=\"string\">" + dir.TrimEnd('/') + "</value></values>");
             File.WriteAllText(dir + "MyPhoneIPDesktop.ini", File.ReadAllText(Path.Combine(outDir, "MyPhoneIPDesktop.ini")).Replace("vdiMode=0", "vdiMode=1").Replace("port=8089", "port=" + server.wsPort));
-            log = Path.Combine(outDir, "TALVARIAMainForm.log");
-            mark = File.Exists(log) ? new FileInfo(log).Length : 0;
             info = new ProcessStartInfo("mono", "\"" + Path.Combine(outDir, "TALVARIAMainForm.exe") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
             info.EnvironmentVariables["INI_LOCATION"] = dir;
             info.EnvironmentVariables["MONO_REGISTRY_PATH"] = dir + "registry";
@@ -54,21 +86,7 @@ namespace TALVARIAMainForm.Tests
         /// <summary>Waits until the client's log has each text since the last call.</summary>
         public string Logged(params string[] texts)
         {
-            long start = mark;
-            string text = "";
-            VVXServerProcess.WaitUntil(() =>
-            {
-                if (!File.Exists(log))
-                    return false;
-                using (FileStream s = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                {
-                    s.Position = start;
-                    text = new StreamReader(s).ReadToEnd();
-                    mark = s.Position;
-                    return Array.TrueForAll(texts, text.Contains);
-                }
-            }, 30);
-            return text;
+            return log.Logged(texts);
         }
 
         public static string Xdo(string args)
