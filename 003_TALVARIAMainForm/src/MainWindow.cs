@@ -354,14 +354,18 @@ namespace TALVARIAMainForm
             labelNotification.Text = "";
         }
 
-        private void notify(string text)
+        /// <summary>
+        /// Shows text; the log gets logged in its place when given (a call's action, without the
+        /// caller that the REST service may mask).
+        /// </summary>
+        private void notify(string text, string logged = null)
         {
             if (InvokeRequired)
             {
-                Invoke(new Action(() => notify(text)));
+                Invoke(new Action(() => notify(text, logged)));
                 return;
             }
-            log.Info("notification: " + text);
+            log.Info("notification: " + (logged ?? text));
             labelNotification.Text = text;
             if (trayIcon.Visible)
                 trayIcon.ShowBalloonTip(3000, Text, text, ToolTipIcon.Info);
@@ -369,7 +373,7 @@ namespace TALVARIAMainForm
 
         public void NotifyCall(string callerNumber, string callerName, string msg)
         {
-            notify(msg + " " + callerName + " " + callerNumber);
+            notify(msg + " " + callerName + " " + callerNumber, msg);
         }
 
         public void EndNotifyCall()

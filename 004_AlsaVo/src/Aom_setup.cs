@@ -123,7 +123,6 @@ namespace AlsaVo
 
 		private void write_Aom_info()
 		{
-			AomUserControl.getStaticThis().is_aom_set[(int)key] = !check_aom.Checked;
 
 	        // moved AOMel ID calculation here
 	        int b = (int)key / AomUserControl.getStaticThis().getAomNbButtons();
@@ -179,6 +178,8 @@ namespace AlsaVo
 			    }
 			    
 			}	
+			// A refused path returned above and leaves the key as it was.
+			AomUserControl.getStaticThis().is_aom_set[(int)key] = !check_aom.Checked;
 			// The label is saved and reloaded after the program settings.
 			if (AomUserControl.isAOM10_40_AOM())
 			{

@@ -107,6 +107,7 @@ namespace AlsaVo
 					if (this.panel1 != null)
 					{
 						this.panel1.Visible = false;
+						NOEManager.getStaticThis().Controls.Remove(panel1);
 					}
 				}
 

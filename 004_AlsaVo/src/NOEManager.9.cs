@@ -316,6 +316,9 @@ namespace AlsaVo
         {
             if (!panel1.Controls.Contains(label))
                 panel1.Controls.Add(label);
+            // A click on the label is a click on the screen under it, as for the dialog's labels.
+            label.MouseClick -= myLabelEvent_MouseEvent;
+            label.MouseClick += myLabelEvent_MouseEvent;
         }
 
         public void remove_label(Label label)

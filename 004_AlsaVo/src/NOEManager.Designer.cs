@@ -16,11 +16,12 @@ namespace AlsaVo
             this.timerIcon.Interval = 500;
             this.timerIcon.Tick += (sender, e) => NOEWidget.treatIconsTimerTick();
             // 
-            // panel1: holds the labels of blind mode, over the drawn screen
+            // panel1: holds the labels of blind mode, over the drawn screen; a click on it, as
+            // on its labels (add_label), is a click on the screen
             // 
             this.panel1.BackColor = System.Drawing.Color.Transparent;
             this.panel1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.panel1.Enabled = false;
+            this.panel1.MouseDown += (sender, e) => OnMouseDown(e);
             // 
             // labelPageNb
             // 

@@ -73,10 +73,19 @@ namespace VVXServer
         }
 
         /// <summary>
-        /// The websocket's session opens and closes (PcmmWSBehavior); nothing here depends on it.
+        /// The websocket's session opens and closes (PcmmWSBehavior). When the client's session
+        /// ends without its disconnect (killed, or its session closed), the engine is disconnected
+        /// and released as on the client's requests, so that the next session's connect gets the
+        /// screen; the close of a second session refused beside it changes nothing.
         /// </summary>
         public void setClientConnectionOpened() { }
-        public void setClientConnectionClosed() { }
+        public void setClientConnectionClosed()
+        {
+            if (WSManager.instance().isConnectionOpen())
+                return;
+            SqualePcmmManager.instance().disconnectPbx();
+            SqualePcmmManager.instance().releaseUAlink();
+        }
 
         public bool isAudioConfDone()
         {

@@ -264,16 +264,14 @@ namespace AlsaVo.Tests
             Assert.Equal(new[] { NOEManager.OPCODE_EVT_AOM_KEY_PRESS + "/148/0//7/21", NOEManager.OPCODE_EVT_AOM_KEY_RELEASE + "/148/0//7/21" }, d.squale.events);
         }
 
-        [Fact]
-        public void AddOnModuleKeyBoundToAProgramByRightClickLaunchesIt()
+        /// <summary>
+        /// Right click on the key, then Aom_setup: a program chosen for it, and OK.
+        /// </summary>
+        void bind(int key, string prog)
         {
-            aom10();
-            string dir = Path.GetDirectoryName(d.ini), prog = Path.Combine(dir, "prog.sh"), mark = Path.Combine(dir, "launched");
-            File.WriteAllText(prog, "#!/bin/sh\ntouch " + mark + "\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + prog).WaitForExit();
-            IntPtr key = IntPtr.Zero;
-            d.run(() => key = d.aom.getAssociatedKeyboardItem(1).Handle);
-            NOEManager.PostMessage(key, 0x205, IntPtr.Zero, IntPtr.Zero); // WM_RBUTTONUP
+            IntPtr handle = IntPtr.Zero;
+            d.run(() => handle = d.aom.getAssociatedKeyboardItem(key).Handle);
+            NOEManager.PostMessage(handle, 0x205, IntPtr.Zero, IntPtr.Zero); // WM_RBUTTONUP
             Form setup = null;
             for (int i = 0; i < 100 && setup == null; i++, System.Threading.Thread.Sleep(50))
                 d.run(() => { foreach (Form f in Application.OpenForms) if (f is Aom_setup) setup = f; });
@@ -284,6 +282,16 @@ namespace AlsaVo.Tests
                 setup.Controls["name_application"].Text = prog;
                 ((Button)setup.Controls["ok_button"]).PerformClick();
             });
+        }
+
+        [Fact]
+        public void AddOnModuleKeyBoundToAProgramByRightClickLaunchesIt()
+        {
+            aom10();
+            string dir = Path.GetDirectoryName(d.ini), prog = Path.Combine(dir, "prog.sh"), mark = Path.Combine(dir, "launched");
+            File.WriteAllText(prog, "#!/bin/sh\ntouch " + mark + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + prog).WaitForExit();
+            bind(1, prog);
             Assert.Equal("0", new IniFile(d.ini).IniReadValue("AOM10", "button_aom1", ""));
             Assert.Equal(prog, new IniFile(d.ini).IniReadValue("AOM10", "button_app1", ""));
 
@@ -292,6 +300,17 @@ namespace AlsaVo.Tests
             for (int i = 0; i < 100 && !File.Exists(mark); i++) System.Threading.Thread.Sleep(50);
             Assert.True(File.Exists(mark));
             Assert.Empty(d.squale.events);
+        }
+
+        [Fact]
+        public void AddOnModuleKeyGivenAMissingProgramIsLeftAsItWas()
+        {
+            aom10();
+            bind(2, Path.Combine(Path.GetDirectoryName(d.ini), "missing.sh"));
+            Assert.Equal("", new IniFile(d.ini).IniReadValue("AOM10", "button_app2", ""));
+            d.squale.events.Clear();
+            d.run(() => d.aom.getAssociatedKeyboardItem(2).PerformClick());
+            Assert.Equal(new[] { NOEManager.OPCODE_EVT_AOM_KEY_PRESS + "/148/0//2/21", NOEManager.OPCODE_EVT_AOM_KEY_RELEASE + "/148/0//2/21" }, d.squale.events);
         }
     }
 }

@@ -306,7 +306,7 @@ namespace TALVARIAMainForm.Tests
                     Assert.Equal(HttpStatusCode.InternalServerError, post(url, ""));
                     Assert.Equal(HttpStatusCode.InternalServerError, post(url, "{\"action\":"));
                     Assert.Equal(HttpStatusCode.OK, post(url, "{\"action\":\"dial\",\"data1\":\"5551234\",\"data2\":\"Jane\"}"));
-                    log.Logged("Received CallAction dial 5551234 Jane", "notification: dial Jane 5551234");
+                    log.Logged("Received CallAction dial 5551234 Jane", "notification: dial");
                 }
                 finally
                 {

@@ -92,6 +92,32 @@ namespace TALVARIAMainForm.Tests
         }
     }
 
+    /// <summary>
+    /// A client of its own, so that nothing else has been clicked in it before.
+    /// </summary>
+    public class BlindDisplayTests : IClassFixture<BlindDisplayTests.Client>
+    {
+        public class Client : BlindAomClient { }
+
+        private readonly Client c;
+
+        public BlindDisplayTests(Client client)
+        {
+            c = client;
+        }
+
+        [Fact]
+        public void BlindOption_ClickOnAnItemsText_ThenArrowsAndEnter_ChooseInTheList()
+        {
+            // The click lands on the label that shows "Directory" over the list; the keys then go to
+            // the display, not to the hidden panel of the dialog shown at the start.
+            BlindAomClient.xdotool("search --sync --onlyvisible --name ^Directory$ mousemove --window %1 5 5 click 1");
+            c.log.Logged("str=Chosen: Directory");
+            BlindAomClient.xdotool("key Down Return");
+            c.log.Logged("str=Chosen: Call log");
+        }
+    }
+
     [Collection("client")]
     public class DisplayKeyTests
     {

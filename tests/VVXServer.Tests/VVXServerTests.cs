@@ -124,6 +124,26 @@ public class VVXServerTests : IClassFixture<VVXServerTests.Server>
             client.Expect<byte[]>(b => b[0] == (byte)VVXServer.pcmmCbMessagesCodes.UA_LINK_DOWN);
         }
     }
+
+    [Fact]
+    public void SessionEndedWithoutDisconnect_NextSessionGetsThePbxScreen()
+    {
+        // Each session connects and leaves without PCMM_DISCONNECT, as a killed client does.
+        for (int i = 0; i < 2; i++)
+            using (var client = server.Connect())
+            {
+                client.Send(new { code = 0, aom_type = 0, aom_count = 0, cmd = 1, device_name = "443", filename = "/lanpbx", param = 0 });
+                client.Send(new { code = 16 });
+                client.ws.Send(Encoding.ASCII.GetBytes("[AudioVideoSettings]\r\n"));
+                client.Send(new { code = 17 });
+                client.Send(new { code = 2, cpu = "127.0.0.1", tftp = "127.0.0.1", mac = "00112233AABB", realmac = "00112233AABB", pseudomac = "000000000000" });
+                client.Expect<string>(s => s.StartsWith("{\"code\":104,"));
+                // A second session, refused beside it, leaves the engine to this one.
+                using (var refused = server.Connect(false))
+                    VVXServerProcess.WaitUntil(() => refused.closed != null, 10);
+                Assert.Throws<TimeoutException>(() => client.Expect<byte[]>(b => b[0] == (byte)VVXServer.pcmmCbMessagesCodes.UA_LINK_DOWN, 1));
+            }
+    }
 }
 
 // The start's version setup: the program's version and the OS name in the environment, where the
