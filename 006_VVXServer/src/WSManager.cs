@@ -57,7 +57,8 @@ namespace VVXServer
         private WebSocketSessionManager sessions()
         {
             WebSocketServiceHost host;
-            if (wsServer != null && wsServer.WebSocketServices.TryGetServiceHost(Properties.Settings.Default.serviceName, out host))
+            // Nothing is sent once the server stops (the engine may still call back then).
+            if (wsServer != null && wsServer.IsListening && wsServer.WebSocketServices.TryGetServiceHost(Properties.Settings.Default.serviceName, out host))
                 return host.Sessions;
             return null;
         }
