@@ -134,7 +134,9 @@ namespace TALVARIAMainForm.Tests
             {
                 VVXServerProcess server = s.server;
                 Assert.Contains("vdiMode=1", File.ReadAllText(Path.Combine(server.ConfigFolder, "audio-settings.ini")));
-                Assert.Equal("RIFF9", File.ReadAllText(Path.Combine(server.ConfigFolder, "sounds", "ring9.wav")));
+                string ring = Path.Combine(server.ConfigFolder, "sounds", "ring9.wav");
+                VVXServerProcess.WaitUntil(() => File.Exists(ring), 10);
+                Assert.Equal("RIFF9", File.ReadAllText(ring));
                 // The off-hook key of the main window reaches the engine in VVXServer; its answer is drawn.
                 VdiSession.Key("F5");
                 s.Logged("sndPcmmNoeNotify 7 ", "NOE_MSG_SET_TEXTBOX  str=Line open");
