@@ -315,10 +315,13 @@ namespace AlsaVo
         public void add_label(Label label)
         {
             if (!panel1.Controls.Contains(label))
+            {
+                // A click on the label is a click on the screen under it, as for the dialog's
+                // labels; a label added again after its removal keeps one handler.
+                label.MouseClick -= myLabelEvent_MouseEvent;
+                label.MouseClick += myLabelEvent_MouseEvent;
                 panel1.Controls.Add(label);
-            // A click on the label is a click on the screen under it, as for the dialog's labels.
-            label.MouseClick -= myLabelEvent_MouseEvent;
-            label.MouseClick += myLabelEvent_MouseEvent;
+            }
         }
 
         public void remove_label(Label label)
