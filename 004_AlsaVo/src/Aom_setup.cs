@@ -130,6 +130,7 @@ namespace AlsaVo
 
 			if(!check_aom.Checked)
 			{
+				AomUserControl.getStaticThis().is_aom_set[(int)key] = true;
 				ini.IniWriteValue(aom_type,"button_aom"+System.Convert.ToString(key),System.Convert.ToString(1));
 			    
 				// The keyboard is revalidated only if a program was assigned before. The path is
@@ -161,6 +162,8 @@ namespace AlsaVo
                 {
                 	return;
                 }
+				// A refused path returned above and leaves the key as it was.
+				AomUserControl.getStaticThis().is_aom_set[(int)key] = false;
                 
 				// The INI is written first, then the in-memory path, then the keyboard is
 				// revalidated.
@@ -178,8 +181,6 @@ namespace AlsaVo
 			    }
 			    
 			}	
-			// A refused path returned above and leaves the key as it was.
-			AomUserControl.getStaticThis().is_aom_set[(int)key] = !check_aom.Checked;
 			// The label is saved and reloaded after the program settings.
 			if (AomUserControl.isAOM10_40_AOM())
 			{
