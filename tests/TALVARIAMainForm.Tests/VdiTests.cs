@@ -140,7 +140,8 @@ namespace TALVARIAMainForm.Tests
                 // The off-hook key of the main window reaches the engine in VVXServer; its answer is drawn.
                 VdiSession.Key("F5");
                 s.Logged("sndPcmmNoeNotify 7 ", "NOE_MSG_SET_TEXTBOX  str=Line open");
-                // The USB handset on VVXServer's side hangs up and mutes through the client.
+                // The USB handset on VVXServer's side, taken again for this session, hangs up and mutes through the client.
+                server.HandsetTaken(2);
                 File.WriteAllText(server.HandsetFifo, "onhook\n");
                 s.Logged("WS CB_AUDIOHANDSET", "sndPcmmNoeNotify 6 ", "NOE_MSG_SET_TEXTBOX  str=Line closed");
                 File.WriteAllText(server.HandsetFifo, "mute\n");
@@ -205,7 +206,7 @@ namespace TALVARIAMainForm.Tests
                 File.WriteAllText(Path.Combine(s.server.dir, "softphone_pkey.pem"), "");
                 File.WriteAllText(Path.Combine(s.server.dir, "softphone_cert.pem"), "");
                 s.Start();
-                string log = new StreamReader(new FileStream(Path.Combine(s.server.AppData, "RenbeZa Enterprise", "IP Desktop Softphone", "log", "VVXServer.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)).ReadToEnd();
+                string log = s.server.Log;
                 Assert.Contains("setting cert and pkey files", log);
                 Assert.Contains("setting pkey passphrase ******", log);
                 Assert.Contains("certificate name cn-9", log);
@@ -223,6 +224,7 @@ namespace TALVARIAMainForm.Tests
                 VVXServerProcess.WaitUntil(() => (ids = VdiSession.Windows("^IP Desktop Softphone$")).Length == 2, 10);
                 VdiSession.Xdo("key --window " + ids.Max(long.Parse) + " Return");
                 VVXServerProcess.WaitUntil(() => VdiSession.Windows("^IP Desktop Softphone$").Length == 1, 10);
+                s.server.HandsetTaken(2);
                 File.WriteAllText(s.server.HandsetFifo, "offhook\n");
                 s.Logged("NOE_MSG_SET_TEXTBOX  str=Line open");
             }

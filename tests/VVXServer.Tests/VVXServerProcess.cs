@@ -69,6 +69,25 @@ public class VVXServerProcess : IDisposable
 
     public string Output { get { lock (output) return output.ToString(); } }
 
+    public string Log
+    {
+        get
+        {
+            using (StreamReader reader = new StreamReader(new FileStream(Path.Combine(AppData, "RenbeZa Enterprise", "IP Desktop Softphone", "log", "VVXServer.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd();
+        }
+    }
+
+    /// <summary>
+    /// Waits until the handset is taken again after the server's nth InitAudioHandset: each one
+    /// releases it first, and a line written to the FIFO in between is lost.
+    /// </summary>
+    public void HandsetTaken(int inits)
+    {
+        WaitUntil(() => Log.Split(new[] { "InitAudioHandset()" }, StringSplitOptions.None).Length > inits
+            && File.Exists(HandsetFifo + ".state") && File.ReadAllText(HandsetFifo + ".state").Contains("capture=1"), 10);
+    }
+
     /// <summary>One request to the watchdog socket, as VVXService sends it; null when refused.</summary>
     public string Watchdog(string request)
     {

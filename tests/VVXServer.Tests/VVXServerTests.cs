@@ -92,6 +92,7 @@ public class VVXServerTests : IClassFixture<VVXServerTests.Server>
     {
         using (var client = server.Connect())
         {
+            server.HandsetTaken(1);
             File.WriteAllText(server.HandsetFifo, "offhook\n");
             client.Expect<string>(s => s.Contains("\"code\":201"));
             client.Send(new { code = 15, audiohandset_act = 5, audiohandset_val1 = 1 });
