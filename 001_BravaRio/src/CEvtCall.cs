@@ -89,6 +89,7 @@ namespace BravaRio
             f_hWriter.WriteLine(String.Format("<{0}>", "EvtInCallAccepted"));
             f_hWriter.WriteLine(String.Format("<SFID>{0}</SFID>", m_hStrSoftPhoneId));
             f_hWriter.WriteLine(String.Format("<CallID>{0}</CallID>", m_hStrCallID));
+            f_hWriter.WriteLine(String.Format("<HeadsetPath>{0}</HeadsetPath>", m_hStrHeadsetPath));
             f_hWriter.WriteLine(String.Format("</{0}>", "EvtInCallAccepted"));
         }
 
@@ -107,6 +108,7 @@ namespace BravaRio
             f_hStrSentString.Add(String.Format("<{0}>", "EvtInCallAccepted"));
             f_hStrSentString.Add(String.Format("<SFID>{0}</SFID>", m_hStrSoftPhoneId));
             f_hStrSentString.Add(String.Format("<CallID>{0}</CallID>", m_hStrCallID));
+            f_hStrSentString.Add(String.Format("<HeadsetPath>{0}</HeadsetPath>", m_hStrHeadsetPath));
             f_hStrSentString.Add(String.Format("</{0}>", "EvtInCallAccepted"));
         }
 
