@@ -116,6 +116,7 @@ namespace BravaRio
             f_hStrSentString.Add(String.Format( "<{0}>", "EvtOffHook" ) );
             f_hStrSentString.Add(String.Format( "<SFID>{0}</SFID>", m_hStrSoftPhoneId ) );
             f_hStrSentString.Add(String.Format( "<IDForResponse>{0}</IDForResponse>", m_hStrIDForResponse ) );
+            f_hStrSentString.Add(String.Format( "<HeadsetPath>{0}</HeadsetPath>", m_hStrHeadsetPath ) );
             f_hStrSentString.Add(String.Format( "</{0}>", "EvtOffHook" ) );
             
         }
