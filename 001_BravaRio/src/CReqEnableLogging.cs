@@ -66,6 +66,7 @@ namespace BravaRio
             f_hWriter.WriteLine(string.Format("<{0}>", "ReqEnableLogging"));
             f_hWriter.WriteLine(string.Format("<SFID>{0}</SFID>", m_hStrSoftPhoneId));
             f_hWriter.WriteLine(string.Format("<ReqID>{0}</ReqID>", m_hStrRequestId));
+            f_hWriter.WriteLine(string.Format("<LogFileName>{0}</LogFileName>", m_hStrLogFileName));
             f_hWriter.WriteLine(string.Format("</{0}>", "ReqEnableLogging"));
         }
 
@@ -81,6 +82,8 @@ namespace BravaRio
                                                 m_hStrSoftPhoneId));
             f_hStrSentString.Add(string.Format("<ReqID>{0}</ReqID>",
                                                 m_hStrRequestId));
+            f_hStrSentString.Add(string.Format("<LogFileName>{0}</LogFileName>",
+                                                m_hStrLogFileName));
             f_hStrSentString.Add(string.Format("</{0}>", "ReqEnableLogging"));
         }
 
