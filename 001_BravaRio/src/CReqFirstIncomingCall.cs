@@ -67,12 +67,12 @@ namespace BravaRio
         public virtual void write(TextWriter f_hWriter)
         {
             f_hWriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
-            f_hWriter.WriteLine(string.Format("<{0}>", "ReqIncomingCall"));
+            f_hWriter.WriteLine(string.Format("<{0}>", "ReqFirstIncomingCall"));
             f_hWriter.WriteLine(string.Format("<SFID>{0}</SFID>", m_hStrSoftPhoneId));
             f_hWriter.WriteLine(string.Format("<ReqID>{0}</ReqID>", m_hStrRequestId));
             f_hWriter.WriteLine(string.Format("<CallID>{0}</CallID>", m_hStrCallID));
             f_hWriter.WriteLine(string.Format("<CallerName>{0}</CallerName>", m_hStrCallerName));
-            f_hWriter.WriteLine(string.Format("</{0}>", "ReqIncomingCall"));
+            f_hWriter.WriteLine(string.Format("</{0}>", "ReqFirstIncomingCall"));
         }
 
         public virtual void showInUI(ref List<string> f_hStrSentString)
@@ -80,7 +80,7 @@ namespace BravaRio
             if (f_hStrSentString == null)
                 return;
             f_hStrSentString.Add("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
-            f_hStrSentString.Add(string.Format("<{0}>", "ReqIncomingCall"));
+            f_hStrSentString.Add(string.Format("<{0}>", "ReqFirstIncomingCall"));
             f_hStrSentString.Add(string.Format("<SFID>{0}</SFID>",
                                                 m_hStrSoftPhoneId));
             f_hStrSentString.Add(string.Format("<ReqID>{0}</ReqID>",
@@ -89,7 +89,7 @@ namespace BravaRio
                                                 m_hStrCallID));
             f_hStrSentString.Add(string.Format("<CallerName>{0}</CallerName>",
                                                 m_hStrCallerName));
-            f_hStrSentString.Add(string.Format("</{0}>", "ReqIncomingCall"));
+            f_hStrSentString.Add(string.Format("</{0}>", "ReqFirstIncomingCall"));
         }
 
         public virtual bool send(Socket f_hClientSocket, ref string f_hStrMessage)
