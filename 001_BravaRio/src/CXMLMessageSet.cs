@@ -143,6 +143,7 @@ namespace BravaRio
             f_hStrSentString.Add(string.Format("<SFID>{0}</SFID>", this.m_hStrSoftPhoneId));
             f_hStrSentString.Add(string.Format("<ReqID>{0}</ReqID>", this.m_hStrRequestId));
             f_hStrSentString.Add(string.Format("<HeadsetPath>{0}</HeadsetPath>", this.m_hStrHSPath));
+            f_hStrSentString.Add(string.Format("<HSSTATUS>{0}</HSSTATUS>", this.m_hStrHSStatus));
             f_hStrSentString.Add(string.Format("</{0}>", "ReqActiveDeviceChanged"));
         }
 
