@@ -226,6 +226,7 @@ namespace VVXService
             // once the output pipe fills up.
             string result = proc.StandardOutput.ReadToEnd();
             proc.WaitForExit();
+            proc.Dispose();
 
             result.Split(',');
 
@@ -303,6 +304,10 @@ namespace VVXService
                 {
                     WriteToFile(" ERR Unexpected exception: "+ e.ToString());
                     resp = Server_Resp.SR_NOK;
+                }
+                finally
+                {
+                    sender.Close();
                 }
 
             }
