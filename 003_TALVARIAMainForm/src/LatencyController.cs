@@ -39,7 +39,8 @@ namespace TALVARIAMainForm
                 // Both streams capture 16 kHz mono.
                 int outRate = 16000;
                 int channels = 1;
-                LatencyController.recordingAlreadyStopped = false;
+                sourceStream?.Dispose();
+                sourceStreamSecondary?.Dispose();
                 sourceStream = new WaveInEvent();
                 sourceStream.WaveFormat = new WaveFormat(outRate, channels);
 
@@ -83,6 +84,7 @@ namespace TALVARIAMainForm
                     };
                     log.Info("sourceStream .DeviceNumber --> " + source.DeviceNumber);
                     source.StartRecording();
+                    LatencyController.recordingAlreadyStopped = false;
                     log.Info("startRecordingFromDevices:sourceStream --> Started on " + device);
                 }
                 catch (NAudio.MmException ex)
