@@ -356,7 +356,7 @@ namespace TALVARIAMainForm
             // When not connected, nothing is sent and true is returned.
             if (pcmm_is_connected(myPcmm))
             {
-                return pcmm_disconnect(myPcmm, wait_for_ua_being_released_by_pbx: false);
+                return pcmm_disconnect(myPcmm, wait_for_ua_being_released_by_pbx);
             }
             return true;
         }
