@@ -598,7 +598,7 @@ namespace AlsaVo
 		public Boolean isAomConfiguredButton(int selectedtab, UInt32 index) {
 			Boolean ret_is_aom_set = true;
 			int btn_index = getAomNbButtons () * selectedtab + (int)index;
-			if (is_aom_set [btn_index] == false)
+			if (btn_index < is_aom_set.Length && is_aom_set [btn_index] == false)
 				ret_is_aom_set = false;
 			return ret_is_aom_set;
 		}
@@ -795,8 +795,10 @@ namespace AlsaVo
 							if (extension_index == -1)
 								extension_index = path.LastIndexOf (".");
 							Icon icone = ExtractIconFromExe (path,true);
-							if (icone != null)
+							if (icone != null) {
 								bouton.setMainImage (icone.ToBitmap ());
+								icone.Dispose ();
+							}
 						}
 					} catch (Exception) {
 					}
@@ -856,7 +858,7 @@ namespace AlsaVo
                         string defValue = "";
                         int ind = cpt + buttonCount * index;
                         if (isAomConfiguredButton (index,(UInt32)cpt) == false) {
-                            string filepath = getExecutablePath (selectedTab,(UInt32)cpt);
+                            string filepath = getExecutablePath (index,(UInt32)cpt);
                             if (filepath != "") {
                                 int point_index = filepath.LastIndexOf ("\\");
                                 int extension_index = filepath.LastIndexOf (".exe");
@@ -986,7 +988,7 @@ namespace AlsaVo
                     {
                         // Convert received data (serialized) into C_AOM40_t structure
                         C_AOM40_t aom40 = new JavaScriptSerializer().Deserialize<C_AOM40_t>(data);
-                        SendMessage_to_WndProc(typeof(C_AOM_t), aom40, code, wparam);
+                        SendMessage_to_WndProc(typeof(C_AOM40_t), aom40, code, wparam);
                     }
                     break;
                 default:
