@@ -194,7 +194,7 @@ namespace AlsaVo {
 		
 		public void insertItem(byte __index, byte __type, bool __allIconsOff, ushort __icon, string __label, string __value, byte __ownership) {
 			// Index must also not exceed the current count, or ArrayList.Insert throws.
-			if (__index >= 0 && __index < MAX_ITEMS) {
+			if (__index >= 0 && __index < MAX_ITEMS && __index <= items.Count) {
 				NOEManager.trace.add_trace("NOEAomv::InsertItem: label = " + __label);
 
                 items.Insert(__index, new NOEAomv.AomvItem(__type, __allIconsOff, __icon, __label, __value, __ownership));
@@ -203,7 +203,7 @@ namespace AlsaVo {
 		
 		public void deleteItem(int __index)
 		{
-			if (__index > 0 && __index < items.Count){
+			if (__index >= 0 && __index < items.Count){
 	            items.RemoveAt(__index);		 
 			}
 		}
@@ -215,7 +215,7 @@ namespace AlsaVo {
 		public void treatIconsTimerTick() {
 			bool tem_box_visivel = false;
 			foreach (DictionaryEntry de in this.listaomvbox) {
-				// After this loop _aomvbox holds the last box enumerated, and only that box is
+				// After this loop _aomvbox holds the last box enumerated, and every box is
 				// flagged below.
 				this._aomvbox = (NOEAomvBox)de.Value;
 				if (this._aomvbox != null && this._aomvbox.visible)
@@ -229,13 +229,15 @@ namespace AlsaVo {
 						foreach (AomvItem _item in this.items) {
 							// Same threshold as the icon setter; as an int, values below 32768 go
 							// negative and never animate.
-							if ((_item.icon-32768)>=500) {
+							if ((_item.icon-32768)>=500 && _item.iconBitmapMap.Count > 0) {
 								// Frames wrap back to 0 after the last one.
 								_item.currentIcon = (_item.currentIcon+1)%(_item.iconBitmapMap.Count);
-								this._aomvbox.hasChanged = true;
+								refreshAomvBoxes = true;
 								no_more_icons = false;
 							}
 						}
+						if (refreshAomvBoxes)
+							this.refreshAomvBoxes();
 						// With no animated item left, the flag is cleared so the next animated
 						// icon restarts the timer.
 						if (no_more_icons) {
