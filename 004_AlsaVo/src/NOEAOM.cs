@@ -222,7 +222,7 @@ namespace AlsaVo
         }
         public void deleteItem(int __index)
         {
-            if(__index>0 && __index<items.Count)
+            if(__index>=0 && __index<items.Count)
             {
                 items.RemoveAt(__index);
             }
@@ -235,6 +235,7 @@ namespace AlsaVo
         public NOEAOM(ushort __objectid, byte _count):base(__objectid)
         {
             items = new ArrayList();
+            this._count = _count;
             items.Capacity = count;
 
         }
