@@ -71,7 +71,7 @@ namespace AlsaVo
 
         public void deleteItem(int __index)
         {
-            if ((__index > 0) && (__index < items.Count))
+            if ((__index >= 0) && (__index < items.Count))
                 items.RemoveAt(__index); // must take int
         }
 
@@ -82,8 +82,9 @@ namespace AlsaVo
         
         public NOEAOMEL(ushort __objectid, byte _count) : base(__objectid)
         {
+            this._count = _count;
             items = new ArrayList();
-            items.Capacity = count;
+            items.Capacity = _count;
         }
         public class AomelItem
         {
