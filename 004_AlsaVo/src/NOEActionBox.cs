@@ -431,7 +431,9 @@ namespace AlsaVo {
         public override void Dispose() {
             if (label1 != null) {
                 NOEManager.getStaticThis().remove_label(label1);
+                Font labelFont = label1.Font;
                 label1.Dispose();
+                if (labelFont != null) labelFont.Dispose();
             }
             // Clears the static reference so it no longer points at a disposed box.
             if (objectid == 4688) {
