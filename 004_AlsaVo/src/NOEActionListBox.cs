@@ -98,9 +98,11 @@ namespace AlsaVo
 
         public void deleteItem(int __index)
         {
-            if ((__index > 0) && (__index < items.Count))
+            if ((__index >= 0) && (__index < items.Count))
             {
                 items.RemoveAt(__index); // must take int
+                if ((_active >= items.Count) && (items.Count > 0))
+                    _active = (byte)(items.Count - 1);
                 _nbLinesMayHaveChanged = true;
                 container.hasChanged = true;
             }
@@ -109,6 +111,9 @@ namespace AlsaVo
         public void clear()
         {
             items.Clear();
+            _active = 0;
+            _firstItemToDraw = 0;
+            hasChanged = true;
         }
 
         public NOEActionListBox(ushort ___OBJECTID, ushort __anchorid)
@@ -294,10 +299,11 @@ namespace AlsaVo
             }
 
             itemsCount = items.Count;
-            // Row under the click, counted from the first drawn row. Example: startFirstItem 50,
+            // Item under the click: the row counted from the first drawn row, plus _firstItemToDraw.
+            // Example: startFirstItem 50,
             // cc 0, heightItem 13 and y 80 give (80 - 50) / 13 = 2. Integer division truncates
             // toward zero, so a y up to heightItem - 1 pixels above the first row also gives 0.
-            newIndex = ((y - (startFirstItem - cc)) / heightItem);
+            newIndex = ((y - (startFirstItem - cc)) / heightItem) + _firstItemToDraw;
             deltaZZZ = lastIndex - newIndex;
 
             NOEManager.trace.add_trace("(NOEActionListBox) ==============================================================>");
@@ -310,7 +316,7 @@ namespace AlsaVo
             _active = (byte)lastIndex;
 
             // A click outside the item rows changes nothing and sends no notification.
-            if (newIndex < 0 || newIndex > itemsCount - 1)
+            if (newIndex < _firstItemToDraw || newIndex > itemsCount - 1)
             {
                 return;
             }
@@ -438,6 +444,7 @@ namespace AlsaVo
                 g.DrawImage(skins["sbar_lift_bottom"] as Bitmap, new Rectangle(x_ - (skins["sbar_lift_bottom"] as Bitmap).Width / 2, absoluteY + dw + dx - (skins["sbar_lift_top"] as Bitmap).Height,
                 (skins["sbar_lift_bottom"] as Bitmap).Width, (skins["sbar_lift_bottom"] as Bitmap).Height), 0, 0, (skins["sbar_lift_bottom"] as Bitmap).Width,
                 (skins["sbar_lift_bottom"] as Bitmap).Height, System.Drawing.GraphicsUnit.Pixel, attr);
+                attr.Dispose();
 
                 // Track background below the lift, drawn only when the lift ends before the end of
                 // the track.
