@@ -264,16 +264,18 @@ namespace AlsaVo
 		{
 			NOEListItemAccessibleObject obj = null;
 			
-			string text = (NOEManager.aomv.items[index + start] as NOEAomv.AomvItem).label;
+			string text = null;
 
 			Point firstPoint = new Point(0, 0);
 			Size size = new Size(0, 0);
 			Rectangle rct = new Rectangle();
 
-			SizeF size2 = NOEManager.getStaticThis().buffGraphics.MeasureString(text, _font);
+			SizeF size2;
 
 			try
 			{
+				text = (NOEManager.aomv.items[index + start] as NOEAomv.AomvItem).label;
+				size2 = NOEManager.getStaticThis().buffGraphics.MeasureString(text, _font);
                 if (index + start < realcount)
 				{
 					// Even children are the left column at absoluteX. Odd ones are right-aligned
@@ -421,7 +423,7 @@ namespace AlsaVo
 					}
 					else
 					{
-						start = (byte) ((start - count) % realcount);
+						start = (byte) (((start - count) % realcount + realcount) % realcount);
 					}
 
 					if(!_showActive)
@@ -578,7 +580,7 @@ namespace AlsaVo
                     }
                     else
                     {
-                        start = (byte)((start - count) % realcount);
+                        start = (byte)(((start - count) % realcount + realcount) % realcount);
                     }
 
                     if (!_showActive)
