@@ -196,6 +196,7 @@ namespace AlsaVo
 					drawBackground(g, new System.Drawing.Rectangle(absoluteX, absoluteY, absoluteWidth, absoluteHeight));
 
 					System.Drawing.SizeF textSize = g.MeasureString(_label, _font);
+					string shownLabel = _label;
 
 					int imageX, textX;
 					int textboxLength = absoluteWidth - iconBitmap.Width;
@@ -205,19 +206,19 @@ namespace AlsaVo
 						if(textSize.ToSize().Width >= textboxLength)
 						{
 							// Trims one character at a time until the text fits, then swaps the
-							// last three for "...". This overwrites _label, so the full text is
-							// lost after the first paint and a wider box will not restore it.
+							// last three for "...". Only the shown copy is trimmed, so _label keeps
+							// the full text and a wider box will show it again.
 							while( textSize.ToSize().Width > 0 && textSize.ToSize().Width >= textboxLength )
 							{
-								_label = _label.Remove(_label.Length-1, 1);
-								textSize = g.MeasureString(_label, _font);
+								shownLabel = shownLabel.Remove(shownLabel.Length-1, 1);
+								textSize = g.MeasureString(shownLabel, _font);
 							}
 
-							if(_label.Length >= 3)
+							if(shownLabel.Length >= 3)
 							{
-								_label = _label.Remove(_label.Length-3, 3);
-								_label = _label.Insert(_label.Length, "...");
-								textSize = g.MeasureString(_label, _font);
+								shownLabel = shownLabel.Remove(shownLabel.Length-3, 3);
+								shownLabel = shownLabel.Insert(shownLabel.Length, "...");
+								textSize = g.MeasureString(shownLabel, _font);
 							}
 						}
 					}
@@ -243,9 +244,9 @@ namespace AlsaVo
 					System.Drawing.RectangleF _rect = new System.Drawing.RectangleF(textX, absoluteY+absoluteHeight/2-textSize.ToSize().Height/2, textSize.ToSize().Width+1, textSize.ToSize().Height);
 					System.Drawing.SolidBrush sb = NOEManager.blackBrush;
 					if(NOEManager.is_rainbow_activated()) sb = NOEManager.blackBrush;
-					else if(NOEManager.is_rainbow_activated()) sb =  NOEManager.whiteBrush;
+					else if(NOEManager.is_dark_activated()) sb =  NOEManager.whiteBrush;
 
-					g.DrawString(_label, _font, sb, _rect);
+					g.DrawString(shownLabel, _font, sb, _rect);
 				}
 			}
 
