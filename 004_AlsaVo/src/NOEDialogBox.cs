@@ -41,6 +41,7 @@ namespace AlsaVo
 		public Label label1;
 		public Panel panel1;
 		protected Timer _timer;
+		private static Font _customDpiFont;
 
 		public  string label
 		{
@@ -85,7 +86,8 @@ namespace AlsaVo
 			set
 			{
 				// Every assignment of true restarts the timer, even when the dialog is already
-				// visible. The panel starts at zero size and paint_blind gives it its bounds.
+				// visible, and false stops it. The panel starts at zero size and paint_blind gives
+				// it its bounds.
 				if (value)
 				{
 					this.initTimer();
@@ -104,6 +106,7 @@ namespace AlsaVo
 
 				if (!value)
 				{
+					this.stopTimer();
 					if (this.panel1 != null)
 					{
 						this.panel1.Visible = false;
@@ -295,6 +298,7 @@ namespace AlsaVo
 							visible = false;
 							container.deleteChild(this);
 							container.redraw = true;
+							Dispose();
 						}
 
 					UaLink.sendNotifAndSetTickCount(NOEManager.OPCODE_EVT_DIALOGBOX_DISMISSED, (short)objectid, 0, null, 0, createcontext);
@@ -443,12 +447,14 @@ namespace AlsaVo
 
 			for (int i = 0; i < 2; i++)
 			{
-				// Two touch bands between rows 4-5 and 5-6 of _rowMapType1. The top band gives
-				// 0x76 (Keys.F7), the lower gives 0x78, and x > 160 adds one. Example: top band
-				// with x = 200 gives 0x77, which is item 1 when there are 2 items.
-				if ((y > _rowMapType1[4 + i]) && (y < _rowMapType1[4 + 1 + i]))
+				// One touch band per button row that getDisplayedItemsPos draws: with 1-2 items
+				// the row below pos gives 0x76 (Keys.F7); with 3-4 items the rows from pos give
+				// 0x74 (Keys.F5), then 0x76. x > 160 adds one. Example: the first band with
+				// x = 200 gives 0x77, which is item 1 when there are 2 items.
+				int firstRow = ((NOEManager.screen.type == 0) ? 2 : 3) + (associatedKey.Count > 2 ? 0 : 1);
+				if ((y > _rowMapType1[firstRow + i]) && (y < _rowMapType1[firstRow + 1 + i]))
 				{
-					char2send = (byte)(0x76 + (i * 2));
+					char2send = (byte)((associatedKey.Count > 2 ? 0x74 : 0x76) + (i * 2));
 					if (x > 160) char2send += 1;
 		
 						if (_grid == 0)
@@ -686,6 +692,7 @@ namespace AlsaVo
 							label1.ForeColor = Color.Black;
 						}
 					}
+					Font oldLabelFont = label1.Font;
 					if (NOEManager.dpiValue == NOEManager.CUSTOM_DPI)
 					{
 						label1.Font = new Font("Trebuchet MS", 6, System.Drawing.FontStyle.Bold);
@@ -694,6 +701,7 @@ namespace AlsaVo
 					{
 						label1.Font = new Font(NOEManager.fontBold, System.Drawing.FontStyle.Bold);
 					}
+					oldLabelFont.Dispose();
 					label1.AutoSize = false;
 					label1.TextAlign = ContentAlignment.MiddleCenter;
 					panel1.BorderStyle = BorderStyle.FixedSingle;
@@ -717,6 +725,7 @@ namespace AlsaVo
 						lx = absoluteWidth / 2 - iconBitmap.Width / 2;
 						NOEGraphics.drawImage(g2, iconBitmap, (int)lx, y_pos + (int)_sizeOfText.Height - absoluteY, true);
 					}
+					g2.Dispose();
 				}
 
 			}
@@ -729,7 +738,8 @@ namespace AlsaVo
 			{
 				if (NOEManager.dpiValue == NOEManager.CUSTOM_DPI)
 				{
-					this._font = new Font("Trebuchet MS", 7f, System.Drawing.FontStyle.Regular);
+					if (_customDpiFont == null) _customDpiFont = new Font("Trebuchet MS", 7f, System.Drawing.FontStyle.Regular);
+					this._font = _customDpiFont;
 				}
 				this.getDisplayedItemsPos();// this function takes the new height and width declarations into account to draw the correct number of items a particular type of screen can display
 				this.x = 1;
@@ -848,22 +858,24 @@ namespace AlsaVo
 					int nbOfReturn=0;
 					while(numberOfCharacters>availableWidth)
 					{
-						newStr="";
+						string line="";
 						nbOfReturn++;
 						string[] words=this.label.Split(' ', '\t');	  
 						int index=0;						
 						label="";
 						for(index=0; index < words.Length; index++)
 						{
-							sizeOfText = g.MeasureString(this.label, this._font);
+							sizeOfText = g.MeasureString(line+words[index], this._font);
 							labelWidth = (int)sizeOfText.Width;
-							if(labelWidth<availableWidth)
+							if(label=="" && (line=="" || labelWidth<availableWidth))
 							{
 								newStr=newStr+words[index]+" ";
+								line=line+words[index]+" ";
 							}
 							else
 							{
-								newStr = newStr + "\n";
+								if(label=="")
+									newStr = newStr + "\n";
 								label =label+ words[index]+" ";
 							} 
 						}
