@@ -300,6 +300,9 @@ namespace AlsaVo
             // Clearing only drops references. The bitmaps are the shared NOEGraphics cache
             // entries, so they are not disposed here.
             skins.Clear();
+            stopTimerCycling();
+            timerCycling.Tick -= new EventHandler(timerCycling_Tick);
+            timerCycling.Dispose();
             base.Dispose ();
         }
         
