@@ -78,6 +78,8 @@ namespace AlsaVo
             // The key includes the folder and the skin that was actually found, so a fallback
             // image and a skinned one with the same name are cached separately. Returns null only
             // when neither resource exists.
+            if (pictureList.Contains(imageKey))
+                imageStream.Close();
             if (pictureList.Contains(imageKey) == false)
             {
                 if (imageStream != Stream.Null)
@@ -156,6 +158,7 @@ namespace AlsaVo
                 int height =imageBmp.Height*80/100;
                 pictureList.Add ("icon_d_" + __iconName,  (Image) new Bitmap(imageBmp, width, height));
                 imageBmp.Dispose();
+                imageStream.Close();
                 imageBmp = null;
             }
             else
@@ -180,16 +183,17 @@ namespace AlsaVo
                 Bitmap imageBmp = (Bitmap) new Bitmap(imageStream);
                 int width = imageBmp.Width;
                 int height =imageBmp.Height;
-                // This stores under the same "icon_d_" key as getNewIcon, so whichever of getIcon
-                // and getIcon_Aom loads a name first decides its size for both.
-                pictureList.Add ("icon_d_" + __iconName,  (Image) new Bitmap(imageBmp, width, height));
+                // This stores under its own "icon_aom_" key, so getIcon and getIcon_Aom each
+                // keep their own size for a name.
+                pictureList.Add ("icon_aom_" + __iconName,  (Image) new Bitmap(imageBmp, width, height));
                 imageBmp.Dispose();
+                imageStream.Close();
                 imageBmp = null;
             }
             else
             {
                 log.Info("=====>getNewIconAom __iconName: " + __iconName + " not found.");
-                pictureList.Add ("icon_d_" + __iconName, new Bitmap(100, 100));
+                pictureList.Add ("icon_aom_" + __iconName, new Bitmap(100, 100));
             }
 
         }
@@ -208,7 +212,9 @@ namespace AlsaVo
                 log.Error("=====>isIconAvailable __iconName: " + __iconName + " not found.");
             }
             
-            return imageStream != Stream.Null;
+            bool found = imageStream != Stream.Null;
+            imageStream.Close();
+            return found;
         }
 
         public static Bitmap getImage(string __imageName)
@@ -253,8 +259,8 @@ namespace AlsaVo
 
         public static Bitmap getIcon_Aom(string __iconName)
         {
-            if ( pictureList.Contains("icon_d_" + __iconName)== false) getNewIconAom( __iconName);
-            return (Bitmap) pictureList["icon_d_" + __iconName ];
+            if ( pictureList.Contains("icon_aom_" + __iconName)== false) getNewIconAom( __iconName);
+            return (Bitmap) pictureList["icon_aom_" + __iconName ];
         }
         public static Bitmap getIcon_Aom(UInt16 __iconid)
         {	
@@ -388,6 +394,7 @@ namespace AlsaVo
                 else    
                     pictureList.Add("img_d_background", cloneImage);
                 skinImageBoard.Dispose();
+                imageStream.Close();
                 skinImageBoard = null;
             }
         }
