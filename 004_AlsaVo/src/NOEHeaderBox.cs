@@ -66,7 +66,7 @@ namespace AlsaVo
 					// The tab sits 6 pixels above the top edge of the container, measured from
 					// absoluteY.
 					Int32 areaY = absoluteY - areaHeight - 6;
-					rect = new Rectangle(x, areaY, absoluteWidth, areaHeight);
+					rect = new Rectangle(absoluteX, areaY, absoluteWidth, areaHeight);
 					drawBackground(g, rect);
 
 					NOEGraphics.drawImage(g, (Bitmap) skins["tab_sel_left"], absoluteX + 39, areaY, false);
