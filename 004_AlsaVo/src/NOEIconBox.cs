@@ -54,10 +54,11 @@ namespace AlsaVo
                         if (this.container.objectid == 4112 | this.container.objectid == 4128)
                         {
                             // In containers 4112 and 4128, a widget at column 4 is drawn 5 px to
-                            // the right; iconArea keeps the unshifted X.
+                            // the right; iconArea records the shifted X.
                             if (this._x == 4)
                             {
-                                NOEGraphics.drawImage(g, this.iconBitmap, this.iconArea.X + 5, this.iconArea.Y, false);
+                                this.iconArea.X += 5;
+                                NOEGraphics.drawImage(g, this.iconBitmap, this.iconArea.X, this.iconArea.Y, false);
                             }
                             else
                             {
