@@ -291,7 +291,10 @@ namespace AlsaVo
                             j++;
                         }
                     }
-                    (this.inputBox as MaskedTextBox).Mask = pattern.ToString();
+                    if (this.inputBox is MaskedTextBox)
+                    {
+                        ((MaskedTextBox)this.inputBox).Mask = pattern.ToString();
+                    }
                 }
 
             }
