@@ -111,8 +111,8 @@ namespace AlsaVo
         }
         public void deleteItem(int __index)
         {
-            // Index 0 and out-of-range indexes are never removed.
-            if (__index > 0 && __index < this.items.Count)
+            // Out-of-range indexes are never removed.
+            if (__index >= 0 && __index < this.items.Count)
             {
                 this.items.RemoveAt(__index);
             }
