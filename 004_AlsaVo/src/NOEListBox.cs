@@ -472,8 +472,10 @@ namespace AlsaVo
 	
     public void deleteItem(int __index)
     {
-        if (__index > 0 && __index < items.Count)
+        if (__index >= 0 && __index < items.Count)
         {
+            if ((items[__index] as ListBoxItem).label1 != null)
+                NOEManager.getStaticThis().remove_label((items[__index] as ListBoxItem).label1);
             items.RemoveAt(__index);
             _nbLinesMayHaveChanged = true;
             container.hasChanged = true;
@@ -674,7 +676,7 @@ namespace AlsaVo
                     _firstItemToDraw -= _nbLineToDisplay * (1 + _mode);
                 else if (_firstItemToDraw == 0)
                 {
-                    if (items.Count % (_nbLineToDisplay * (1 + _mode)) == 0)
+                    if (items.Count > 0 && items.Count % (_nbLineToDisplay * (1 + _mode)) == 0)
                         _firstItemToDraw = items.Count - (_nbLineToDisplay * (1 + _mode));
                     else
                         _firstItemToDraw = items.Count / (_nbLineToDisplay * (1 + _mode)) * _nbLineToDisplay * (1 + _mode);
@@ -707,7 +709,7 @@ namespace AlsaVo
                 // Without showActive, Down advances a page until the last full-page boundary, then
                 // wraps. With one column, 8 lines and 20 items, the view goes 0, 8, 16 and back to
                 // 0.
-                if (_firstItemToDraw * (1 + _mode) + _nbLineToDisplay * (1 + _mode) < items.Count / (_nbLineToDisplay * (1 + _mode)) * _nbLineToDisplay * (1 + _mode))
+                if (_firstItemToDraw + _nbLineToDisplay * (1 + _mode) < items.Count / (_nbLineToDisplay * (1 + _mode)) * _nbLineToDisplay * (1 + _mode))
                     _firstItemToDraw += _nbLineToDisplay * (1 + _mode);
                 else if (_firstItemToDraw == items.Count / (_nbLineToDisplay * (1 + _mode)) * _nbLineToDisplay * (1 + _mode))
                     _firstItemToDraw = 0;
@@ -841,7 +843,7 @@ namespace AlsaVo
                         _firstItemToDraw -= _nbLineToDisplay * (1 + _mode);
                     else if (_firstItemToDraw == 0)
                     {
-                        if (items.Count % (_nbLineToDisplay * (1 + _mode)) == 0)
+                        if (items.Count > 0 && items.Count % (_nbLineToDisplay * (1 + _mode)) == 0)
                             _firstItemToDraw = items.Count - (_nbLineToDisplay * (1 + _mode));
                         else
                             _firstItemToDraw = items.Count / (_nbLineToDisplay * (1 + _mode)) * _nbLineToDisplay * (1 + _mode);
@@ -876,7 +878,7 @@ namespace AlsaVo
 
                 if (!_showActive && _nbLineToDisplay != 0)
                 {
-                    if (_firstItemToDraw * (1 + _mode) + _nbLineToDisplay * (1 + _mode) < items.Count / (_nbLineToDisplay * (1 + _mode)) * _nbLineToDisplay * (1 + _mode))
+                    if (_firstItemToDraw + _nbLineToDisplay * (1 + _mode) < items.Count / (_nbLineToDisplay * (1 + _mode)) * _nbLineToDisplay * (1 + _mode))
                         _firstItemToDraw += _nbLineToDisplay * (1 + _mode);
                     else if (_firstItemToDraw == items.Count / (_nbLineToDisplay * (1 + _mode)) * _nbLineToDisplay * (1 + _mode))
                         _firstItemToDraw = 0;
@@ -1052,7 +1054,7 @@ namespace AlsaVo
                               }
 
                               lb_count = items.Count;
-                              newIndex = (y - startFirstItem) / heightItem;
+                              newIndex = _firstItemToDraw + (y - startFirstItem) / heightItem;
 
                               // A negative delta means the touched row is below the active one:
                               // old 1 and new 3 send Down twice.
@@ -1263,7 +1265,7 @@ namespace AlsaVo
         // never fewer pages than shown items need. The field is written directly.
         if (realcount < count)
             _realcount = (byte)(count);
-        if (count > 0)
+        if (count > 0 && _nbLineToDisplay > 0)
         {
             // paint fills _ItemPos just before this call, so the divisor follows the current
             // layout. realcount 20 with page 8 gives 3 pages.
@@ -1366,9 +1368,9 @@ namespace AlsaVo
         if (_mode == ONE_COLUMN)
         {
             // Visible items, capped by the total, so a short last page exposes fewer children.
-            return System.Math.Min(items.Count, _ItemPos.Count);
+            return System.Math.Max(0, System.Math.Min(items.Count - _firstItemToDraw, _ItemPos.Count));
         }
-        return System.Math.Min(items.Count, _ItemPos.Count * 2);
+        return System.Math.Max(0, System.Math.Min(items.Count - _firstItemToDraw, _ItemPos.Count * 2));
 
     }
 
@@ -1503,7 +1505,7 @@ namespace AlsaVo
         int tmp = 1;
         if (showActive)
         {
-            while (start + _active * (1 + _mode) >= _nbLineToDisplay * (1 + _mode) * tmp)
+            while (start + _active >= _nbLineToDisplay * (1 + _mode) * tmp)
             {
                 tmp++;
                 current_page++;
@@ -1529,15 +1531,15 @@ namespace AlsaVo
     {
         
         // Circular lists never send first or last. && binds before ||, so without showActive the
-        // event follows the view alone, and with it the active item must be at index 0 or in the
-        // last row.
+        // event follows the view alone, and with it the active item must be at index 0 or have
+        // no item below it.
         if (!circular)
         {
             if (first && up)
                 if (_active == 0 && showActive || !showActive)
                     UaLink.sendNotifAndSetTickCount(NOEManager.OPCODE_EVT_LISTBOX_FIRST, (short)objectid, 0, null, 0, NOEManager.context.getRoutingCode());
             if (last && !up)
-                if (_active + 1 + _mode == count && showActive || !showActive)
+                if (_active + 1 + _mode >= count && showActive || !showActive)
                     UaLink.sendNotifAndSetTickCount(NOEManager.OPCODE_EVT_LISTBOX_LAST, (short)objectid, 0, null, 0, NOEManager.context.getRoutingCode());
         }
 
