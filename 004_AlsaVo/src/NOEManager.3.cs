@@ -181,7 +181,7 @@ namespace AlsaVo
                     if (up)
                     {
                         // Worked values with 3 children: up from 2 gives 1, from 1 gives 0, and
-                        // from 0 gives 1. Down from 0 gives 1, from 1 gives 0, and from 2 wraps to
+                        // from 0 gives 1. Down from 0 gives 1, from 1 gives 2, and from 2 wraps to
                         // 0.
                         this.currentChildAccessibleElementId = (
                             this.currentChildAccessibleElementId == 0 ? 1 : (this.currentChildAccessibleElementId - 1) % childCount);
@@ -189,7 +189,7 @@ namespace AlsaVo
                     else
                     {
                         this.currentChildAccessibleElementId = (
-                            this.currentChildAccessibleElementId == 1 ? 0 : (this.currentChildAccessibleElementId + 1) % childCount);
+                            (this.currentChildAccessibleElementId + 1) % childCount);
                     }
                 }
                 else
