@@ -877,7 +877,7 @@ namespace AlsaVo
 					
 					string tab_value = ((obj.items[0] as NOEListBox.ListBoxItem).label);
 					
-					if (tab_value != null && tab_value.Length != 0 && !isLabelNum(tab_value))
+					if (tab_value != null && tab_value.Length != 0 && isLabelNum(tab_value))
 					{						
 						int old;
 						if (Int32.TryParse(tab_value, out old))
@@ -891,7 +891,7 @@ namespace AlsaVo
 
 
 					tab_value = ((obj.items[1] as NOEListBox.ListBoxItem).label);
-					if (tab_value != null && tab_value.Length != 0 && !isLabelNum(tab_value))
+					if (tab_value != null && tab_value.Length != 0 && isLabelNum(tab_value))
 					{
 						
 						int newbox;
@@ -913,7 +913,7 @@ namespace AlsaVo
 					
 					tab_value = ((obj.items[3] as NOEListBox.ListBoxItem).label);
 				
-					if (tab_value != null && tab_value.Length != 0 && !isLabelNum(tab_value))
+					if (tab_value != null && tab_value.Length != 0 && isLabelNum(tab_value))
 					{
 						int missed;
 						if (Int32.TryParse(tab_value, out missed))
