@@ -1429,7 +1429,8 @@ namespace AlsaVo
 											str2 = str;		
 
 											str2= str2.Replace("\\R", " ");
-											str2 = str2.Split('\n')[1];
+											string[] arrowLines = str2.Split('\n');
+											str2 = arrowLines.Length > 1 ? arrowLines[1] : "";
 											str2 = str2.Replace("\\X", " ");
 											if (str2 != "") 
 											{
