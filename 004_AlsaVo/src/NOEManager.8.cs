@@ -589,9 +589,11 @@ namespace AlsaVo
                     //Loop throgh all of the subfolders in the registry
                     RegistryKey subkey = key.OpenSubKey(keyName);
                     displayName = subkey.GetValue("DisplayName") as string;
+                    subkey.Close();
 
                     if ((displayName != null) && (displayName.Contains(c_name)))
                     {
+                        key.Close();
                         return true;
                     }
                 }
@@ -607,9 +609,11 @@ namespace AlsaVo
                     //Loop throgh all of the subfolders in the registry
                     RegistryKey subkey = key.OpenSubKey(keyName);
                     displayName = subkey.GetValue("DisplayName") as string;
+                    subkey.Close();
 
                     if ((displayName != null) && (displayName.Contains(c_name)))
                     {
+                        key.Close();
                         return true;
                     }
                 }
@@ -643,6 +647,10 @@ namespace AlsaVo
             RegistryKey appKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyName);
 
             var appInstallLocation = FindByDisplayName(appKey, app_name);
+            if (appKey != null)
+            {
+                appKey.Close();
+            }
             return appInstallLocation;
         }
 
