@@ -33,6 +33,10 @@ namespace AlsaVo
                 {
                     initTimer();
                 }
+                else
+                {
+                    stopTimer();
+                }
 
                 if (visible != value)
                     base.visible = value;
