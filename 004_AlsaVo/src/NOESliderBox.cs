@@ -199,6 +199,8 @@ namespace AlsaVo
                 g.FillRectangle(brush, rect);
                 Draw3DBorder(g, rect1);
                 brush.Dispose();
+                brush1.Dispose();
+                _stringFormat.Dispose();
             }
 
             base.paint(g);
@@ -304,7 +306,7 @@ namespace AlsaVo
                 case '\xe105':
                     // Steps down only if the result stays at or above min. At the limit the value
                     // is unchanged but the widget still repaints.
-                    if ((value > 0) && ((value - incdec) >= min))
+                    if ((value > 0) && (value >= incdec) && ((value - incdec) >= min))
                     {
                         value -= (UInt32)incdec;
                     }
@@ -323,7 +325,7 @@ namespace AlsaVo
                     // the pairs built in getassociatedKey.
                     if (key % 2 == 0)
                     {
-                        if ((value > 0) && ((value - incdec) >= min))
+                        if ((value > 0) && (value >= incdec) && ((value - incdec) >= min))
                         {
                             value -= (UInt32)incdec;
                         }
@@ -369,7 +371,7 @@ namespace AlsaVo
                         {
                             if (updown % 2 == 0)
                             {
-                                if ((value > 0) && ((value - incdec) >= min))
+                                if ((value > 0) && (value >= incdec) && ((value - incdec) >= min))
                                 {
                                     value -= (UInt32)incdec;
                                 }
