@@ -250,10 +250,14 @@ namespace AlsaVo
             // Index 0 is never removed by this method.
             if (__index > 0 && __index < tabs.Count)
                 tabs.RemoveAt(__index);
-            if (tabs.Count >= MAX_TAB_TO_DISPLAY)
-                _nbTabToDisplay = MAX_TAB_TO_DISPLAY;
+            if (tabs.Count > MAX_TAB_TO_DISPLAY)
+                _nbTabToDisplay = MAX_TAB_TO_DISPLAY_IF_ARROW;
             else
                 _nbTabToDisplay = tabs.Count;
+            if (_viewIndex + _nbTabToDisplay > tabs.Count)
+                _viewIndex = (byte)(tabs.Count - _nbTabToDisplay);
+            if (_active >= tabs.Count && tabs.Count > 0)
+                active = (byte)(tabs.Count - 1);
             _hasChanged = true;
         }
 
@@ -267,12 +271,15 @@ namespace AlsaVo
                     NOEManager.getStaticThis().remove_label((tabs[i] as TabBoxItem).label1);
             }
             tabs.Clear();
+            _active = 0;
         }
         public void treatViewIndex(int count)
         {
-            // Puts the window back to the start when it would run past the end. _viewIndex 2 with
-            // 3 slots and count 4 gives 5 > 4, so it resets to 0.
-            if (_viewIndex + _nbTabToDisplay > count)
+            // Puts the window back to the start when it would run past the end, with the slots
+            // that count tabs get. _viewIndex 1 with count 4 (4 slots) gives 5 > 4, so it resets
+            // to 0.
+            int slots = count > MAX_TAB_TO_DISPLAY ? MAX_TAB_TO_DISPLAY_IF_ARROW : count;
+            if (_viewIndex + slots > count)
                 _viewIndex = 0;
         }
 
