@@ -14,6 +14,8 @@ namespace AlsaVo
 
         public System.Windows.Forms.Label label1;
         public Font _labelfont;
+        private static readonly Font underlineFontLarger = new Font("Trebuchet MS", 7, FontStyle.Underline);
+        private static readonly Font underlineFontMedium = new Font("Trebuchet MS", 9, FontStyle.Underline);
         /// <summary>
         /// Values 1, 2 and 3 select side-arrow layouts for both drawing and click handling. Any
         /// other value means no arrows.
@@ -294,7 +296,7 @@ namespace AlsaVo
                                 bool containChevron = (lines[i + _firstLineToDraw] as string).Contains("\\U");
                                 if (containChevron == true)
                                 {
-                                    _font = new Font("Trebuchet MS", 7, FontStyle.Underline);
+                                    _font = underlineFontLarger;
                                     // sizeBlindOption is later subtracted from the width of the
                                     // blind-mode label of an underlined line.
                                     sizeBlindOption = 13;
@@ -308,7 +310,7 @@ namespace AlsaVo
                                 bool containChevron = (lines[i + _firstLineToDraw] as string).Contains("\\U");
                                 if (containChevron == true)
                                 {
-                                    _font = new Font("Trebuchet MS", 9, FontStyle.Underline);
+                                    _font = underlineFontMedium;
                                     sizeBlindOption = 7;
                                 }
                             }
@@ -770,6 +772,12 @@ namespace AlsaVo
                 var menu = new System.Windows.Forms.ContextMenu(items);
                 items[0].Click += NOETextBox_Click;
                 menu.Show(NOEManager.staticThis, new System.Drawing.Point(x, y));
+                // Released after the pending menu command has been handled.
+                NOEManager.staticThis.BeginInvoke((MethodInvoker)delegate
+                {
+                    menu.Dispose();
+                    items[0].Font.Dispose();
+                });
             }
 
         }
@@ -956,8 +964,11 @@ namespace AlsaVo
                     e.Graphics.DrawImage(this.Image, e.Bounds.Left + 3, e.Bounds.Top + 2);
                 }
             }
-            e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(colorToUse),
-                                  e.Bounds.Left + 25, e.Bounds.Top + 3);
+            using (SolidBrush textBrush = new SolidBrush(colorToUse))
+            {
+                e.Graphics.DrawString(this.Text, this.Font, textBrush,
+                                      e.Bounds.Left + 25, e.Bounds.Top + 3);
+            }
         }
     }
 }
