@@ -717,9 +717,11 @@ namespace AlsaVo {
 			_keyList = new ArrayList();
 			_codeList = new ArrayList();
 			iconBitmapMap = new System.Collections.ArrayList();
-			System.Collections.ArrayList.Synchronized(iconBitmapMap);
+			iconBitmapMap = System.Collections.ArrayList.Synchronized(iconBitmapMap);
 			// The newest widget goes first. Timer ticks and the adjust methods walk this list.
-			_widgetChildren.Insert( 0, this);
+			lock(NOEManager.thisLock) {
+				_widgetChildren.Insert( 0, this);
+			}
 			// Must come after iconBitmapMap is created, because the icon setter clears and fills
 			// that list under NOEManager.thisLock.
 			icon = 0;
@@ -773,6 +775,9 @@ namespace AlsaVo {
 			iconBitmapMap = new System.Collections.ArrayList();
 			_redraw = false;
 			_hasChanged = true;
+			lock(NOEManager.thisLock) {
+				_widgetChildren.Insert( 0, this);
+			}
 			icon = 0;
 			// PCR#TA-63961-2013-10-23
 			// Set the call time firstly display if needed
@@ -827,7 +832,8 @@ namespace AlsaVo {
 						// container are all visible. resetTimerIcon above checks only the widget,
 						// so the timer keeps running while a page is hidden.
 						if ( (wdgt.icon - 32768) >= 500 && wdgt.visible && wdgt.container.visible && (((wdgt.container.container != null) ? wdgt.container.container.visible : true)) ) {
-							wdgt.currentIcon = (wdgt.currentIcon + 1) % wdgt.iconBitmapMap.Count;
+							if (wdgt.iconBitmapMap.Count > 0)
+								wdgt.currentIcon = (wdgt.currentIcon + 1) % wdgt.iconBitmapMap.Count;
 							wdgt.hasChanged = true;
 							wdgt.container.hasChanged = true;
 
@@ -905,8 +911,8 @@ namespace AlsaVo {
 			}
 			catch(Exception)
 			{}
-			// Runs even when an exception ended the loop, including a modulo by zero on a widget
-			// with no frames; the flags above are then left as they were.
+			// Runs even when an exception ended the loop; the flags above are then left as they
+			// were.
 			NOEManager.screen.Refresh();
 		}
 
@@ -922,7 +928,8 @@ namespace AlsaVo {
 					bool resetTimerIcon = true;
 					foreach( NOEWidget wdgt in _widgetChildren ) {
 						if ( (wdgt.icon - 32768) >= 500 && wdgt.visible && wdgt.container.visible ) {
-							wdgt.currentIcon = (wdgt.currentIcon + 1) % wdgt.iconBitmapMap.Count;
+							if (wdgt.iconBitmapMap.Count > 0)
+								wdgt.currentIcon = (wdgt.currentIcon + 1) % wdgt.iconBitmapMap.Count;
 							wdgt.hasChanged = true;
 							wdgt.container.hasChanged = true;
 							resetTimerIcon = false;
@@ -1023,6 +1030,7 @@ namespace AlsaVo {
 		}
 
 		// PCR#TA-33987-2013-02-01
+		private static Font _labelPageNbFont = null;
 		public static void adjustLabelPageNb( float x, float y ){
 
 			// Scales below 0.5 are reset to 1 in NOEScreen itself, which affects every later
@@ -1060,7 +1068,10 @@ namespace AlsaVo {
 			log.Info("adjustLabelPageNb after currentSize=" + currentSize.ToString());
 			if (currentSize > 0)
 			{
-				ib.Font = new Font(ib.Font.Name, currentSize, ib.Font.Style, ib.Font.Unit);
+				Font previousFont = _labelPageNbFont;
+				_labelPageNbFont = new Font(ib.Font.Name, currentSize, ib.Font.Style, ib.Font.Unit);
+				ib.Font = _labelPageNbFont;
+				if (previousFont != null) previousFont.Dispose();
 			}
 		}
 
