@@ -61,8 +61,8 @@ namespace AlsaVo
         public static TextSelectionReader text_reader = new TextSelectionReader();
 
         /// <summary>
-        /// Moves the window of class "HHTaskBar" to y = screen height with zero size, which places
-        /// it below the visible area.
+        /// When full screen, moves the window of class "HHTaskBar" to y = screen height with zero
+        /// size, which places it below the visible area; otherwise restores it at the top.
         /// </summary>
         public static void SetFullScreen(bool isFullScreen)
         {
@@ -70,10 +70,13 @@ namespace AlsaVo
 
             Rectangle screenBound = Screen.PrimaryScreen.Bounds;
 
-            Utility.MoveWindow(hwndTaskbar, 0, screenBound.Height, 0 ,0, false);
+            if (isFullScreen)
+                Utility.MoveWindow(hwndTaskbar, 0, screenBound.Height, 0 ,0, false);
+            else
+                Utility.MoveWindow(hwndTaskbar, 0, 0, screenBound.Width, HHTASKBARHEIGHT, true);
         }
         /// <summary>
-        /// Grays the first system menu entry by position, not by command. Any exception is
+        /// Grays the close entry of the system menu by command. Any exception is
         /// swallowed, and the menu is left as it was.
         /// </summary>
         public static void DisableCloseButton(System.Windows.Forms.UserControl ctrl)
@@ -81,7 +84,7 @@ namespace AlsaVo
             try
             {
                 IntPtr hMenu = GetSystemMenu(ctrl.Handle, false);
-                EnableMenuItem(hMenu, 0, MF_BYPOSITION | MF_GRAYED);
+                EnableMenuItem(hMenu, SC_CLOSE, MF_BYCOMMAND | MF_GRAYED);
             }catch(Exception e)
             {
             }
