@@ -35,6 +35,9 @@ namespace ZalmeTro
         [DllImport("advapi32.dll")]
         public static extern Int32 AdjustTokenPrivileges(Int32 TokenHandle, Int32 DisableAllPrivileges, [MarshalAs(UnmanagedType.Struct)]ref TOKEN_PRIVILEGES NewState, Int32 BufferLength, Int32 PreviousState, Int32 ReturnLength);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(int hObject);
+
         [DllImport("user32.dll", EntryPoint = "ExitWindowsEx")]
         public static extern bool ExitWindowsEx(int flg, int rea);
 
@@ -140,6 +143,10 @@ namespace ZalmeTro
             int tkpSize = Marshal.SizeOf(tkp);
             retval = AdjustTokenPrivileges(token, 0, ref tkp, tkpSize, 0, 0);
             ExitWindowsEx(EWX_VALUE, 0);
+            if (token != 0)
+            {
+                CloseHandle(token);
+            }
         }
 
         /// <summary>
