@@ -129,6 +129,7 @@ namespace ZalmeTro
                 Console.WriteLine("Service not started");
                 log.Error("start REST service error " + ex.Message);
                 log.Error("Service not started");
+                sh.Abort();
             }
         }
     }
