@@ -166,11 +166,14 @@ namespace VVXServer
             processInfo.UseShellExecute = false;
             processInfo.FileName = utilExeFileName;
             processInfo.Arguments = msiFileName;
-            Process process = new Process
+            using (Process process = new Process
             {
                 StartInfo = processInfo
-            };
-            process.Start();
+            })
+            {
+                process.Start();
+                process.WaitForExit();
+            }
         }
 
         private void unInstallVVXservice()
@@ -182,11 +185,14 @@ namespace VVXServer
             processInfo.UseShellExecute = false;
             processInfo.FileName = utilExeFileName;
             processInfo.Arguments = msiFileName;
-            Process process = new Process
+            using (Process process = new Process
             {
                 StartInfo = processInfo
-            };
-            process.Start();
+            })
+            {
+                process.Start();
+                process.WaitForExit();
+            }
         }
 
         private void startVVXservice()
@@ -219,7 +225,7 @@ namespace VVXServer
             }
             catch (Exception ex)
             {
-                if (serviceController.Status != ServiceControllerStatus.Stopped)
+                if (isServiceInstalled() && serviceController.Status != ServiceControllerStatus.Stopped)
                 {
                     AutoClosingMessageBox.Show("Stop VVXService Failed: " + ex.Message);
                 }
