@@ -104,8 +104,8 @@ namespace VVXServer
 
         /// <summary>
         /// Serves one client at a time on the loopback address only, so it is reachable from this
-        /// machine alone. Runs until an exception escapes, which is printed and ends the server for
-        /// the rest of the process.
+        /// machine alone. A socket error on one client is logged and the next client is served; any
+        /// other exception is logged and ends the server for the rest of the process.
         /// </summary>
         private static void ExecuteSocketServer()
         {
@@ -127,6 +127,8 @@ namespace VVXServer
                 {
                     Console.WriteLine("Waiting connection ... ");
                     Socket clientSocket = listener.Accept();
+                    try
+                    {
                     byte[] bytes = new byte[1024];
                     string data = null;
 
@@ -171,15 +173,30 @@ namespace VVXServer
                         Application.Exit();
                     }
                   
-                    clientSocket.Shutdown(SocketShutdown.Both);
-                    clientSocket.Close();
+                    }
+                    catch (SocketException se)
+                    {
+                        log.Error("Socket client error: " + se.ToString());
+                    }
+                    finally
+                    {
+                        try
+                        {
+                            clientSocket.Shutdown(SocketShutdown.Both);
+                        }
+                        catch (SocketException)
+                        {
+                        }
+                        clientSocket.Close();
+                    }
 
                 }
 
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.ToString());
+                log.Error("Socket server error: " + e.ToString());
+                listener.Close();
             }
         }
 
