@@ -220,6 +220,7 @@ namespace WSVVXManager
         [FieldOffset(0)]
         public ushort objectid;
         [FieldOffset(2)]
+        [MarshalAs(UnmanagedType.U1)]
         public bool onoff;
         [FieldOffset(3)]
         public byte count;
