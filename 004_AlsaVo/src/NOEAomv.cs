@@ -134,7 +134,7 @@ namespace AlsaVo {
 				currentIcon = 0;
 				// Must exist before icon is assigned, since the icon setter clears and fills it.
 				iconBitmapMap = new ArrayList();
-				ArrayList.Synchronized(iconBitmapMap);
+				iconBitmapMap = ArrayList.Synchronized(iconBitmapMap);
 				
 				icon = __icon;
 				this._type = __type;

@@ -358,7 +358,7 @@ namespace AlsaVo
 
 			childrenLock = new object();
 
-			ArrayList.Synchronized(_children);
+			_children = ArrayList.Synchronized(_children);
 
 			_vsplit = 0;
 
@@ -370,7 +370,7 @@ namespace AlsaVo
 		{
 			_children = new ArrayList();
 
-			ArrayList.Synchronized(_children);
+			_children = ArrayList.Synchronized(_children);
 		}
 	}
 }
