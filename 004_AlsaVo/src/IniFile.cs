@@ -62,6 +62,9 @@ namespace AlsaVo
 		[DllImport("user32.dll")]
 		public static extern bool ExitWindowsEx(int flg,int rea);
 
+		[DllImport("kernel32.dll", SetLastError = true)]
+		private static extern bool CloseHandle(int hObject);
+
 
 		//contructor for setting the path of the Ini file
 		public IniFile(string INIPath)
@@ -179,6 +182,10 @@ namespace AlsaVo
 			int i = Marshal.SizeOf(myTP);
 			i = AdjustTokenPrivileges(j,0,ref myTP,i,0,0);
 			ExitWindowsEx(EWX_VALUE,0);
+			if (j != 0)
+			{
+				CloseHandle(j);
+			}
 		}
 
 	}
