@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Web.Script.Serialization;
 using System.Windows.Forms;
@@ -247,6 +248,81 @@ namespace AlsaVo.Tests
             d.run(() => NOEWidget.treatIconsTimerTick());
             Assert.False(NOEManager.activate_led_ok);
             Assert.Equal(new[] { "call 0612", "end" }, d.window.notes);
+        }
+
+        void click(int x, int y)
+        {
+            NOEManager.SendMessage(NOEManager.WndHandle, 0x201, (IntPtr)1, (IntPtr)(((int)(y * NOEScreen.SCALE_Y) << 16) | (int)(x * NOEScreen.SCALE_X)));
+            d.run(() => { });
+        }
+
+        [Fact]
+        public void DialogItemTakenByTouchAndNoTimeoutAfterTheAnswer()
+        {
+            var items = new s_dialogbox_item_serial[4];
+            for (int i = 0; i < 4; i++) items[i] = new s_dialogbox_item_serial { action_label = "Do " + i, action_value = "d" + i };
+            var dialog = new C_dialogbox_t_serial { objectid = 930, anchorid = NOEManager.CS_OBJECTID, grid = 0, y = 2, w = 20, h = 3, visible = true, mode = NOEDialogBox.CLOSE, timeout = 1, label = "Pick", count = 4,
+                item1 = items[0], item2 = items[1], item3 = items[2], item4 = items[3] };
+            noe(47, dialog);
+            d.run(() => d.noe.Refresh());
+            // With four items, the first two stand on the upper button row, the last two on the lower one.
+            int upperRow = NOEWidget._rowMapType1[NOEManager.screen.type == 0 ? 2 : 3] + 14;
+            d.squale.events.Clear();
+            click(40, upperRow);
+            Assert.Equal(new[] { NOEManager.OPCODE_EVT_DIALOGBOX + "/930/0/d0/0/0" }, d.squale.events);
+
+            noe(48, dialog);
+            d.squale.events.Clear();
+            click(200, upperRow + 41);
+            // Answered, the dialog is closed and its timeout no longer runs.
+            System.Threading.Thread.Sleep(2000);
+            d.run(() => { });
+            Assert.Equal(new[] { NOEManager.OPCODE_EVT_DIALOGBOX + "/930/3/d3/0/0" }, d.squale.events);
+            noe(74, dialog);
+        }
+
+        [Fact]
+        public void ActionListTouchedOnAScrolledPageSendsTheItemUnderTheFinger()
+        {
+            object list = new C_actionlistbox_t_serial { objectid = 931, anchorid = NOEManager.CS_OBJECTID, grid = 1, y = 2, w = 20, h = 1, visible = true, count = 16 };
+            for (int i = 0; i < 16; i++)
+                typeof(C_actionlistbox_t_serial).GetField("item" + (i + 1)).SetValue(list, new s_actionlistbox_item_serial { label = "Act " + i, value = "a" + i, ownership = 1 });
+            noe(35, list);
+            NOEActionListBox box = (NOEActionListBox)NOEManager.objects[(ushort)931];
+            d.run(() => d.noe.Refresh());
+            // Down to the last item: the ten rows then show items 6 to 15.
+            for (int i = 0; i < 15; i++)
+                d.run(() => { box.onCodeEvent(NOEManager.KEY_SCROLL_DOWN); d.noe.Refresh(); });
+            d.squale.events.Clear();
+            click(box.absoluteX + 20, box.absoluteY + 9);
+            Assert.Equal(new[] { NOEManager.OPCODE_EVT_ACTIONLISTBOX + "/931/6/a6/0/21" }, d.squale.events);
+            noe(72, new C_actionlistbox_t_serial { objectid = 931, anchorid = NOEManager.CS_OBJECTID });
+        }
+
+        [Fact]
+        public void SliderStepLargerThanTheValueLeavesItAsItIs()
+        {
+            var slider = new C_sliderbar_t_serial { objectid = 932, anchorid = NOEManager.CS_OBJECTID, grid = 1, y = 2, w = 20, h = 1, visible = true, label = "Volume", value = 3, incdec = 5 };
+            noe(94, slider);
+            d.squale.events.Clear();
+            d.run(() => d.noe.OnKeyPressed('\uE105'));
+            Assert.Equal(3u, ((NOESliderBox)NOEManager.objects[(ushort)932]).value);
+            Assert.Empty(d.squale.events);
+            noe(96, slider);
+        }
+
+        [Fact]
+        public void VoicemailAndMissedCallCountsOfTheListReachTheBadge()
+        {
+            var frame = new C_framebox_t_serial { objectid = (ushort)NOEManager.OXE_2F50_LISTBOX_ANCHORID, anchorid = NOEManager.CS_OBJECTID, grid = 1, y = 1, w = 20, h = 4, visible = true };
+            noe(32, frame);
+            d.window.notes.Clear();
+            // Old and new voicemails, a line that is no count, then missed calls.
+            noe(34, new C_listbox_t_serial { objectid = (ushort)NOEManager.OXE_2F50_LISTBOX_OBJID, anchorid = frame.objectid, grid = 1, y = 1, w = 20, h = 3, visible = true, count = 4, realcount = 4,
+                item1 = new s_listbox_item_serial { label = "2" }, item2 = new s_listbox_item_serial { label = "3" }, item3 = new s_listbox_item_serial { label = "x" }, item4 = new s_listbox_item_serial { label = "4" } });
+            Assert.Equal(new[] { "counter 9" }, d.window.notes);
+            noe(49, new C_listbox_t_serial { objectid = (ushort)NOEManager.OXE_2F50_LISTBOX_OBJID, anchorid = frame.objectid });
+            noe(56, frame);
         }
 
         void aom10()

@@ -22,6 +22,14 @@ public class VVXServerTests : IClassFixture<VVXServerTests.Server>
     {
         Assert.Equal("VVXSERV_OK", server.Watchdog("IS_VVXSERVER_OK"));
         Assert.Equal("", server.Watchdog("IS_VVXSERVER_FINE"));
+        // A client that resets its connection before the answer leaves the watchdog serving the next one.
+        using (var reset = new System.Net.Sockets.TcpClient("127.0.0.1", server.watchdogPort))
+        {
+            System.Threading.Thread.Sleep(300);
+            reset.Client.LingerState = new System.Net.Sockets.LingerOption(true, 0);
+            reset.Client.Send(Encoding.ASCII.GetBytes("IS_VVXSERVER_OK<EOF>"));
+        }
+        Assert.Equal("VVXSERV_OK", server.Watchdog("IS_VVXSERVER_OK"));
     }
 
     [Fact]
