@@ -15,7 +15,7 @@ for mk in stubs/*/Makefile; do
   [ -f "$mk" ] && make -s -C "$(dirname "$mk")" OUT="$root/out"
 done
 
-projects=$(ls stubs/*/*.csproj 0*/src/*.csproj tests/*/*.csproj 2>/dev/null || true)
+projects=$(ls stubs/*/*.csproj */src/*.csproj tests/*/*.csproj 2>/dev/null || true)
 {
   echo "<Solution>"
   for p in $projects; do

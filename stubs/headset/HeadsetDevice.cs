@@ -1,4 +1,4 @@
-// Stand-in for the USB headset of the SDK core (001_BravaRio): the device and the driver that
+// Stand-in for the USB headset of the SDK core (BravaRio): the device and the driver that
 // reports its buttons cannot be had here. A small window shows the headset's buttons and its
 // state (plugged, mute light). A person clicks a button, a test calls press; the core hears every
 // press through ButtonPressed and sets the mute light through setMute. The headset reports the

@@ -2,9 +2,9 @@
  * Stand-in for pcmm.dll, the vendor's native phone engine, and for the PBX behind it (neither
  * can be had). It is a stand-in: no network traffic and no audio. It keeps the settings it is
  * given and answers the getters from them; on pcmm_connect it plays the PBX's part on its own
- * thread: link states through the status callback (codes of pcmmCbMessagesCodes, 006
+ * thread: link states through the status callback (codes of pcmmCbMessagesCodes, VVXServer
  * mgt.bridge.cs), then a home screen, the LEDs and the terminal as NOE messages through the NOE
- * parser callback (codes of callback_code, 006 callback_code.cs; the pointer is the native
+ * parser callback (codes of callback_code, VVXServer callback_code.cs; the pointer is the native
  * struct the program reads, in the natural C layout of its C_*_t declarations), and the pages of
  * the add-on modules of the type and number the program configures. Events given to
  * pcmm_noe_snd_notify are answered the plainest way the screen allows; the list's "Incoming call"

@@ -1,6 +1,6 @@
 /*
  * Stand-in for AudioHandsetWrapper.dll, the vendor's USB audio handset driver wrapper that
- * 006_VVXServer's AudioHandsetManager calls. No handset exists here, so this stand-in plays one:
+ * VVXServer's AudioHandsetManager calls. No handset exists here, so this stand-in plays one:
  *  - the handset is present when the environment variable AUDIOHANDSET_FIFO names a path; the
  *    stand-in makes a FIFO there (mkfifo) if none exists;
  *  - after WrapperSetCapture a thread reads lines from that FIFO and posts to the window given:

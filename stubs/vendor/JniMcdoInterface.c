@@ -1,6 +1,6 @@
 /*
  * Stand-in for JniMcdoInterface.dll, the vendor's bridge (through a Java VM) to the PBX's
- * management server, called by 003_TALVARIAMainForm's JNIMcdoInterfaceWrapper. No Java VM and
+ * management server, called by TALVARIAMainForm's JNIMcdoInterfaceWrapper. No Java VM and
  * no PBX management here: this stand-in keeps the PBX users in memory for the session.
  *  - The users are read once, at the first call, from the environment variable JNIMCDO_USERS:
  *    entries "number,pin,name,firstname[,mac]" separated by ';' (UTF-8), all on PBX node 1.

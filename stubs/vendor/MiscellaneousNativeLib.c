@@ -1,6 +1,6 @@
 /*
  * Stand-in for MiscellaneousNativeLib.dll, the vendor's helper library that
- * 003_TALVARIAMainForm calls (MacIdManager, GlobalSettingsPasswordManager, VDISqualeManager).
+ * TALVARIAMainForm calls (MacIdManager, GlobalSettingsPasswordManager, VDISqualeManager).
  * Strings go in and out as UTF-16, as the callers marshal them; returned strings belong to
  * this library (the callers never free them).
  *  - GetMacID: the MAC address of this machine's first up non-loopback interface, as

@@ -1,6 +1,6 @@
 /*
  * Stand-in for NetworkAvailabilityDetection.dll, the vendor's network availability watcher that
- * 003_TALVARIAMainForm and 006_VVXServer call (NetworkDetectionManager). It does the real work
+ * TALVARIAMainForm and VVXServer call (NetworkDetectionManager). It does the real work
  * here: the network counts as connected while a non-loopback interface is up and running with an
  * IPv4 or IPv6 address (getifaddrs). After startDetectingChanges a thread checks every second and,
  * on a change, posts WM_USER+190 (1214) to the window given to init, wParam = the new status
