@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 root=$PWD
 mkdir -p out
 
-# Projects that do not compile yet stay out of the build until their issue brings them in.
+# Projects that do not compile yet stay out of the build.
 LEFT_OUT="
 "
 

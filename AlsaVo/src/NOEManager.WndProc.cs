@@ -181,7 +181,7 @@ namespace AlsaVo
 
 
 						case NOE_MSG_UA_START_TONE:
-							//CRIPDSP-284 : use to fix issue "empty_Notification" set when Public notification, on incoming call in OXE ("Call")
+							// Sets "empty_Notification" on a public notification of an incoming call in OXE ("Call")
 							if (isOXEType())
 							{
 								empty_Notification(true);

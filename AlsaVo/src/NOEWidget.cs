@@ -75,7 +75,6 @@ namespace AlsaVo {
 			}
 		}
 
-		// PCR#TA-63961-2013-10-23
 		// Set the call time firstly display if needed
 		public ushort firsticon = 0;
 
@@ -101,7 +100,6 @@ namespace AlsaVo {
 							_iconTimerChanged = true;
 						}
 
-						// PCR#TA-46698-2013-08-02
 						bool alreadyTested = false;
 						firsticon = (ushort)(value - 32768);
 						// Collects animation frames from consecutive pair icons "n_n+1", starting
@@ -725,7 +723,6 @@ namespace AlsaVo {
 			// Must come after iconBitmapMap is created, because the icon setter clears and fills
 			// that list under NOEManager.thisLock.
 			icon = 0;
-			// PCR#TA-63961-2013-10-23
 			// Set the call time firstly display if needed
 			firsticon = 0;
 			iconBitmap = null;
@@ -779,7 +776,6 @@ namespace AlsaVo {
 				_widgetChildren.Insert( 0, this);
 			}
 			icon = 0;
-			// PCR#TA-63961-2013-10-23
 			// Set the call time firstly display if needed
 			firsticon = 0;
 			iconBitmap = null;
@@ -1029,7 +1025,6 @@ namespace AlsaVo {
 			}
 		}
 
-		// PCR#TA-33987-2013-02-01
 		private static Font _labelPageNbFont = null;
 		public static void adjustLabelPageNb( float x, float y ){
 
