@@ -525,11 +525,11 @@ namespace AlsaVo
             str = str.Replace(@"\K", " ");
             str = str.Replace(@"\X", " ");
             str = str.Replace(@"\R", " ");
-            str = replaceLormevanCaracters(str);
+            str = replaceLormevanCharacters(str);
             uni_bytes = null;
             return str;
         }
-        public string replaceLormevanCaracters(string str)
+        public string replaceLormevanCharacters(string str)
         {
              string ret_str =  str;
              ret_str= ret_str.Replace("\uE0C5", "↑");
@@ -562,7 +562,7 @@ namespace AlsaVo
 			}
 		}
 
-        public AomInfos getAomInfosFormObjid(UInt16 objid)
+        public AomInfos getAomInfosFromObjid(UInt16 objid)
         {
             int tab = getAomelTab(objid);
             if (tab >= 0)
@@ -758,7 +758,7 @@ namespace AlsaVo
             Boolean animatedBitmap = false;
             byte aom_size = aom.count;
 			ArrayList[] aomInfosArray = null;
-			AomInfos ai = getAomInfosFormObjid (objid);
+			AomInfos ai = getAomInfosFromObjid (objid);
 			int aomelTab = getAomelTab (objid);
 			if (ai != null) {
 				aomInfosArray = ai.getBmp_List ();
@@ -1058,7 +1058,7 @@ namespace AlsaVo
             IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(obj));
             Marshal.StructureToPtr(obj, buffer, false);
             NOEManager.SendMessage(WndHandle, code + WM_USER,new IntPtr((int)wparam),buffer);
-            NOEManager.traceReceivedStrut(code,structType, buffer);
+            NOEManager.traceReceivedStruct(code,structType, buffer);
             Marshal.FreeHGlobal(buffer);
         }
 
@@ -1161,7 +1161,7 @@ namespace AlsaVo
                             IntPtr ptr_buff = msg.LParam;
                             C_AOM_t* itemtodelete = (C_AOM_t*)ptr_buff.ToPointer();
 							removeObject(itemtodelete->objectid);
-                            AomInfos ai = getAomInfosFormObjid(itemtodelete->objectid);
+                            AomInfos ai = getAomInfosFromObjid(itemtodelete->objectid);
 
                             for (int index = 0; index < AomUserControl.aomelTabObjectd.Length; index++)
                             {
@@ -1214,7 +1214,7 @@ namespace AlsaVo
                             IntPtr ptr_buff = msg.LParam;
                             C_AOM40_t* itemtodelete = (C_AOM40_t*)ptr_buff.ToPointer();
 							removeObject(itemtodelete->objectid);
-                            AomInfos ai = getAomInfosFormObjid(itemtodelete->objectid);
+                            AomInfos ai = getAomInfosFromObjid(itemtodelete->objectid);
                             for (int index = 0; index < AomUserControl.aomelTabObjectd.Length; index++)
                             {
                                 if (AomUserControl.aomelTabObjectd[index] == (*itemtodelete).objectid)
@@ -1329,7 +1329,7 @@ namespace AlsaVo
             bool all_labels_off = ((NOEAOMEL)objects[(*item).objectid]).all_labels_off;
             // Getting associated icons and setting up labels
             ArrayList[] aomInfosArray = null;
-            AomInfos ai = getAomInfosFormObjid((*item).objectid);
+            AomInfos ai = getAomInfosFromObjid((*item).objectid);
             if (ai != null) {
                 aomInfosArray = ai.getBmp_List();
             }
@@ -1375,7 +1375,7 @@ namespace AlsaVo
 
             // Getting associated icons and setting up labels
             ArrayList[] aomInfosArray = null;
-            AomInfos ai = getAomInfosFormObjid((*item).objectid);
+            AomInfos ai = getAomInfosFromObjid((*item).objectid);
             if (ai != null) {
                 aomInfosArray = ai.getBmp_List();
             }
@@ -1449,7 +1449,7 @@ namespace AlsaVo
             ((NOEAOM) objects[(*item).objectid]).clear();
           
             ArrayList[] aomInfosArray = null;
-            AomInfos ai = getAomInfosFormObjid((*item).objectid);
+            AomInfos ai = getAomInfosFromObjid((*item).objectid);
             if (ai != null) {
                 aomInfosArray = ai.getBmp_List();
             }
@@ -1477,7 +1477,7 @@ namespace AlsaVo
 			byte aom_size = aom.count;
 			bool all_labels_off = aom.all_labels_off;
 			ArrayList[] aomInfosArray = null;
-			AomInfos ai = getAomInfosFormObjid (objid);
+			AomInfos ai = getAomInfosFromObjid (objid);
 			int aomelTab = getAomelTab (objid);
 			if (ai != null) {
 				aomInfosArray = ai.getBmp_List ();
@@ -1519,14 +1519,14 @@ namespace AlsaVo
 						try {
 							string path = getExecutablePath (aomelTab, cpt);
 
-							int poit_index = path.LastIndexOf ("\\");
+							int point_index = path.LastIndexOf ("\\");
 							int extension_index = path.LastIndexOf (".exe");
 							if (extension_index == -1)
 								extension_index = path.LastIndexOf (".EXE");
 							if (extension_index == -1)
 								extension_index = path.LastIndexOf (".");
 							if (extension_index != -1) {
-								bouton.setMainLabel (path.Substring (poit_index + 1, extension_index - poit_index - 1), all_labels_off);
+								bouton.setMainLabel (path.Substring (point_index + 1, extension_index - point_index - 1), all_labels_off);
 								Icon icone = ExtractIconFromExe (path,true);
 								bouton.setMainImage (icone.ToBitmap ());
 							}

@@ -48,7 +48,7 @@ namespace AlsaVo
 		public static extern int GetPrivateProfileInt(string section, string key, int def, string filePath);
 
 		[DllImport("advapi32.dll")]
-		public static extern bool LookupPrivilegeValue(string lpSsytemName, string lpName, ref LUID pluid);
+		public static extern bool LookupPrivilegeValue(string lpSystemName, string lpName, ref LUID pluid);
 
 		[DllImport("KERNEL32.DLL")]
 		public static extern int GetCurrentProcess();

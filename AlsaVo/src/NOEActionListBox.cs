@@ -259,7 +259,7 @@ namespace AlsaVo
         public override void onMouseEvent(int x, int y)
         {
             NOEManager.trace.add_trace("==============================================================>");
-            int newIndex, itemsCount, deltaZZZ;
+            int newIndex, itemsCount, delta;
             char keyCode;
             int startFirstItem = 90;
             int heightItem = 14;
@@ -304,14 +304,14 @@ namespace AlsaVo
             // cc 0, heightItem 13 and y 80 give (80 - 50) / 13 = 2. Integer division truncates
             // toward zero, so a y up to heightItem - 1 pixels above the first row also gives 0.
             newIndex = ((y - (startFirstItem - cc)) / heightItem) + _firstItemToDraw;
-            deltaZZZ = lastIndex - newIndex;
+            delta = lastIndex - newIndex;
 
             NOEManager.trace.add_trace("(NOEActionListBox) ==============================================================>");
             NOEManager.trace.add_trace("=====> startFirstItem = " + startFirstItem + " and heightItem=" + heightItem);
             NOEManager.trace.add_trace("=====> newIndex = " + newIndex + " and y=" + y);
             NOEManager.trace.add_trace("=====> lastIndex = " + lastIndex);
             NOEManager.trace.add_trace("=====> items.Count = " + itemsCount);
-            NOEManager.trace.add_trace("=====> delta = " + deltaZZZ);
+            NOEManager.trace.add_trace("=====> delta = " + delta);
 
             _active = (byte)lastIndex;
 
@@ -321,10 +321,10 @@ namespace AlsaVo
                 return;
             }
 
-            if (deltaZZZ < 0)
+            if (delta < 0)
             {
                 keyCode = NOEManager.KEY_SCROLL_DOWN;
-                deltaZZZ = -deltaZZZ;
+                delta = -delta;
             }
             else
             {
@@ -334,7 +334,7 @@ namespace AlsaVo
             // The move is replayed one step at a time through onCodeEvent, so _firstItemToDraw
             // scrolls under the same rules as keypad scrolling. Each step stops at either end of
             // the list.
-            for (int ii = 0; ii < deltaZZZ; ii++)
+            for (int ii = 0; ii < delta; ii++)
             {
                 onCodeEvent(keyCode);
             }

@@ -137,7 +137,7 @@ namespace AlsaVo
 						NOEManager.getStaticThis().add_label( label1 );
 					}
 
-					NOEManager.getStaticThis().redrawActionBoxes1251260 (g);
+					NOEManager.getStaticThis().redrawFixedActionBoxes (g);
 
                 }  
             }    

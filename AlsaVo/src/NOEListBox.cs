@@ -647,7 +647,7 @@ namespace AlsaVo
 	{ 
         byte ownershipValue = 21;
         bool firstItem = false;
-        bool lasttItem = false;
+        bool lastItem = false;
 
         char KeyTranslation;
         char valueKey;
@@ -661,7 +661,7 @@ namespace AlsaVo
         if (_firstItemToDraw == 0)
             firstItem = true;
         if (_firstItemToDraw + _nbLineToDisplay * (1 + _mode) >= items.Count)
-            lasttItem = true;
+            lastItem = true;
         switch (key.KeyCode)
         {
         case Keys.Up:
@@ -699,7 +699,7 @@ namespace AlsaVo
                 UaLink.sendNotifAndSetTickCount(NOEManager.OPCODE_EVT_KEY_PRESS, (short)objectid, 0, System.Text.Encoding.UTF8.GetBytes(KeyTranslation.ToString()), 0, ownershipValue);
 
 
-            sendFirstOrLastListBoxEvent(firstItem, lasttItem, true);
+            sendFirstOrLastListBoxEvent(firstItem, lastItem, true);
            
             break;
         case Keys.Down:
@@ -735,7 +735,7 @@ namespace AlsaVo
             if (_showEvent)
                 UaLink.sendNotifAndSetTickCount(NOEManager.OPCODE_EVT_KEY_PRESS, (short)objectid, 0, System.Text.Encoding.UTF8.GetBytes(valueKey.ToString()), 0, ownershipValue);
 
-            sendFirstOrLastListBoxEvent(firstItem, lasttItem, false);
+            sendFirstOrLastListBoxEvent(firstItem, lastItem, false);
 
             break;
 
@@ -813,7 +813,7 @@ namespace AlsaVo
     {
         byte ownershipValue = 21;
         bool firstItem = false;
-        bool lasttItem = false;
+        bool lastItem = false;
         bool circularLB = true;
 
 
@@ -829,13 +829,13 @@ namespace AlsaVo
         if (_firstItemToDraw == 0)
             firstItem = true;
         if (_firstItemToDraw + _nbLineToDisplay * (1 + _mode) >= items.Count)
-            lasttItem = true;
+            lastItem = true;
 
         switch (key)
         {
             case (char)NOEManager.FICTIVEKEY_CURSOR_UP:
 
-                sendFirstOrLastListBoxEvent(firstItem, lasttItem, true);
+                sendFirstOrLastListBoxEvent(firstItem, lastItem, true);
 
                 if (!_showActive)
                 {
@@ -874,7 +874,7 @@ namespace AlsaVo
 
             case (char)NOEManager.FICTIVEKEY_CURSOR_DOWN:
 
-                sendFirstOrLastListBoxEvent(firstItem, lasttItem, false);
+                sendFirstOrLastListBoxEvent(firstItem, lastItem, false);
 
                 if (!_showActive && _nbLineToDisplay != 0)
                 {
@@ -1029,20 +1029,20 @@ namespace AlsaVo
                                   }
                               }
 
-                              int toDelete = 0;
+                              int row = 0;
 
                               if (_grid == NOEManager.MAP1)//MAP 1
                               {
                                   heightItem = 16;
-                                  while (_rowMapType1[toDelete + 2] - absoluteY < absoluteHeight)
+                                  while (_rowMapType1[row + 2] - absoluteY < absoluteHeight)
                                   {
-                                      if (_rowMapType1[toDelete + 2] - absoluteY >= 0)
+                                      if (_rowMapType1[row + 2] - absoluteY >= 0)
                                       {
-                                          startFirstItem = _rowMapType1[toDelete + 2];
+                                          startFirstItem = _rowMapType1[row + 2];
                                           break;
                                       }
                                       else
-                                          toDelete = toDelete + 1;
+                                          row = row + 1;
                                   }
                               }
                               else

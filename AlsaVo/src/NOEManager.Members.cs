@@ -158,7 +158,7 @@ namespace AlsaVo
         /// </summary>
         public static string get_uni_string(IntPtr buf)
         {
-            return replaceLormevanCaracters(get_uni_string_textbox(buf));
+            return replaceLormevanCharacters(get_uni_string_textbox(buf));
         }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace AlsaVo
                 .Replace(@"\K", " ").Replace(@"\X", " ").Replace(@"\R", " ");
         }
 
-        public static string replaceLormevanCaracters(string str)
+        public static string replaceLormevanCharacters(string str)
         {
             return str.Replace("\uE0C5", "↑").Replace("\uE0C6", "↓").Replace("\uE0C7", "→").Replace("\uE0C8", "←");
         }
@@ -377,7 +377,7 @@ namespace AlsaVo
             OnMouseDown(new MouseEventArgs(e.Button, e.Clicks, label.Left + e.X, label.Top + e.Y, e.Delta));
         }
 
-        public void redrawActionBoxes1251260(Graphics g)
+        public void redrawFixedActionBoxes(Graphics g)
         {
             foreach (NOEActionBox box in new NOEActionBox[] { NOEActionBox.actionBox1250, NOEActionBox.actionBox1260 })
                 if (box != null)

@@ -371,7 +371,7 @@ namespace AlsaVo
             ((NOETextBox)objects[item->objectid]).triangleIcon = triangle;
 
             // The markers are detected on the label before it is rewritten here.
-            label = replaceLormevanCaracters(label);
+            label = replaceLormevanCharacters(label);
 
 
             ((NOETextBox)objects[item->objectid]).label = label;

@@ -105,7 +105,7 @@ namespace AlsaVo
             return Encoding.UTF8.GetString(buffer);
         }
 
-        public static void traceReceivedStrut(int code, System.Type structType, IntPtr pnt)
+        public static void traceReceivedStruct(int code, System.Type structType, IntPtr pnt)
         {
             if (structType == null)
             {
@@ -139,7 +139,7 @@ namespace AlsaVo
 
             // The trace must run before the free, since it reads the structure back out of the
             // same buffer.
-            traceReceivedStrut(code, structType, lpstr);
+            traceReceivedStruct(code, structType, lpstr);
             Marshal.FreeHGlobal(lpstr); // free the memory later to prevent leaks
 
         }
@@ -212,9 +212,9 @@ namespace AlsaVo
         {
             Message m = msg;
             System.Console.WriteLine(m.ToString() + " " + keyData.ToString());
-            if (isAccessibilityShrotCutKey(keyData))
+            if (isAccessibilityShortcutKey(keyData))
             {
-                processAccessibilityShrotCut(keyData);
+                processAccessibilityShortcut(keyData);
                 // Returning true consumes the key, so base handling never sees the shortcut. Focus
                 // goes to the parent form and then back, so this control receives focus again.
                 this.ParentForm.Focus();
@@ -224,21 +224,21 @@ namespace AlsaVo
             return base.ProcessCmdKey(ref msg, keyData);
         }
 
-        private bool isAccessibilityShrotCutKey(Keys keyData)
+        private bool isAccessibilityShortcutKey(Keys keyData)
         {
-            bool isAccessibilityShrotCutKey = false;
+            bool isAccessibilityShortcutKey = false;
             // These flag sums are arrow keys. RButton|MButton|Space is 0x26, which is Keys.Up, and
             // Back|Space is 0x28, which is Keys.Down. So the shortcuts are Shift+Up and
             // Shift+Down.
             if(keyData == (Keys.RButton | Keys.MButton | Keys.Space | Keys.Shift)
                || keyData == (Keys.Back | Keys.Space | Keys.Shift))
             {
-                isAccessibilityShrotCutKey = true;
+                isAccessibilityShortcutKey = true;
             }
-            return isAccessibilityShrotCutKey;
+            return isAccessibilityShortcutKey;
         }
 
-        private void processAccessibilityShrotCut(Keys keyData)
+        private void processAccessibilityShortcut(Keys keyData)
         {
             // Shift+Down calls the update with up = true, and Shift+Up calls it with up = false.
             if (keyData == (Keys.Back | Keys.Space | Keys.Shift))
@@ -502,8 +502,8 @@ namespace AlsaVo
             NOEManager.staticThis = this;
 
             ArrayList sl = ArrayList.Synchronized(NOEWidget._widgetChildren);
-            isLclNotificationModuleInstallled = checkInstalled(LCL_NOTIFICATION_MODULE_DISPLAY_NAME);
-            if (isLclNotificationModuleInstallled){
+            isLclNotificationModuleInstalled = checkInstalled(LCL_NOTIFICATION_MODULE_DISPLAY_NAME);
+            if (isLclNotificationModuleInstalled){
                 // A running module only has its caller counters reset. Otherwise the module is
                 // started.
                 if (isLCLModuleUp())
@@ -608,7 +608,7 @@ namespace AlsaVo
             return result;
         }
 
-        private char getDigtKeyCode(char ch)
+        private char getDigitKeyCode(char ch)
         {
             // Returns the character unchanged for 0-9, * and #, and '\0' for anything else.
             char digt = '\0';

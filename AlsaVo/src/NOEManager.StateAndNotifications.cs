@@ -198,7 +198,7 @@ namespace AlsaVo
         /// FindWindow compares the whole window title, so this caption must match the notification
         /// module's title exactly.
         /// </summary>
-        public static string LCL_NITIFICATION_WND_CAPTION = "TALVARIA Notification Module Window";
+        public static string LCL_NOTIFICATION_WND_CAPTION = "TALVARIA Notification Module Window";
         public static string LCL_NOTIFICATION_MODULE_NAME = "TALVARIANotification";
         public static string LCL_NOTIFICATION_MODULE_DISPLAY_NAME = "IP Desktop Softphone Notification Module";
         public static string NET_NOTCONNECTED = "NET_NOTCONNECTED";
@@ -244,7 +244,7 @@ namespace AlsaVo
         public static Font fontDownloaded2 = null;
         public static Font fontDownloaded3 = null;
 
-        public static bool isLclNotificationModuleInstallled = false;
+        public static bool isLclNotificationModuleInstalled = false;
 
         public static NOETrace trace = null;
 
@@ -253,7 +253,7 @@ namespace AlsaVo
 
         public static ILog logMain = LogManager.GetLogger("Application Main");
 
-        public static int FONT_MEDUIM = 0;
+        public static int FONT_MEDIUM = 0;
         public static int FONT_LARGE = 1;
 
         public delegate void NoeProcessDelegate(int code, byte wparam, string data);
@@ -374,7 +374,7 @@ namespace AlsaVo
         /// </summary>
         public static void lclNotifyIncomingCall(string number)
         {
-            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NITIFICATION_WND_CAPTION);
+            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NOTIFICATION_WND_CAPTION);
             if (hwnd == IntPtr.Zero)
             {
                 return;
@@ -404,9 +404,9 @@ namespace AlsaVo
         /// There is no payload here; the notification id in dwData is the whole message. The same
         /// holds for the call-ended and counter-reset senders below.
         /// </summary>
-        public static void lclNotifyncomingCallAnswered()
+        public static void lclNotifyIncomingCallAnswered()
         {
-            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NITIFICATION_WND_CAPTION);
+            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NOTIFICATION_WND_CAPTION);
             if (hwnd == IntPtr.Zero)
             {
                 return;
@@ -428,7 +428,7 @@ namespace AlsaVo
 
         public static void lclNotifyIncomingCallEnded()
         {
-            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NITIFICATION_WND_CAPTION);
+            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NOTIFICATION_WND_CAPTION);
             if (hwnd == IntPtr.Zero)
             {
                 return;
@@ -450,7 +450,7 @@ namespace AlsaVo
 
         public static void lclNotifyResetCallerCounters()
         {
-            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NITIFICATION_WND_CAPTION);
+            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NOTIFICATION_WND_CAPTION);
             if (hwnd == IntPtr.Zero)
             {
                 return;
@@ -476,7 +476,7 @@ namespace AlsaVo
         /// </summary>
         public static void lclNotifyMyOwnNumber(string number)
         {
-            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NITIFICATION_WND_CAPTION);
+            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NOTIFICATION_WND_CAPTION);
             if (hwnd == IntPtr.Zero)
             {
                 return;
@@ -501,7 +501,7 @@ namespace AlsaVo
 
         public static void lclNotifyMyTargetPbx(string pbx)
         {
-            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NITIFICATION_WND_CAPTION);
+            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NOTIFICATION_WND_CAPTION);
             if (hwnd == IntPtr.Zero)
             {
                 return;
@@ -529,7 +529,7 @@ namespace AlsaVo
         /// </summary>
         public static bool isLCLModuleUp()
         {
-            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NITIFICATION_WND_CAPTION);
+            IntPtr hwnd = FindWindow(null, NOEManager.LCL_NOTIFICATION_WND_CAPTION);
             if (hwnd != IntPtr.Zero) { return true; }
             return false;
 

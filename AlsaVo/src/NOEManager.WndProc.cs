@@ -265,7 +265,7 @@ namespace AlsaVo
 							isConnected = false;
 							// The attempt counter restarts, so the next round of CONNECTING
 							// messages numbers from zero again.
-							connectionCounterAttemps = 0; 
+							connectionCounterAttempts = 0; 
 							
 							this.Refresh();
 
@@ -291,7 +291,7 @@ namespace AlsaVo
 							ps.visible = false;
 							context.ownership = SERVER_OWNER;
 
-							connectionCounterAttemps = 0;
+							connectionCounterAttempts = 0;
 							isConnected = false;
 							// Only the disconnected case also resets the main window's counters to
 							// 0.
@@ -352,10 +352,10 @@ namespace AlsaVo
 							// only the third message shows a count. The closing parenthesis is
 							// added here, after the number.
 							if ( connect_attempt != 1){
-								connectionCounterAttemps = connectionCounterAttemps + 1;
+								connectionCounterAttempts = connectionCounterAttempts + 1;
 
-								if (connectionCounterAttemps > 1)
-									ConnectDialogBox.label = ConnectDialogBox.label + resUaMessages.GetString(ST_ATTEMPT,Thread.CurrentThread.CurrentUICulture) + connectionCounterAttemps + ")";
+								if (connectionCounterAttempts > 1)
+									ConnectDialogBox.label = ConnectDialogBox.label + resUaMessages.GetString(ST_ATTEMPT,Thread.CurrentThread.CurrentUICulture) + connectionCounterAttempts + ")";
 							} 
 							
 							ConnectDialogBox.visible = true;
@@ -427,7 +427,7 @@ namespace AlsaVo
 
 							// The counter is cleared on success, so the next reconnect round
 							// starts numbering again.
-							connectionCounterAttemps = 0;
+							connectionCounterAttempts = 0;
 							isConnected = true;
 
 							break;
@@ -468,7 +468,7 @@ namespace AlsaVo
 							ps.visible = false;
 							context.ownership = SERVER_OWNER;
 
-							connectionCounterAttemps = 0;
+							connectionCounterAttempts = 0;
 							isConnected = false;
 							this.Refresh();
 

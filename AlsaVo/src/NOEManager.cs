@@ -916,7 +916,7 @@ namespace AlsaVo
 
         #endregion
         #endregion
-        public int connectionCounterAttemps = 0;   // number of connection attemps to noesetuphost
+        public int connectionCounterAttempts = 0;   // number of connection attemps to noesetuphost
 
         #region WSManager
 

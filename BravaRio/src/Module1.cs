@@ -48,7 +48,7 @@ internal class Module1
             {
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                CSDKCoreAuxFuncns.copyPDSfilePrgDtataToLocalUser();
+                CSDKCoreAuxFuncns.copyPDSfilePrgDataToLocalUser();
 
                 instanceId = 0;
                 core = CSDKCore.getInstance(instanceId);

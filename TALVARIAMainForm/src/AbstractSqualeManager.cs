@@ -53,7 +53,7 @@ namespace TALVARIAMainForm
         /// <summary>
         /// The passphrase of the DTLS private key, or "" when none is stored or it cannot be read.
         /// </summary>
-        public static string GetDTlSPassFromFileAndDecrypt()
+        public static string GetDtlsPassFromFileAndDecrypt()
         {
             string file = Environment.GetEnvironmentVariable("INI_LOCATION") + DTLS_PASS_FILE;
             if (!File.Exists(file))

@@ -19,7 +19,7 @@ namespace TALVARIAMainForm
         [DllImport("MiscellaneousNativeLib.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern Int32 EncryptPassword([MarshalAs(UnmanagedType.LPWStr)] string password);
 
-        public static string readSavedPassord()
+        public static string readSavedPassword()
         {
             log.Info("readSavedPassord");
             // PtrToStringUni reads UTF-16 up to the first null and returns null for a zero

@@ -163,7 +163,7 @@ namespace TALVARIAMainForm
             return Marshal.PtrToStringUni(ptr);
         }
 
-        public static int getExtentionNodeNb(String extentionNumber)
+        public static int getExtensionNodeNb(String extentionNumber)
         {
             return getExtentionNodeNbForMarshalling(extentionNumber);
         }

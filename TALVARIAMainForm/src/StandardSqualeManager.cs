@@ -251,8 +251,8 @@ namespace TALVARIAMainForm
                 log.Warn((object)"setSkinVtaType, setting cert and pkey files : files not available under installation directory");
             }
             // An empty result skips the native call, so no passphrase is set.
-            string dTlSPassFromFileAndDecrypt = GetDTlSPassFromFileAndDecrypt();
-            if (dTlSPassFromFileAndDecrypt.Length > 0)
+            string dtlsPassFromFileAndDecrypt = GetDtlsPassFromFileAndDecrypt();
+            if (dtlsPassFromFileAndDecrypt.Length > 0)
             {
                 // The passphrase itself is never written to the log.
                 log.Info((object)"setSkinVtaType, setting pkey passphrase ******");
@@ -260,7 +260,7 @@ namespace TALVARIAMainForm
                 // it lets the remaining settings still be applied.
                 try
                 {
-                    pcmm_dtls_set_pkey_passphrase(myPcmm, dTlSPassFromFileAndDecrypt);
+                    pcmm_dtls_set_pkey_passphrase(myPcmm, dtlsPassFromFileAndDecrypt);
                 }
                 catch (EntryPointNotFoundException ex)
                 {

@@ -379,7 +379,7 @@ namespace TALVARIAMainForm
             {
                 if (JNIMcdoInterfaceWrapper.connectToPbx(configuration.pbxAddress) != 0)
                     return reassignCodes.REASSIGN_PBX_CONNECT_FAILED;
-                if (JNIMcdoInterfaceWrapper.getExtentionNodeNb(extension) < 0)
+                if (JNIMcdoInterfaceWrapper.getExtensionNodeNb(extension) < 0)
                     return reassignCodes.REASSIGN_INVALID_DIRECTORY_NB;
                 if (JNIMcdoInterfaceWrapper.getUserMacAddress(extension, pin) == null)
                     return reassignCodes.REASSIGN_INVALID_USER_PIN;

@@ -88,7 +88,7 @@ namespace TALVARIAMainForm
         public const int margeSize = 3;
         public const float ratioSize = 1.25f;
 
-        public const int FONT_MEDUIM = 0;
+        public const int FONT_MEDIUM = 0;
         public const int FONT_LARGE = 1;
 
         public bool micMuted, headsetMicMuted;

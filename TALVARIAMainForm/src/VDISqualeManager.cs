@@ -108,7 +108,7 @@ namespace TALVARIAMainForm
             log.Info("initializeManager");
 
             WSManager man = WSManager.instance();
-            man.registerCallbck(wsManagerCallback, this);
+            man.registerCallback(wsManagerCallback, this);
 
 
             string host = getServerHost();
@@ -327,7 +327,7 @@ namespace TALVARIAMainForm
             int nbAoms = TALVARIAMainConfiguration.instance().getNbConfiguredAoms();
             StandardSqualeManager.setNbConfiguredAomsToSquale();
 
-            String dtlsPassDecrypted = AbstractSqualeManager.GetDTlSPassFromFileAndDecrypt();
+            String dtlsPassDecrypted = AbstractSqualeManager.GetDtlsPassFromFileAndDecrypt();
             var fingerprintFilename = TALVARIAMainConfiguration.instance().certificateName;
 
             // fsne_enabled is sent as a bool, so any nonzero value means enabled.
@@ -411,7 +411,7 @@ namespace TALVARIAMainForm
         {
             log.Info("setMacAndPseudoMacAddresses");
             WSManager man = WSManager.instance();
-            man.setMacAndPseudoMacAdrresses(realmac, pseudomac);
+            man.setMacAndPseudoMacAddresses(realmac, pseudomac);
         }
 
         public override void loadAudioProps(string inifile)

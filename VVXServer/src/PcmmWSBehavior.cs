@@ -280,14 +280,14 @@ namespace VVXServer
             }
         }
 
-        public string updateVersion(string msiVVXServerVesrion)
+        public string updateVersion(string msiVVXServerVersion)
         {
             /*
             * update the version to be compliant with the Msi format version
             * ex 13.0.1.0 becomes 13.0.1 and 13.0.1.1 stays the same
             */
-            log.Info("updateVersion  msiVVXServerVesrion before=" + msiVVXServerVesrion);
-            string[] array = msiVVXServerVesrion.Split('.');
+            log.Info("updateVersion  msiVVXServerVesrion before=" + msiVVXServerVersion);
+            string[] array = msiVVXServerVersion.Split('.');
             
             string newVersion = "";
             int i = 0;
@@ -304,9 +304,9 @@ namespace VVXServer
                 newVersion += s;
                
             }
-            msiVVXServerVesrion = newVersion;
-            log.Info("updateVersion  msiVVXServerVesrion after=" + msiVVXServerVesrion);
-            return msiVVXServerVesrion;
+            msiVVXServerVersion = newVersion;
+            log.Info("updateVersion  msiVVXServerVesrion after=" + msiVVXServerVersion);
+            return msiVVXServerVersion;
         }
        
         public void removeMsiFile()

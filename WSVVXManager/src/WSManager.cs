@@ -31,7 +31,7 @@ namespace WSVVXManager
         public const string INI_AUDIO_SETTINGS_VXX_NAME = "audio-settings.ini";
         public static bool isTransfertInProgress = false;
         static WSManager _instance = null;
-        private static String msiVVXServerVesrion = "";
+        private static String msiVVXServerVersion = "";
         public static Boolean isPopupDisplayed = false;
         public static Boolean sndMsiInProgress = false;
         public static Boolean updateVVXLaunched = false;
@@ -125,7 +125,7 @@ namespace WSVVXManager
         }
 
 
-        public void registerCallbck(CCallbackDelegate callback, object Obj)
+        public void registerCallback(CCallbackDelegate callback, object Obj)
         {
             try
             {
@@ -346,8 +346,8 @@ namespace WSVVXManager
         }
         public void updateVersion()
         {
-            log.Info("updateVersion  msiVVXServerVesrion before=" + msiVVXServerVesrion);
-            String[] strVersions = msiVVXServerVesrion.Split('.');
+            log.Info("updateVersion  msiVVXServerVesrion before=" + msiVVXServerVersion);
+            String[] strVersions = msiVVXServerVersion.Split('.');
             String strModVer = "";
             int i = 0;
             foreach (String subStr in strVersions)
@@ -359,8 +359,8 @@ namespace WSVVXManager
                     strModVer += ".";
                 strModVer += subStr;
             }
-            msiVVXServerVesrion = strModVer;
-            log.Info("updateVersion  msiVVXServerVesrion after=" + msiVVXServerVesrion);
+            msiVVXServerVersion = strModVer;
+            log.Info("updateVersion  msiVVXServerVesrion after=" + msiVVXServerVersion);
         }
 
         public void sendMsiToVxxServer()
@@ -372,12 +372,12 @@ namespace WSVVXManager
                 String msiFileName = "";
                 String path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\";
                 updateVersion();
-                msiFileName = path + MSI_VXX_NAME + "_" + msiVVXServerVesrion + ".msi";
+                msiFileName = path + MSI_VXX_NAME + "_" + msiVVXServerVersion + ".msi";
                 FileInfo fileInfo = new FileInfo(msiFileName);
                 if (fileInfo.Exists)
                 {
                     log.Info("sendMsiToVxxServer msiFile exists.");
-                    String msiFile = MSI_VXX_NAME + "_" + msiVVXServerVesrion + ".msi";
+                    String msiFile = MSI_VXX_NAME + "_" + msiVVXServerVersion + ".msi";
                     log.Info("sendMsiToVxxServer msiFile:" + msiFile);
                     try
                     {
@@ -413,7 +413,7 @@ namespace WSVVXManager
             catch (Exception e)
             {
                 log.Error("sendMsiToVxxServer: error to send msi file : " + e.Message);
-                uiContext.Post(s => MessageBox.Show("Error during sending msi file to VVXServer, Please contact your administrator to update the VVXServer with the right version: " + msiVVXServerVesrion, "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation), null);
+                uiContext.Post(s => MessageBox.Show("Error during sending msi file to VVXServer, Please contact your administrator to update the VVXServer with the right version: " + msiVVXServerVersion, "IP Desktop Softphone", MessageBoxButtons.OK, MessageBoxIcon.Exclamation), null);
             }
 
         }
@@ -440,7 +440,7 @@ namespace WSVVXManager
             String versionStr = strVersion.Substring(strVersion.IndexOf(':') + 1);
             log.Info("getVxxVersion remoteVersion=" + versionStr);
 
-            msiVVXServerVesrion = moduleVersion;
+            msiVVXServerVersion = moduleVersion;
             if (moduleVersion.CompareTo(versionStr) == 0)
             {
                 if (cCallbackDelegate != null)
@@ -486,7 +486,7 @@ namespace WSVVXManager
             }
             log.Info("sendFileInfo end.");
         }
-        public Boolean isdMsiInProgress()
+        public Boolean isMsiInProgress()
         {
             return sndMsiInProgress;
         }
@@ -657,12 +657,12 @@ namespace WSVVXManager
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 C_terminal_t_serial terminal = serializer.Deserialize<C_terminal_t_serial>(data);
 
-                IntPtr ptermial = Marshal.AllocHGlobal(Marshal.SizeOf(terminal));
-                Marshal.StructureToPtr(terminal, ptermial, false);
+                IntPtr pterminal = Marshal.AllocHGlobal(Marshal.SizeOf(terminal));
+                Marshal.StructureToPtr(terminal, pterminal, false);
                 // pass memory pointer as int to .Net C++ app
-                long iLedPtr = ptermial.ToInt64();
-                cCallbackDelegate((int)callback_code.WS_CB_NOE_TERMINAL, callbackObj, null, ptermial);
-                Marshal.FreeHGlobal(ptermial);
+                long iLedPtr = pterminal.ToInt64();
+                cCallbackDelegate((int)callback_code.WS_CB_NOE_TERMINAL, callbackObj, null, pterminal);
+                Marshal.FreeHGlobal(pterminal);
             }
             catch (Exception e)
             {
@@ -1089,7 +1089,7 @@ namespace WSVVXManager
             instance().sendData(jsonString);
         }
 
-        public void setMacAndPseudoMacAdrresses(String realmac, String pseudomac)
+        public void setMacAndPseudoMacAddresses(String realmac, String pseudomac)
         {
             if(realmac!=null)
             {

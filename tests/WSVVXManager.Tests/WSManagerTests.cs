@@ -44,7 +44,7 @@ public class WSManagerTests : IDisposable
         server.AddWebSocketService<FakeVVXServer>(WSManager.serviceName);
         server.Start();
         WSManager.instance().initWSManager("127.0.0.1", port, false);
-        WSManager.instance().registerCallbck((code, arg, data, data2) =>
+        WSManager.instance().registerCallback((code, arg, data, data2) =>
         {
             string extra = code == (int)WSManager.callback_code.WS_CB_AUDIOHANDSET ? data2.ToInt64().ToString()
                 : code == (int)WSManager.callback_code.WS_CB_NOE_LEDS ? Marshal.PtrToStructure<C_leds_t_serial>(data2).count.ToString()

@@ -137,7 +137,7 @@ namespace RalleVex
         /// <summary>
         /// A broken connection drops the softphone that used it, with its calls.
         /// </summary>
-        public void socketConnecnTerminated(Socket f_hClientSocket)
+        public void socketConnectionTerminated(Socket f_hClientSocket)
         {
             string l_hStrSFID = CSDKCoreAuxFuncns.getSoftphoneID(f_hClientSocket, m_hlstRegisteredSF);
 

@@ -13,7 +13,7 @@ namespace RalleVex
     {
         ///<summary>Copies the settings file that ships beside the program to the user's folder,
         ///unless the user already has one (which keeps a port stored earlier).</summary>
-        public static void copyPDSfilePrgDtataToLocalUser()
+        public static void copyPDSfilePrgDataToLocalUser()
         {
             string l_hStrUserPDSFile = CSDKDataManager.getPDSFileName();
 
@@ -23,7 +23,7 @@ namespace RalleVex
                 File.Copy(Path.Combine(Path.GetDirectoryName(typeof(CSDKCoreAuxFuncns).Assembly.Location), CSDKStringDefines.PDS_FILENAME),
                           l_hStrUserPDSFile);
             }
-        }//public static void copyPDSfilePrgDtataToLocalUser()
+        }//public static void copyPDSfilePrgDataToLocalUser()
 
         ///<summary>Adds the softphone to the info file, or updates its entry of the same ID.</summary>
         public static void storeVSFInfoInFile(int f_nNewSFID, string f_hStrSFName, string f_hStrIconPath)

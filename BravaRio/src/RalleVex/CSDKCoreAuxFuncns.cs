@@ -362,7 +362,7 @@ namespace RalleVex
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe static bool addWebSoftphoneToList(   string f_hStrSFName,
-                                    string f_hStrSFIConPath,
+                                    string f_hStrSFIconPath,
                                     [MarshalAs(UnmanagedType.U1)] bool kbMuteSupported_,
                                     [MarshalAs(UnmanagedType.U1)] bool kbRedialSupported_,
                                     [MarshalAs(UnmanagedType.U1)] bool kbHookSupported_,
@@ -392,13 +392,13 @@ namespace RalleVex
                                             pSFEventHandlerManager_);
 
 				l_hStrSFIconPath = string.Empty;
-				if( string.IsNullOrEmpty( f_hStrSFIConPath))
+				if( string.IsNullOrEmpty( f_hStrSFIconPath))
 				{
 					l_hStrSFIconPath = CCommonUtilities.getDefaultIconPath();
 				}
 				else
 				{
-					l_hStrSFIconPath = f_hStrSFIConPath;
+					l_hStrSFIconPath = f_hStrSFIconPath;
 				}
 
 				// Here the resolved path, the default included, is what the info file stores.
@@ -1048,7 +1048,7 @@ namespace RalleVex
             // The install folder already ends in a backslash, so the result has a double backslash
             // before the file name, which Windows path handling accepts. This call also creates
             // the folder as a side effect.
-            l_hStrVSFInfoFileName = string.Format("{0}\\{1}", getHSUInstallLocn(), CSDKStringDefines.VSF_INFO_FILENAME);
+            l_hStrVSFInfoFileName = string.Format("{0}\\{1}", getHSUInstallLocation(), CSDKStringDefines.VSF_INFO_FILENAME);
 
             return l_hStrVSFInfoFileName;
         }//public static string getVSFInfoFileName()
@@ -1453,7 +1453,7 @@ namespace RalleVex
         ///<remarks>This function returns the current SDK install location.
         ///</remarks>
         ///<returns> string Install location of SDK.</returns>
-        private static string getHSUInstallLocn()
+        private static string getHSUInstallLocation()
         {
             string l_hStrInstallLocn = null;
 
@@ -1475,7 +1475,7 @@ namespace RalleVex
             }
 
             return l_hStrInstallLocn;
-        }//private static string getHSUInstallLocn()
+        }//private static string getHSUInstallLocation()
 
         ///<summary>This function returns the information about whether the given softphone info is already stored.</summary>
         ///<param name="f_hXmlDocument">Xml Document</param>

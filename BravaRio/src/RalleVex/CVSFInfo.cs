@@ -51,7 +51,7 @@ namespace RalleVex
     /// </summary>
     public interface IXMLServerEventListener
     {
-        void socketConnecnTerminated(Socket f_hClientSocket);
+        void socketConnectionTerminated(Socket f_hClientSocket);
         void informTCPPortModified(int f_nPortNumber);
         void informTCPPortOpened();
         void clientSocketConnected(Socket f_hClientSocket);

@@ -99,22 +99,22 @@ namespace RalleVex
 
         public bool startListener()
         {
-            bool boSuccessfula = true;
+            bool boSuccessful = true;
             if (false == ms_boListenerStarted)
             {
-                boSuccessfula = startXMLListener();
+                boSuccessful = startXMLListener();
             }
-            return boSuccessfula;
+            return boSuccessful;
         }
 
         public bool stopListener()
         {
-            bool boSuccessfula = true;
+            bool boSuccessful = true;
             if (false == ms_boListenerStarted)
             {
-                boSuccessfula = stopXMLListener();
+                boSuccessful = stopXMLListener();
             }
-            return boSuccessfula;
+            return boSuccessful;
         }
         #region Windows Message Handler
 
@@ -135,7 +135,7 @@ namespace RalleVex
                     writeToLog("Inform core socket forcibly closed");
                     if (null != ms_hClosedClientSocket)
                     {
-                        m_hListenerObj.socketConnecnTerminated(ms_hClosedClientSocket);
+                        m_hListenerObj.socketConnectionTerminated(ms_hClosedClientSocket);
                     }
                 }
                 // Cleared even when no core listener is set, so a later close is not reported
