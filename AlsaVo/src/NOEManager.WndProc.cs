@@ -127,7 +127,7 @@ namespace AlsaVo
 								// does not count again. For example, START_RTP, STOP_RTP,
 								// START_RTP on one incoming call leaves incomingCallAnsweredNb
 								// raised by 1. Only UA_AUDIO_IDLE puts the state back to NO_CALL.
-								if (isSimpleCall == NO_CALL || isSimpleCall == RINGING) //bug IPD-649: Simple Call is RINGING Not NO_Call.
+								if (isSimpleCall == NO_CALL || isSimpleCall == RINGING) // Simple Call is RINGING Not NO_Call.
 								{
 									incomingCallAnsweredNb += 1;
 									log.Info("   -->|  incoming_call ANSWERED: " + incomingCallAnsweredNb);
@@ -170,7 +170,7 @@ namespace AlsaVo
 							if (isOXEType())
 							{
 								log.Info("TALVARIA-592 : UA_RING_ON_OFF OXE case.");
-								//TALVARIA-592 : as for OXE, pause stop the RingOnOff beaucause it is the event cause to delete the call progress ringback tones
+								// as for OXE, pause stop the RingOnOff beaucause it is the event cause to delete the call progress ringback tones
 								// when put a call on local, this RingOnOff event is not necessary.
 							}
 							else
@@ -341,7 +341,7 @@ namespace AlsaVo
 
 							log.Info("State Connecting");
 
-							//CRIPDSP-214 : do not show "attempt" message the first time when attempt==1.
+							// do not show "attempt" message the first time when attempt==1.
 							int connect_attempt = msg.WParam.ToInt32();
 
 							ConnectDialogBox.label = resUaMessages.GetString(LINK_CONNECTING,Thread.CurrentThread.CurrentUICulture);
@@ -589,7 +589,7 @@ namespace AlsaVo
 						case NOE_MSG_CREATE_FRAMEBOX:
 							C_framebox_t* r_framebox = (C_framebox_t *)msg.LParam.ToPointer();
 
-							//Fix for IPD-534 : framebox 0x1050 or ScreenDisplayFrame id(4112) should be attached to Screen.
+							// framebox 0x1050 or ScreenDisplayFrame id(4112) should be attached to Screen.
 							if (r_framebox->objectid == 4112)//ScreenDisplayFrame id(4112) should be attached to Screen!
 							{
 								// The anchor is forced to SCREEN_OBJECTID before the anchor check.
@@ -597,7 +597,6 @@ namespace AlsaVo
 								// carries.
 								r_framebox->anchorid = SCREEN_OBJECTID;
 							}
-							//Fix IPD-534
 
 							if (objects.Contains(r_framebox->anchorid))
 							{
@@ -944,7 +943,7 @@ namespace AlsaVo
 							removeObject(d_actionlistbox->objectid);
 							
 							trace.add_trace("object " + d_actionlistbox->objectid + " deleted" );//LOG : TRACE
-							//TALVARIA-160: fixed problem ontext on Black button in Admin menu
+							// fixed problem ontext on Black button in Admin menu
 							this.Refresh();
 							
 							break;
@@ -962,7 +961,6 @@ namespace AlsaVo
 								ushort Id = r_dialogbox->objectid;
 								log.Debug($"NOE_MSG_CREATE_DIALOGBOX id = {Id}");
 								
-								//IPD-649:
 								log.Info("received NOE_MSG_CREATE_DIALOGBOX  str=" + get_uni_string(r_dialogbox->label));
 								
 								// All three ids feed callerName. OXE_CALLER_NUMBER_OBJID feeds
@@ -991,18 +989,17 @@ namespace AlsaVo
 								}
 
 								log.Info("received message NOE_MSG_CREATE_DIALOGBOX(" + callerName + ", " + callerNumber + "," +  notificationMsg + ")");
-								//IPD-649-------------
 								
 								if (isExternalCall(get_uni_string(r_dialogbox->label)))
 								{
-									//IPD-607 the logic to detect is now isExternalCall(callerNumber)
+									// the logic to detect is now isExternalCall(callerNumber)
 									callerNumber = "External Call";
 									callerName = "";
 									notificationMsg = "";
 								}
 								
 
-								addObject(new NOEDialogBox(r_dialogbox->objectid,r_dialogbox->anchorid));//bug fix TALVARIA-236
+								addObject(new NOEDialogBox(r_dialogbox->objectid,r_dialogbox->anchorid));
 
 								trace.add_trace("created a dialogbox");//LOG : TRACE
 								((NOEDialogBox)objects[r_dialogbox->objectid]).createcontext = (byte)msg.WParam.ToPointer();
@@ -1057,7 +1054,6 @@ namespace AlsaVo
 
 							if (objects.Contains(r_textbox->anchorid))
 							{
-								//IPD-649:
 								log.Info("received message NOE_MSG_CREATE_TEXBOX  str=" + get_uni_string(r_textbox->label));
 
 								// PBX_TYPE is read from the environment on every message. The OXO
@@ -1065,7 +1061,7 @@ namespace AlsaVo
 								if (System.Environment.GetEnvironmentVariable("PBX_TYPE") == OXO_TYPE)
 								{
 									ushort Id = r_textbox->objectid;
-									string str = get_uni_string(r_textbox->label); //TALVARIA-528 to fix new OXO screen
+									string str = get_uni_string(r_textbox->label); // to fix new OXO screen
 
 									if (Id == OXO_CALLER_OBJID)
 									{
@@ -1092,11 +1088,10 @@ namespace AlsaVo
 									}
 									trace.add_trace("received message NOE_MSG_CREATE_TEXTBOX(" + callerName + ", " + callerNumber + "," +  notificationMsg + ")");
 								}
-								//IPD-649-------------
 								
 								if (isExternalCall(get_uni_string(r_textbox->label)))
 								{
-									//IPD-607 the logic to detect is now isExternalCall(callerNumber)
+									// the logic to detect is now isExternalCall(callerNumber)
 									callerNumber = "External Call";
 									callerName = "";
 									notificationMsg = "";
@@ -1111,7 +1106,7 @@ namespace AlsaVo
 								if (!(callerNumber == null) && callerNumber.Length != 0)
 									oldCallerNumber = callerNumber;
 								
-								//IPD-648: Fix to get back the solution of cripdsp-520, otherwise the screen "Call Back" crashes on OXE
+								// Keeps the earlier fix, otherwise the screen "Call Back" crashes on OXE
 								addObject(new NOETextBox(r_textbox->objectid,r_textbox->anchorid));
 
 								set_textbox(r_textbox);
@@ -1139,7 +1134,6 @@ namespace AlsaVo
 							log.Debug("id = " + Id);
 							var s = *s_textbox;
 							
-							//IPD-649:
 							log.Info("received NOE_MSG_SET_TEXTBOX  str=" + get_uni_string(s_textbox->label));
 							
 							if (Id == OXE_CALLER_NAME_OBJID || Id == OXO_CALLER_OBJID)
@@ -1190,7 +1184,7 @@ namespace AlsaVo
 							} 
 							else if (Id == CHECK_SET_STATUS_OBJID) 
 							{
-								//CRIPDSP-363 : Cordless set status: If there is no service area then display "out of radio service area"
+								// Cordless set status: If there is no service area then display "out of radio service area"
 								//and cordless set cannot make a call. If there is a service area, then display "Set connected" and can make a call
 							
 								log.Info("CRIPDSP-363===>NOE_MSG_SET_TEXTBOX check is Set is out of service");
@@ -1212,19 +1206,16 @@ namespace AlsaVo
 							}
 							log.Info("received message NOE_MSG_SET_TEXTBOX(" + callerName + ", " + callerNumber + "," +  notificationMsg + ")");
 							
-							//IPD-607
 							if (isExternalCall(get_uni_string(s_textbox->label)))
 							{
-								//IPD-607 the logic to detect is now isExternalCall(callerNumber)
+								// the logic to detect is now isExternalCall(callerNumber)
 								callerNumber = "External Call";
 								callerName = "";
 								notificationMsg = "";
 							}
 						
-							//IPD-649-------------
 							//Makes sense with the behavior of OXO & OXE TELEMAQUE screens, i.e if ever a screen contains no value for this keyword.
-							//cf/ CRIPDSP-520 "not priority"
-							//IPD-635 : when we clear these fields, these callerName & callerNumber are systematically cleared, which cannot be the best solution.
+							// when we clear these fields, these callerName & callerNumber are systematically cleared, which cannot be the best solution.
 							//The best is to back up also their value in order to restore them when we go back to the call in TELEPHONY Application
 
 							if (!(callerName == null) && callerName.Length != 0)
@@ -1248,7 +1239,6 @@ namespace AlsaVo
 
 						case NOE_MSG_DELETE_TEXTBOX:
 
-							//IPD-649
 							log.Info("received message NOE_MSG_DELETE_TEXTBOX(" + callerName + ", " + callerNumber + "," +  notificationMsg + ")");
 							
 							C_textbox_t* d_textbox = (C_textbox_t *)msg.LParam.ToPointer();
@@ -1271,7 +1261,7 @@ namespace AlsaVo
 							if (objects.Contains(r_telephonicbox->anchorid))
 							{
 								trace.add_trace("created a telephonicbox");//LOG : TRACE
-								//CRIPDSP-220 add traces			
+								// add traces			
 								
 								addObject(new NOETelephonicBox(r_telephonicbox->objectid,r_telephonicbox->anchorid));
 								set_telephonicbox(r_telephonicbox);
@@ -1326,21 +1316,18 @@ namespace AlsaVo
 								addObject(new NOETelephonicBoxItem(r_telephonicboxitem->objectid,r_telephonicboxitem->anchorid));
 								trace.add_trace("telephonicboxitem created");//LOG : TRACE
 
-								//IPD-649:
 								log.Info("received NOE_MSG_CREATE_TELEPHONICBOX_ITEM  str=" + get_uni_string(r_telephonicboxitem->label));
 
 								// On OXO every new telephonic item empties notificationMsg before
 								// anything else is read from it.
 								if (System.Environment.GetEnvironmentVariable("PBX_TYPE") == OXO_TYPE)
 								{
-									//Solution for TALVARIA-528: On OXO, when Audio is off, there is no feedback on screen, whereas there was feedback when audio is on.
+									// On OXO, when Audio is off, there is no feedback on screen, whereas there was feedback when audio is on.
 									notificationMsg = "";
 								}
 								if (isOXEType())
 								{
-									//IPD-649-------------
 									ushort Id = r_telephonicboxitem->objectid;
-									//Bug fix IPD-513 18/01/2017
 
 									if (Id >= OXE_CALLER_TEL_IT_ID_MIN && Id <= OXE_CALLER_TEL_IT_ID_MAX)
 									{
@@ -1382,9 +1369,7 @@ namespace AlsaVo
 											}
 
 									}
-									//End bug fix IPD-513
 								}
-								//IPD-649-------------
 
 								log.Info("received message NOE_MSG_CREATE_TELEPHONICBOX_ITEM(" + callerName + ", " + callerNumber + "," +  notificationMsg + ")");
 								set_telephonicboxitem(r_telephonicboxitem);
@@ -1407,13 +1392,11 @@ namespace AlsaVo
 
 							C_telephonicboxitem_t* s_telephonicboxitem = (C_telephonicboxitem_t *)msg.LParam.ToPointer();
 							trace.add_trace("set a telephonicboxitem");//LOG : TRACE
-							//IPD-649:
 							log.Info("received NOE_MSG_SET_TELEPHONICBOX_ITEM  str=" + get_uni_string(s_telephonicboxitem->label));
 							
 							if (System.Environment.GetEnvironmentVariable("PBX_TYPE") == OXO_TYPE)
 							{
 								ushort Id = s_telephonicboxitem->objectid;
-								//Bug fix IPD-513 18/01/2017
 
 								if (Id >= OXO_CALLER_TEL_IT_ID_MIN && Id <= OXO_CALLER_TEL_IT_ID_MAX)
 								{
@@ -1472,10 +1455,8 @@ namespace AlsaVo
 										}
 										//End modification
 								}
-								//End bug fix IPD-513
 							}
 							log.Info("received message NOE_MSG_SET_TELEPHONICBOX_ITEM(" + callerName + ", " + callerNumber + "," +  notificationMsg + ")");
-							//IPD-649-------------
 							
 							set_telephonicboxitem(s_telephonicboxitem);
 							trace.add_trace("object " + s_telephonicboxitem->objectid + " properties set");//LOG : TRACE
