@@ -152,9 +152,9 @@ namespace AlsaVo
                 NOEManager.log.Error("noeparserCallback empty !!!!!");
             switch (code)
             {
-                case 31:
-                case 38:
-                case 73:
+                case NOE_MSG_CREATE_ACTIONBOX:
+                case NOE_MSG_SET_ACTIONBOX:
+                case NOE_MSG_DELETE_ACTIONBOX:
                     {
                         WSVVXManager.C_actionbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_actionbox_t_serial>(data);
                         // Each CopySerialToUnsafe_* call allocates unmanaged UTF-8 buffers for the
@@ -171,9 +171,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.value);
                         break;
                     }
-                case 32:
-                case 39:
-                case 56:
+                case NOE_MSG_CREATE_FRAMEBOX:
+                case NOE_MSG_SET_FRAMEBOX:
+                case NOE_MSG_DELETE_FRAMEBOX:
                     {
                         // This structure is deserialized straight into the native type with no
                         // serial copy in between. No buffers are allocated, so nothing is freed
@@ -183,9 +183,9 @@ namespace AlsaVo
                         SendMessage_to_WndProc(type, s, code, wparam);
                         break;
                     }
-                case 36:
-                case 43:
-                case 54:
+                case NOE_MSG_CREATE_TEXTBOX:
+                case NOE_MSG_SET_TEXTBOX:
+                case NOE_MSG_DELETE_TEXTBOX:
                     {
                         WSVVXManager.C_textbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_textbox_t_serial>(data);
                         C_textbox_t dataToWnd = CopySerialToUnsafe_textbox(ref s);
@@ -195,9 +195,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.append);
                         break;
                     }
-                case 66:
-                case 67:
-                case 68:
+                case NOE_MSG_CREATE_DATEBOX:
+                case NOE_MSG_SET_DATEBOX:
+                case NOE_MSG_DELETE_DATEBOX:
                     {
                         WSVVXManager.C_datebox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_datebox_t_serial>(data);
                         C_datebox_t dataToWnd = CopySerialToUnsafe_datebox(ref s);
@@ -206,9 +206,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.format);
                         break;
                     }
-                case 69:
-                case 70:
-                case 71:
+                case (int)callback_code.NOE_MSG_CREATE_DATE:
+                case NOE_MSG_SET_DATE:
+                case NOE_MSG_DELETE_DATE:
                     {
                         WSVVXManager.C_date_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_date_t_serial>(data);
                         C_date_t dataToWnd = CopySerialToUnsafe_date(ref s);
@@ -222,9 +222,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.item1.tomorrow);
                         break;
                     }
-                case 34:
-                case 41:
-                case 49:
+                case NOE_MSG_CREATE_LISTBOX:
+                case NOE_MSG_SET_LISTBOX:
+                case NOE_MSG_DELETE_LISTBOX:
                     {
                         WSVVXManager.C_listbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_listbox_t_serial>(data);
                         C_listbox_t dataToWnd = CopySerialToUnsafe_listbox(ref s);
@@ -236,9 +236,9 @@ namespace AlsaVo
                         freeUnsafe_listbox(dataToWnd);
                         break;
                     }
-                case 35:
-                case 42:
-                case 72:
+                case NOE_MSG_CREATE_ACTIONLISTBOX:
+                case NOE_MSG_SET_ACTIONLISTBOX:
+                case NOE_MSG_DELETE_ACTIONLISTBOX:
                     {
                         WSVVXManager.C_actionlistbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_actionlistbox_t_serial>(data);
                         C_actionlistbox_t dataToWnd = CopySerialToUnsafe_actionlistbox(ref s);
@@ -249,9 +249,9 @@ namespace AlsaVo
                         freeUnsafe_actionlistbox(dataToWnd);
                         break;
                     }
-                case 47:
-                case 48:
-                case 74:
+                case NOE_MSG_CREATE_DIALOGBOX:
+                case NOE_MSG_SET_DIALOGBOX:
+                case NOE_MSG_DELETE_DIALOGBOX:
                     {
                         WSVVXManager.C_dialogbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_dialogbox_t_serial>(data);
                         C_dialogbox_t dataToWnd = CopySerialToUnsafe_dialogbox(ref s);
@@ -262,9 +262,9 @@ namespace AlsaVo
                         freeUnsafe_dialogbox(dataToWnd);
                         break;
                     }
-                case 50:
-                case 51:
-                case 80:
+                case NOE_MSG_CREATE_TELEPHONICBOX:
+                case NOE_MSG_SET_TELEPHONICBOX:
+                case NOE_MSG_DELETE_TELEPHONICBOX:
                     {
                         // As with the framebox codes, no native buffers are allocated, so nothing
                         // is freed after the send.
@@ -273,9 +273,9 @@ namespace AlsaVo
                         SendMessage_to_WndProc(type, s, code, wparam);
                         break;
                     }
-                case 52:
-                case 53:
-                case 81:
+                case NOE_MSG_CREATE_TELEPHONICBOX_ITEM:
+                case NOE_MSG_SET_TELEPHONICBOX_ITEM:
+                case NOE_MSG_DELETE_TELEPHONICBOX_ITEM:
                     {
                         WSVVXManager.C_telephonicboxitem_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_telephonicboxitem_t_serial>(data);
                         C_telephonicboxitem_t dataToWnd = CopySerialToUnsafe_telephonicboxitem(ref s);
@@ -284,9 +284,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.label);
                         break;
                     }
-                case 45:
-                case 46:
-                case 55:
+                case NOE_MSG_CREATE_HEADERBOX:
+                case NOE_MSG_SET_HEADERBOX:
+                case NOE_MSG_DELETE_HEADERBOX:
                     {
                         WSVVXManager.C_headerbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_headerbox_t_serial>(data);
                         C_headerbox_t dataToWnd = CopySerialToUnsafe_headerbox(ref s);
@@ -295,9 +295,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.label);
                         break;
                     }
-                case 33:
-                case 40:
-                case 79:
+                case NOE_MSG_CREATE_TABBOX:
+                case NOE_MSG_SET_TABBOX:
+                case NOE_MSG_DELETE_TABBOX:
                     {
                         WSVVXManager.C_tabbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_tabbox_t_serial>(data);
                         C_tabbox_t dataToWnd = CopySerialToUnsafe_tabbox(ref s);
@@ -310,9 +310,9 @@ namespace AlsaVo
                         freeUnsafe_tabbox(dataToWnd);
                         break;
                     }
-                case 37:
-                case 44:
-                case 75:
+                case NOE_MSG_CREATE_ICONBOX:
+                case NOE_MSG_SET_ICONBOX:
+                case NOE_MSG_DELETE_ICONBOX:
                     {
                         // No native buffers are allocated here, so nothing is freed after the
                         // send.
@@ -321,9 +321,9 @@ namespace AlsaVo
                         SendMessage_to_WndProc(type, s, code, wparam);
                         break;
                     }
-                case 76:
-                case 77:
-                case 78:
+                case NOE_MSG_CREATE_POPUPBOX:
+                case NOE_MSG_SET_POPUPBOX:
+                case NOE_MSG_DELETE_POPUPBOX:
                     {
                         // No native buffers are allocated here, so nothing is freed after the
                         // send.
@@ -332,9 +332,9 @@ namespace AlsaVo
                         SendMessage_to_WndProc(type, s, code, wparam);
                         break;
                     }
-                case 83:
-                case 84:
-                case 85:
+                case NOE_MSG_CREATE_AOMVBOX:
+                case NOE_MSG_DELETE_AOMVBOX:
+                case NOE_MSG_SET_AOMVBOX:
                     {
                         // No native buffers are allocated here, so nothing is freed after the
                         // send.
@@ -343,7 +343,7 @@ namespace AlsaVo
                         SendMessage_to_WndProc(type, s, code, wparam);
                         break;
                     }
-                case 90:
+                case NOE_MSG_SET_AOMV:
                     {
                         WSVVXManager.C_AOMV_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_AOMV_t_serial>(data);
                         C_AOMV_t dataToWnd = CopySerialToUnsafe_AOMV(ref s);
@@ -352,9 +352,9 @@ namespace AlsaVo
                         freeUnsafe_AOMV(dataToWnd);
                         break;
                     }
-                case 57:
-                case 58:
-                case 59:
+                case NOE_MSG_CREATE_INPUTBOX:
+                case NOE_MSG_SET_INPUTBOX:
+                case NOE_MSG_DELETE_INPUTBOX:
                     {
                         WSVVXManager.C_inputbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_inputbox_t_serial>(data);
                         C_inputbox_t dataToWnd = CopySerialToUnsafe_inputbox(ref s);
@@ -365,7 +365,7 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.mask);
                         break;
                     }
-                case 97:
+                case NOE_MSG_SET_KEYBOARD_CONTEXT:
                     {
                         WSVVXManager.C_keyboard_context_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_keyboard_context_t_serial>(data);
                         C_keyboard_context_t dataToWnd = CopySerialToUnsafe_keyboard_context(ref s);
@@ -373,9 +373,9 @@ namespace AlsaVo
                         SendMessage_to_WndProc(type, dataToWnd, code, wparam);
                         break;
                     }
-                case 91:
-                case 92:
-                case 93:
+                case NOE_MSG_CREATE_TIMERBOX:
+                case NOE_MSG_SET_TIMERBOX:
+                case NOE_MSG_DELETE_TIMERBOX:
                     {
                         WSVVXManager.C_timerbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_timerbox_t_serial>(data);
                         C_timerbox_t dataToWnd = CopySerialToUnsafe_timerbox(ref s);
@@ -385,9 +385,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.format);
                         break;
                     }
-                case 94:
-                case 95:
-                case 96:
+                case NOE_MSG_CREATE_SLIDERBAR:
+                case NOE_MSG_SET_SLIDERBAR:
+                case NOE_MSG_DELETE_SLIDERBAR:
                     {
                         WSVVXManager.C_sliderbar_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_sliderbar_t_serial>(data);
                         C_sliderbar_t dataToWnd = CopySerialToUnsafe_sliderbar(ref s);
@@ -396,9 +396,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.label);
                         break;
                     }
-                case 60:
-                case 61:
-                case 62:
+                case NOE_MSG_CREATE_CHECKBOX:
+                case NOE_MSG_SET_CHECKBOX:
+                case NOE_MSG_DELETE_CHECKBOX:
                     {
                         WSVVXManager.C_checkbox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_checkbox_t_serial>(data);
                         C_checkbox_t dataToWnd = CopySerialToUnsafe_checkbox(ref s);
@@ -407,9 +407,9 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.label);
                         break;
                     }
-                case 63:
-                case 64:
-                case 65:
+                case (int)callback_code.NOE_MSG_CREATE_CONTEXT:
+                case NOE_MSG_SET_CONTEXT:
+                case (int)callback_code.NOE_MSG_DELETE_CONTEXT:
                     {
                         WSVVXManager.C_context_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_context_t_serial>(data);
                         C_context_t dataToWnd = CopySerialToUnsafe_context(ref s);
@@ -417,9 +417,9 @@ namespace AlsaVo
                         SendMessage_to_WndProc(type, dataToWnd, code, wparam);
                         break;
                     }
-                case 86:
-                case 87:
-                case 88:
+                case NOE_MSG_CREATE_IMAGEBOX:
+                case NOE_MSG_DELETE_IMAGEBOX:
+                case NOE_MSG_SET_IMAGEBOX:
                     {
                         WSVVXManager.C_imagebox_t_serial s = new JavaScriptSerializer().Deserialize<WSVVXManager.C_imagebox_t_serial>(data);
                         C_imagebox_t dataToWnd = CopySerialToUnsafe_imagebox(ref s);
@@ -430,7 +430,7 @@ namespace AlsaVo
                         Marshal.FreeHGlobal(dataToWnd.uri);
                         break;
                     }
-                case 82:
+                case NOE_MSG_INVALIDATE:
                     {
 
                         // This code carries no payload. No type and no structure are passed, and
@@ -440,15 +440,15 @@ namespace AlsaVo
                     }
                 // These codes are accepted and ignored. A code that has no case at all also falls
                 // out of the switch, leaving only the debug line above in the log.
-                case 89:
-                case 98:
-                case 99:
-                case 100:
-                case 101:
-                case 102:
-                case 103:
+                case NOE_MSG_SET_LEDS:
+                case (int)callback_code.NOE_MSG_CREATE_AOMEL:
+                case (int)callback_code.NOE_MSG_SET_AOMEL:
+                case (int)callback_code.NOE_MSG_DELETE_AOMEL:
+                case (int)callback_code.NOE_MSG_CREATE_AOM:
+                case (int)callback_code.NOE_MSG_DELETE_AOM:
+                case (int)callback_code.NOE_MSG_SET_AOM:
                     break;
-                case 104:
+                case NOE_MSG_SET_SCREEN:
                     {
                         // No native buffers are allocated here, so nothing is freed after the
                         // send.
