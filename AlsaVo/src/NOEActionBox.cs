@@ -47,10 +47,10 @@ namespace AlsaVo {
 
             // Boxes with these two ids are published statically for access elsewhere and cleared
             // again in Dispose.
-            if(__objectid == 4688) {
+            if(__objectid == NOEManager.CS_ACTIONBOX11250) {
                 actionBox1250 = this;
             }
-            if(__objectid == 4704) {
+            if(__objectid == NOEManager.CS_ACTIONBOX11260) {
                 actionBox1260 = this;
             }
 
@@ -292,11 +292,11 @@ namespace AlsaVo {
         public override void hide(Graphics g) {
             if (painted) {
 
-                // 4688 is 0x1250 and 4704 is 0x1260. For these two boxes only a 39x38 square at
+                // For the boxes 0x1250 and 0x1260 only a 39x38 square at
                 // the left or right screen edge is cleared. 281 + 39 reaches 320. When x is
                 // neither 0 nor COLS-1, nothing is cleared, but the box is still marked unpainted.
-                if (_objectid == 4688 ||
-                    _objectid == 4704) {
+                if (_objectid == NOEManager.CS_ACTIONBOX11250 ||
+                    _objectid == NOEManager.CS_ACTIONBOX11260) {
                     // control display zone of left and right buttons
                     // no need to clear all
                     if (x == 0) { // left button
@@ -338,8 +338,8 @@ namespace AlsaVo {
         public override void paint(Graphics g) {
             // The two fixed boxes repaint on every pass, whether or not anything changed.
             if (_visible && (_hasChanged || this._redraw
-                || this.objectid == 4688
-                || this.objectid == 4704)) {
+                || this.objectid == NOEManager.CS_ACTIONBOX11250
+                || this.objectid == NOEManager.CS_ACTIONBOX11260)) {
 
                 if (_labelfont != null) _font = _labelfont;
                 SizeF msize = g.MeasureString(_label, _font);
@@ -417,7 +417,7 @@ namespace AlsaVo {
                 }
                 painted = true;
             }
-            else if (!_visible && this.objectid == 4688) {
+            else if (!_visible && this.objectid == NOEManager.CS_ACTIONBOX11250) {
                 // The invisible 1250 box is cleared rather than painted by the base when blind
                 // mode is on or no Label exists.
                 if (label1 == null || NOEManager.getStaticThis().blind_option) {
@@ -436,10 +436,10 @@ namespace AlsaVo {
                 if (labelFont != null) labelFont.Dispose();
             }
             // Clears the static reference so it no longer points at a disposed box.
-            if (objectid == 4688) {
+            if (objectid == NOEManager.CS_ACTIONBOX11250) {
                 actionBox1250 = null;
             }
-            if (objectid == 4704) {
+            if (objectid == NOEManager.CS_ACTIONBOX11260) {
                 actionBox1260 = null;
             }
             base.Dispose();

@@ -254,7 +254,7 @@ namespace AlsaVo
             {
                 if (_hasChanged || _redraw)
                 {                    
-                    if (objectid == FRAME_HOME_BAR)//4112)
+                    if (objectid == FRAME_HOME_BAR)
                     {
                         _forceTopPosition = false;
 						NOEManager.getStaticThis().hide_if_inside(absoluteX, absoluteY, absoluteWidth, absoluteHeight);

@@ -51,7 +51,7 @@ namespace AlsaVo
                         this.iconArea.Y = 1 + this.absoluteY + ((this.absoluteHeight - 9) / 2) - (this.iconBitmap.Height / 2);
                         this.iconArea.Width = this.iconBitmap.Width;
                         this.iconArea.Height = this.iconBitmap.Height;
-                        if (this.container.objectid == 4112 | this.container.objectid == 4128)
+                        if (this.container.objectid == NOEFrameBox.FRAME_HOME_BAR | this.container.objectid == 4128)
                         {
                             // In containers 4112 and 4128, a widget at column 4 is drawn 5 px to
                             // the right; iconArea records the shifted X.

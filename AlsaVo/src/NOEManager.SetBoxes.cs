@@ -528,7 +528,7 @@ namespace AlsaVo
                 // are kept come from the untrimmed substrings.
                 if (ini.IniReadValue("INIT", "maskExternalCallNumber", "") == "1" && length != 0)
                 {
-                    if (item->objectid == 12112 || item->objectid == 12608 || item->objectid == 14656)
+                    if (item->objectid == OXE_2F50_LISTBOX_OBJID || item->objectid == 12608 || item->objectid == 14656)
                     {
                         String label_to_display = "";
                         if (colon_found)

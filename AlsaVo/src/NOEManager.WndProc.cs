@@ -590,7 +590,7 @@ namespace AlsaVo
 							C_framebox_t* r_framebox = (C_framebox_t *)msg.LParam.ToPointer();
 
 							// framebox 0x1050 or ScreenDisplayFrame id(4112) should be attached to Screen.
-							if (r_framebox->objectid == 4112)//ScreenDisplayFrame id(4112) should be attached to Screen!
+							if (r_framebox->objectid == NOEFrameBox.FRAME_HOME_BAR)//ScreenDisplayFrame id(4112) should be attached to Screen!
 							{
 								// The anchor is forced to SCREEN_OBJECTID before the anchor check.
 								// This frame is therefore created whatever anchor the message

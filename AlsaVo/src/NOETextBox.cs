@@ -360,7 +360,7 @@ namespace AlsaVo
                                     // theme.
                                     g.DrawString(lines[i + _firstLineToDraw] as string,
                                         _font,
-                                        _anchorid == 0x1010 ? NOEManager.whiteBrush : trainBrush,
+                                        _anchorid == NOEFrameBox.FRAME_HOME_BAR ? NOEManager.whiteBrush : trainBrush,
                                         new RectangleF(absoluteX + absoluteWidth / 2 - (size.Width / 2) - lengthLine * 2, absoluteY + i * size.Height, size.Width, size.Height), drawFormat);
                                 }
                                 else if (NOEManager.is_malvoyant_activated() == true)
@@ -384,14 +384,14 @@ namespace AlsaVo
                                     else
                                     {
                                         g.DrawString(lines[i + _firstLineToDraw] as string, _font,
-                                        _anchorid == 0x1010 ? NOEManager.whiteBrush : trainBrush,
+                                        _anchorid == NOEFrameBox.FRAME_HOME_BAR ? NOEManager.whiteBrush : trainBrush,
                                         new RectangleF(absoluteX + absoluteWidth / 2 - (size.Width / 2), absoluteY + i * size.Height, size.Width, size.Height));
                                     }
                                 }
                                 else
                                 {
                                     g.DrawString(lines[i + _firstLineToDraw] as string, _font,
-                                        _anchorid == 0x1010 ? NOEManager.whiteBrush : trainBrush,
+                                        _anchorid == NOEFrameBox.FRAME_HOME_BAR ? NOEManager.whiteBrush : trainBrush,
                                         new RectangleF(absoluteX + absoluteWidth / 2 - (size.Width / 2), absoluteY + i * size.Height, size.Width, size.Height));
 
                                 }
@@ -402,7 +402,7 @@ namespace AlsaVo
                                 // overrides them with white.
                                 if (NOEManager.getStaticThis().blind_option == true)
                                 {
-                                    if (_anchorid == 0x1010)
+                                    if (_anchorid == NOEFrameBox.FRAME_HOME_BAR)
                                     {
                                         NOEManager.trace.add_trace("_anchorid == 0x1010");
                                         label1.ForeColor = Color.White;
@@ -525,13 +525,13 @@ namespace AlsaVo
                                     Font f = new Font(_font, FontStyle.Underline);
                                     string temp = lines[i + _firstLineToDraw] as string;
                                     temp = temp.Replace("\\U", "");
-                                    g.DrawString(temp, f, _anchorid == 0x1010 ? NOEManager.whiteBrush : trainBrush, new RectangleF((float)absoluteX, absoluteY + i * size.Height, (float)absoluteWidth, size.Height), drawFormat);
+                                    g.DrawString(temp, f, _anchorid == NOEFrameBox.FRAME_HOME_BAR ? NOEManager.whiteBrush : trainBrush, new RectangleF((float)absoluteX, absoluteY + i * size.Height, (float)absoluteWidth, size.Height), drawFormat);
                                     f.Dispose(); f = null;
                                 }
                                 else
                                 {
                                     g.DrawString(lines[i + _firstLineToDraw] as string, _font,
-                                    _anchorid == 0x1010 ? NOEManager.whiteBrush : trainBrush,
+                                    _anchorid == NOEFrameBox.FRAME_HOME_BAR ? NOEManager.whiteBrush : trainBrush,
                                     new RectangleF((float)absoluteX, absoluteY + i * size.Height, (float)absoluteWidth, size.Height), drawFormat);
                                 }
                             }

@@ -651,10 +651,10 @@ namespace AlsaVo {
 			if (x >= absoluteX && x <= (absoluteX + absoluteWidth) &&
 				 y >= absoluteY && y <= (absoluteY + absoluteHeight))
 			{
-				// Only widgets with codes, these box types, or frame box 4112 take clicks;
+				// Only widgets with codes, these box types, or the home bar frame take clicks;
 				// everything else returns false.
 				if (_codeList.Count > 0 || (this is NOETextBox) || (this is NOEDateBox) || (this is NOEIconBox) ||
-					((this is NOEFrameBox) && (objectid == 4112 )))
+					((this is NOEFrameBox) && (objectid == NOEFrameBox.FRAME_HOME_BAR )))
 				{
 					if (left && !(this is NOETextBox))
 					{
