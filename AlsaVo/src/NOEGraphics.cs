@@ -105,7 +105,7 @@ namespace AlsaVo
             }
             if (imageStream != Stream.Null)
             {
-                Bitmap imageBmp = (Bitmap) new Bitmap(imageStream);
+                Bitmap imageBmp = new Bitmap(imageStream);
 
                 // Hashtable.Add throws on a duplicate key. Callers must check Contains first, as
                 // getImage, getSkin and getIcon do.
@@ -131,7 +131,7 @@ namespace AlsaVo
             }
             if (imageStream != Stream.Null)
             {
-                Bitmap imageBmp = (Bitmap) new Bitmap(imageStream);
+                Bitmap imageBmp = new Bitmap(imageStream);
                 pictureList.Add("skin_"+ __skinName, imageBmp);
             }
             else
@@ -152,11 +152,11 @@ namespace AlsaVo
             }
             if (imageStream != Stream.Null)
             {
-                Bitmap imageBmp = (Bitmap) new Bitmap(imageStream);
+                Bitmap imageBmp = new Bitmap(imageStream);
                 // Shrinks to 80% using integer division. For example, 50x41 becomes 40x32.
                 int width = imageBmp.Width*80/100;
                 int height =imageBmp.Height*80/100;
-                pictureList.Add ("icon_d_" + __iconName,  (Image) new Bitmap(imageBmp, width, height));
+                pictureList.Add ("icon_d_" + __iconName,  new Bitmap(imageBmp, width, height));
                 imageBmp.Dispose();
                 imageStream.Close();
                 imageBmp = null;
@@ -180,12 +180,12 @@ namespace AlsaVo
             }
             if (imageStream != Stream.Null)
             {
-                Bitmap imageBmp = (Bitmap) new Bitmap(imageStream);
+                Bitmap imageBmp = new Bitmap(imageStream);
                 int width = imageBmp.Width;
                 int height =imageBmp.Height;
                 // This stores under its own "icon_aom_" key, so getIcon and getIcon_Aom each
                 // keep their own size for a name.
-                pictureList.Add ("icon_aom_" + __iconName,  (Image) new Bitmap(imageBmp, width, height));
+                pictureList.Add ("icon_aom_" + __iconName,  new Bitmap(imageBmp, width, height));
                 imageBmp.Dispose();
                 imageStream.Close();
                 imageBmp = null;

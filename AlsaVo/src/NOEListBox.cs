@@ -780,13 +780,13 @@ namespace AlsaVo
                     // Key codes 112 to 121 are F1 to F10. Only MAP1 grids act on them. The matched
                     // key's position selects item _firstItemToDraw + i. _active is set even when
                     // no item is there, but nothing is sent then.
-                    if (((byte)(int)key.KeyCode >= 112) && (byte)(int)key.KeyCode <= 121)//SoftKeys
+                    if (((byte)key.KeyCode >= 112) && (byte)key.KeyCode <= 121)//SoftKeys
                     {
                         if (_grid == NOEManager.MAP1)//MAP 1
                         {
                             for (int i = 0; i < associatedKey.Count; i++)
                             {
-                                if ((byte)(int)key.KeyCode == (byte)associatedKey[i])
+                                if ((byte)key.KeyCode == (byte)associatedKey[i])
                                 {
                                     _active = (byte)(_firstItemToDraw + i);
                                     if (_active < items.Count)

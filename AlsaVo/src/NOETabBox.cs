@@ -364,7 +364,7 @@ namespace AlsaVo
                     // A click that is not a left click does not select. It posts a message to the
                     // main form instead.
                     IntPtr m_lpTalvariaFormHandle = NOEManager.getStaticThis().mainTalvariaFormHandle;
-                    NOEManager.PostMessage((IntPtr)m_lpTalvariaFormHandle,
+                    NOEManager.PostMessage(m_lpTalvariaFormHandle,
                                 1178, IntPtr.Zero, IntPtr.Zero);
                 }
                 return true;

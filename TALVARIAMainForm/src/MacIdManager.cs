@@ -26,17 +26,17 @@ namespace TALVARIAMainForm
             // Marshal.PtrToStringUni returns null when the native call returns a null pointer, so
             // callers must handle a null address; the native string is read as UTF-16 and is not
             // freed here.
-            return Marshal.PtrToStringUni((IntPtr)(GetIpAddress(pbx)));
+            return Marshal.PtrToStringUni(GetIpAddress(pbx));
         }
 
         public static string macId(int sharedmode)
         {
-            return Marshal.PtrToStringUni((IntPtr)(GetMacID(sharedmode)));
+            return Marshal.PtrToStringUni(GetMacID(sharedmode));
         }
 
         public static string localIpAddress(string pbx)
         {
-            return Marshal.PtrToStringUni((IntPtr)(GetLocalIpAddress(pbx)));
+            return Marshal.PtrToStringUni(GetLocalIpAddress(pbx));
         }
     }
 }

@@ -200,7 +200,7 @@ namespace TALVARIAMainForm
 
         public override void setSkinVtaType(int aom_selected, int fsne_enabled, int httpstftpmode, string port, string lanpbxremotepathd, int bypass_name)
         {
-            log.Info((object)("setSkinVtaType, aom_selected = " + aom_selected + " fsne_enabled = " + fsne_enabled + " httpstftpmode = " + httpstftpmode + " port = " + port + " path = " + lanpbxremotepathd + " bypass = " + bypass_name));
+            log.Info(("setSkinVtaType, aom_selected = " + aom_selected + " fsne_enabled = " + fsne_enabled + " httpstftpmode = " + httpstftpmode + " port = " + port + " path = " + lanpbxremotepathd + " bypass = " + bypass_name));
             if (Convert.ToBoolean(bypass_name))
             {
                 _putenv_s("TALVARIA_OVERRIDE_HOSTNAME_CHECK_ON_HTTPS", "1");
@@ -243,19 +243,19 @@ namespace TALVARIAMainForm
             // neither is set and only a warning is logged.
             if (File.Exists(text) && File.Exists(text2))
             {
-                log.Info((object)("setSkinVtaType, setting cert and pkey files : " + text2 + ", " + text));
+                log.Info(("setSkinVtaType, setting cert and pkey files : " + text2 + ", " + text));
                 pcmm_dtls_set_pkey_cert_file(myPcmm, text2, text);
             }
             else
             {
-                log.Warn((object)"setSkinVtaType, setting cert and pkey files : files not available under installation directory");
+                log.Warn("setSkinVtaType, setting cert and pkey files : files not available under installation directory");
             }
             // An empty result skips the native call, so no passphrase is set.
             string dtlsPassFromFileAndDecrypt = GetDtlsPassFromFileAndDecrypt();
             if (dtlsPassFromFileAndDecrypt.Length > 0)
             {
                 // The passphrase itself is never written to the log.
-                log.Info((object)"setSkinVtaType, setting pkey passphrase ******");
+                log.Info("setSkinVtaType, setting pkey passphrase ******");
                 // EntryPointNotFoundException is raised when pcmm.dll lacks this export. Catching
                 // it lets the remaining settings still be applied.
                 try
@@ -264,10 +264,10 @@ namespace TALVARIAMainForm
                 }
                 catch (EntryPointNotFoundException ex)
                 {
-                    log.Error((object)("Function pcmm_dtls_set_pkey_passphrase not found in DLL: " + ex.Message));
+                    log.Error(("Function pcmm_dtls_set_pkey_passphrase not found in DLL: " + ex.Message));
                 }
             }
-            log.Info((object)"setSkinVtaType, win store certificate name");
+            log.Info("setSkinVtaType, win store certificate name");
             // This is guarded like the passphrase call, because pcmm.dll may lack this export too.
             try
             {
@@ -279,7 +279,7 @@ namespace TALVARIAMainForm
             }
             catch (EntryPointNotFoundException ex2)
             {
-                log.Error((object)("Function pcmm_dtls_set_win_store_cert_name not found in DLL: " + ex2.Message));
+                log.Error(("Function pcmm_dtls_set_win_store_cert_name not found in DLL: " + ex2.Message));
             }
             // Maps the configured order to the native mode: 0→1, 1→2, 2→3, 3→6. Any other value
             // falls back to 1, the same as 0.
@@ -305,7 +305,7 @@ namespace TALVARIAMainForm
 
         public override bool initializePcmm(int aom_selected, int fsne_enabled, int httpstftpmode, string port, string lanpbxremotepathd, int bypass_name)
         {
-            log.Info((object)("initializePcmm, aom_selevted = " + aom_selected + " fsne_enabled = " + fsne_enabled));
+            log.Info(("initializePcmm, aom_selevted = " + aom_selected + " fsne_enabled = " + fsne_enabled));
             // The native instance is created only once. Later calls reuse it and only reapply the
             // settings through setSkinVtaType.
             if (myPcmm == IntPtr.Zero)
@@ -313,7 +313,7 @@ namespace TALVARIAMainForm
                 myPcmm = pcmm_new();
                 if (myPcmm == IntPtr.Zero)
                 {
-                    log.Error((object)"Error creating pcmm instance");
+                    log.Error("Error creating pcmm instance");
                     return false;
                 }
                 // Internals are set only when the parser was initialised. A failure here still
@@ -343,7 +343,7 @@ namespace TALVARIAMainForm
 
         public override bool connect(string local_ip_address, string cpu, string tftp, string mac, bool protectedmode)
         {
-            log.Info((object)"connect");
+            log.Info("connect");
             // The BT and CSM ports are passed as 0 and the IKE port as 14500. The result of
             // pcmm_connect is discarded, so this method always reports true.
             pcmm_connect(myPcmm, local_ip_address, cpu, tftp, mac, pcmmCb, IntPtr.Zero, 0, protectedmode, 0, 14500);
@@ -352,7 +352,7 @@ namespace TALVARIAMainForm
 
         public override bool disconnect(bool wait_for_ua_being_released_by_pbx)
         {
-            log.Info((object)"disconnectPbx");
+            log.Info("disconnectPbx");
             // When not connected, nothing is sent and true is returned.
             if (pcmm_is_connected(myPcmm))
             {
@@ -368,21 +368,21 @@ namespace TALVARIAMainForm
 
         public override void loudSpeaker(bool handsfree)
         {
-            log.Info((object)("loudSpeaker: " + handsfree));
+            log.Info(("loudSpeaker: " + handsfree));
             pcmm_loudSpeaker(myPcmm, handsfree);
         }
 
         public override int geterMgrflagsEnable()
         {
-            log.Info((object)"geterMgrflagsEnable");
+            log.Info("geterMgrflagsEnable");
             int num = pcmm_dtls_get_cert_mgr_flags(myPcmm);
-            log.Info((object)("dtls flags : " + num));
+            log.Info(("dtls flags : " + num));
             return num;
         }
 
         public override void muteMic(bool mute)
         {
-            log.Info((object)("muteMic " + mute));
+            log.Info(("muteMic " + mute));
             pcmm_mute_microphone(myPcmm, mute);
         }
 
@@ -448,7 +448,7 @@ namespace TALVARIAMainForm
 
         public override void releaseUaLink()
         {
-            log.Info((object)"releaseUaLink");
+            log.Info("releaseUaLink");
             pcmm_release_ua_link(myPcmm);
         }
 

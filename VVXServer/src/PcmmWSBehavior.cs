@@ -60,7 +60,7 @@ namespace VVXServer
                     byte[] bytesTransmitted = new byte[e.RawData.Length];
                     for (int i = 0; i < e.RawData.Length; i++)
                     {
-                        bytesTransmitted[i] = (byte)e.RawData[i];
+                        bytesTransmitted[i] = e.RawData[i];
                     }                    
                     SqualePcmmManager.instance().installNewMsi(bytesTransmitted);
 
@@ -73,7 +73,7 @@ namespace VVXServer
                     byte[] bytesTransmitted = new byte[e.RawData.Length];
                     for (int i = 0; i < e.RawData.Length; i++)
                     {
-                        bytesTransmitted[i] = (byte)e.RawData[i];
+                        bytesTransmitted[i] = e.RawData[i];
                     }
                     AudioManager.instance().getAudioSettings(bytesTransmitted);
                     AudioHandsetManager.initAndActivateAudioHandset();
@@ -83,7 +83,7 @@ namespace VVXServer
                     byte[] bytesTransmitted = new byte[e.RawData.Length];
                     for (int i = 0; i < e.RawData.Length; i++)
                     {
-                        bytesTransmitted[i] = (byte)e.RawData[i];
+                        bytesTransmitted[i] = e.RawData[i];
                     }
                     AudioManager.instance().getAndSetSoundFile(bytesTransmitted);
                 }
