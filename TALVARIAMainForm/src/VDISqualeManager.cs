@@ -493,19 +493,19 @@ namespace TALVARIAMainForm
             switch (code)
             {
                 // Handset events
-                case 200:
+                case (int)noeCallbackCodes.AUDIOHANDSET_ON_HOOK:
                     mainWindow.onAudioHandsetHookDown();
                     break;
 
-                case 201:
+                case (int)noeCallbackCodes.AUDIOHANDSET_OFF_HOOK:
                     mainWindow.onAudioHandsetHookUp();
                     break;
 
-                case 202:
+                case (int)noeCallbackCodes.AUDIOHANDSET_ON_MUTE:
                     mainWindow.onAudioHandsetOnMute();
                     break;
 
-                case 203:
+                case (int)noeCallbackCodes.AUDIOHANDSET_OFF_MUTE:
                     mainWindow.onAudioHandsetOffMute();
                     break;
 
