@@ -142,9 +142,7 @@ namespace AlsaVo.Tests
             Assert.True(inked(box));
 
             d.squale.events.Clear();
-            int x = (int)((box.absoluteX + box.absoluteWidth / 2) * NOEScreen.SCALE_X), y = (int)((box.absoluteY + box.absoluteHeight / 2) * NOEScreen.SCALE_Y);
-            NOEManager.SendMessage(NOEManager.WndHandle, 0x201, (IntPtr)1, (IntPtr)((y << 16) | x));
-            d.run(() => { });
+            click(box.absoluteX + box.absoluteWidth / 2, box.absoluteY + box.absoluteHeight / 2);
             Assert.Equal(new[] { NOEManager.OPCODE_EVT_ACTIONBOX + "/900/0/v9/0/21" }, d.squale.events);
 
             noe(73, new C_actionbox_t_serial { objectid = 900, anchorid = NOEManager.CS_OBJECTID });
