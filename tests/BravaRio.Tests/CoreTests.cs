@@ -251,15 +251,24 @@ namespace BravaRio.Tests
         }
 
         [Fact]
-        public void TwoRequestsInOneChunkAreBothAnswered()
+        public void RequestsAreAnsweredHoweverTheChunksCutThem()
         {
             using (Softphone l_hSP = new Softphone(m_hCore.Port).Register("SP-Chunk"))
             {
                 CReqSFLoggedIn l_hIn = new CReqSFLoggedIn { m_hStrSoftPhoneId = l_hSP.SFID, m_hStrRequestId = "in" };
                 CReqSFLoggedOut l_hOut = new CReqSFLoggedOut { m_hStrSoftPhoneId = l_hSP.SFID, m_hStrRequestId = "out" };
-                l_hSP.SendRaw(Encoding.UTF8.GetString(CXMLUtilities.serializeObject(l_hIn, typeof(CReqSFLoggedIn)).ToArray()) + "\0\0\0\0"
-                              + Encoding.UTF8.GetString(CXMLUtilities.serializeObject(l_hOut, typeof(CReqSFLoggedOut)).ToArray()) + "\0\0\0\0");
+                string l_hStrIn = Encoding.UTF8.GetString(CXMLUtilities.serializeObject(l_hIn, typeof(CReqSFLoggedIn)).ToArray()) + "\0\0\0\0";
+                string l_hStrOut = Encoding.UTF8.GetString(CXMLUtilities.serializeObject(l_hOut, typeof(CReqSFLoggedOut)).ToArray()) + "\0\0\0\0";
+                // Two in one chunk.
+                l_hSP.SendRaw(l_hStrIn + l_hStrOut);
                 Assert.Equal("in", (string)l_hSP.Expect("AckSFLoggedIn").Element("ReqID"));
+                Assert.Equal("out", (string)l_hSP.Expect("AckSFLoggedOut").Element("ReqID"));
+                // One over two chunks, then one after stray text.
+                l_hSP.SendRaw(l_hStrIn.Substring(0, 60));
+                Thread.Sleep(300);
+                l_hSP.SendRaw(l_hStrIn.Substring(60));
+                Assert.Equal("in", (string)l_hSP.Expect("AckSFLoggedIn").Element("ReqID"));
+                l_hSP.SendRaw("stray" + l_hStrOut);
                 Assert.Equal("out", (string)l_hSP.Expect("AckSFLoggedOut").Element("ReqID"));
             }
         }

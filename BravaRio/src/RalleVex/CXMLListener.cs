@@ -42,11 +42,6 @@ namespace RalleVex
         private static CXMLListener m_hActiveInstance;
         private int m_nPortNumber;
         private TcpListener m_hXMLListener = null;
-        /// <summary>
-        /// One receive buffer shared by every client socket. It is created lazily on the first
-        /// accepted connection.
-        /// </summary>
-        private static byte[] ms_ReceiveBuffer;
         private static bool ms_boListenerStarted = false;
         private static IXMLServerEventListener m_hListenerObj;
         /// <summary>
@@ -56,6 +51,11 @@ namespace RalleVex
         private static List<CParsedMessageBundle> ms_hlstSharedMessages;
         private static IntPtr ms_hWndThis;
         private List<string> m_hlstElementNames;
+        /// <summary>
+        /// Text of each client that holds no whole message yet, put in front of its next chunk.
+        /// </summary>
+        private Dictionary<Socket, string> m_hdictUnparsedData;
+        private string m_hStrUnparsedData;
         /// <summary>
         /// Socket whose receive failed. It is stored here until WndProc passes it to the core, then
         /// cleared.
@@ -110,7 +110,7 @@ namespace RalleVex
         public bool stopListener()
         {
             bool boSuccessful = true;
-            if (false == ms_boListenerStarted)
+            if (true == ms_boListenerStarted)
             {
                 boSuccessful = stopXMLListener();
             }
@@ -135,6 +135,7 @@ namespace RalleVex
                     writeToLog("Inform core socket forcibly closed");
                     if (null != ms_hClosedClientSocket)
                     {
+                        m_hdictUnparsedData.Remove(ms_hClosedClientSocket);
                         m_hListenerObj.socketConnectionTerminated(ms_hClosedClientSocket);
                     }
                 }
@@ -166,6 +167,7 @@ namespace RalleVex
                 m_hListenerObj = f_hListenerObj;
                 ms_hlstSharedMessages = new List<CParsedMessageBundle>();
                 m_hlstElementNames = new List<string>();
+                m_hdictUnparsedData = new Dictionary<Socket, string>();
                 // Stored statically so the static socket callbacks can post to this window without
                 // holding the instance.
                 ms_hWndThis = this.Handle;
@@ -311,7 +313,10 @@ namespace RalleVex
             boSuccess = true;
             try
             {
-                m_hXMLListener.EndAcceptSocket(hAsyncResult);
+                if (null != hAsyncResult)
+                {
+                    m_hXMLListener.EndAcceptSocket(hAsyncResult);
+                }
                 m_hXMLListener.Stop();
             }
             catch (Exception s)
@@ -351,14 +356,12 @@ namespace RalleVex
 
                 if (null != hClientSocket)
                 {
-                    if (null == ms_ReceiveBuffer)
-                    {
-                        ms_ReceiveBuffer = new byte[SDK_RECEIVE_BUFFER_SIZE];
-                    }
+                    // Each client socket receives into a buffer of its own.
+                    byte[] abyReceiveBuffer = new byte[SDK_RECEIVE_BUFFER_SIZE];
                     writeToLog("Set the receive function");
                     // The receive is started before the core is told about the socket, so data can
                     // arrive and be queued while the core handles the connection.
-                    hClientSocket.BeginReceive(ms_ReceiveBuffer, 0, SDK_RECEIVE_BUFFER_SIZE, SocketFlags.None, new AsyncCallback(receiveDataFromClient), hClientSocket);
+                    hClientSocket.BeginReceive(abyReceiveBuffer, 0, SDK_RECEIVE_BUFFER_SIZE, SocketFlags.None, hResult => receiveDataFromClient(hResult, abyReceiveBuffer), hClientSocket);
                     if (null != m_hListenerObj)
                     {
                         writeToLog("Inform core about connected socket");
@@ -383,7 +386,7 @@ namespace RalleVex
         /// no new receive is started. That close and a thrown exception, such as a reset
         /// connection, are reported to the UI thread as WM_SOCKET_CONNECTION_CLOSED.
         /// </summary>
-        private static void receiveDataFromClient(IAsyncResult result)
+        private static void receiveDataFromClient(IAsyncResult result, byte[] f_abyReceiveBuffer)
         {
             Socket ReceivingSocket = null;
             CParsedMessageBundle hParsedMessageBundle;
@@ -410,7 +413,7 @@ namespace RalleVex
                     {
                         // Each chunk is decoded separately. A multi-byte UTF-8 character split
                         // across two receives decodes wrongly in both chunks.
-                        strReceivedData = Encoding.UTF8.GetString(ms_ReceiveBuffer, 0, nReceivedBytes);
+                        strReceivedData = Encoding.UTF8.GetString(f_abyReceiveBuffer, 0, nReceivedBytes);
 
                         // Without a core listener, received data is dropped but receiving
                         // continues.
@@ -432,9 +435,8 @@ namespace RalleVex
 
                         }
                         writeToLog("Reset receive data");
-                        // The receive is re-armed on the same shared buffer for the next chunk
-                        // from this client.
-                        ReceivingSocket.BeginReceive(ms_ReceiveBuffer, 0, SDK_RECEIVE_BUFFER_SIZE, SocketFlags.None, new AsyncCallback(receiveDataFromClient), ReceivingSocket);
+                        // The receive is re-armed on this client's buffer for its next chunk.
+                        ReceivingSocket.BeginReceive(f_abyReceiveBuffer, 0, SDK_RECEIVE_BUFFER_SIZE, SocketFlags.None, hResult => receiveDataFromClient(hResult, f_abyReceiveBuffer), ReceivingSocket);
                     }
                     else
                     {
@@ -523,8 +525,12 @@ namespace RalleVex
 
             hTmpObj = null;
 
-            // parseReceivedData fills m_hlstElementNames, which was cleared just above.
-            parseReceivedData(hBundle.m_hXMLMessage);
+            // parseReceivedData fills m_hlstElementNames, which was cleared just above. What the
+            // client's earlier chunks left unparsed goes in front of this chunk, and what this
+            // chunk leaves is kept for the next one.
+            m_hdictUnparsedData.TryGetValue(hBundle.m_hClientSocket, out strData);
+            parseReceivedData(strData + hBundle.m_hXMLMessage);
+            m_hdictUnparsedData[hBundle.m_hClientSocket] = m_hStrUnparsedData;
 
             while (m_hlstElementNames.Count > 0)
             {
@@ -551,7 +557,8 @@ namespace RalleVex
         /// Splits text into complete elements by matching each opening tag with its closing tag,
         /// and recurses on whatever follows. The root element must carry an xmlns attribute after
         /// its name, and a single space must separate the name from that attribute. Text with no
-        /// '&lt;', no "xmlns" or no matching close tag adds nothing for that remainder.
+        /// '&lt;', no "xmlns" or no matching close tag adds nothing for that remainder, and is
+        /// left in m_hStrUnparsedData.
         /// </summary>
         private void parseReceivedData(String f_hReceivedData)
         {
@@ -564,6 +571,7 @@ namespace RalleVex
             int nLookForIndex, nEndIndex, nEndElementIndex, nElementLength;
             String strCompleteData = null;
             strRemainingData = null;
+            m_hStrUnparsedData = f_hReceivedData;
             writeToLog("Parse received data");
             if (true == string.IsNullOrEmpty(f_hReceivedData))
             {
@@ -584,10 +592,12 @@ namespace RalleVex
                     // index 14, so this takes 13 characters, giving "<ReqCallEnded".
                     strElement = f_hReceivedData.Substring(nStartIndex, (nEndElementIndex - 1 - nStartIndex));
                     nLookForIndex = strElement.LastIndexOf("<");
+                    // The element starts at that last '<'; text before it is skipped.
+                    nStartIndex += nLookForIndex;
                     // Continuing the example: the last '<' is at 0, so this takes 12 characters
                     // from index 1, giving "ReqCallEnded". The closing tag searched for is then
                     // "</ReqCallEnded>".
-                    strTmp = f_hReceivedData.Substring((nLookForIndex + 1), strElement.Length - nLookForIndex - 1);
+                    strTmp = f_hReceivedData.Substring((nStartIndex + 1), strElement.Length - nLookForIndex - 1);
                     strTmp = strTmp.Trim();
                     strLookForElement = string.Format("</{0}>", strTmp);
                     // This is the first occurrence of the closing tag. A nested element with the
@@ -595,12 +605,12 @@ namespace RalleVex
                     nEndIndex = f_hReceivedData.IndexOf(strLookForElement);
                     if (nEndIndex >= 0)
                     {
-                        // When the text starts with '<', this is the end index plus the closing
-                        // tag length, which is the length of the whole element from position 0.
-                        nElementLength = nStartIndex + (nEndIndex + strLookForElement.Length);
+                        // The end index plus the closing tag length, less the start, is the length
+                        // of the whole element.
+                        nElementLength = (nEndIndex + strLookForElement.Length) - nStartIndex;
                         strCompleteData = f_hReceivedData.Substring(nStartIndex, nElementLength);
                         m_hlstElementNames.Add(strCompleteData);
-                        strRemainingData = f_hReceivedData.Substring(nElementLength);
+                        strRemainingData = f_hReceivedData.Substring(nStartIndex + nElementLength);
                         strRemainingData = strRemainingData.Trim();
                         parseReceivedData(strRemainingData);
                     }
