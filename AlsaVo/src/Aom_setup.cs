@@ -202,8 +202,8 @@ namespace AlsaVo
 		}
 		private void open_button_Click(object sender, System.EventArgs e)
 		{
-			openFile.ShowDialog();
-			name_application.Text = openFile.FileName;
+			if (openFile.ShowDialog() == DialogResult.OK)
+				name_application.Text = openFile.FileName;
 		}
 		private void ok_button_Click(object sender, System.EventArgs e)
 		{
