@@ -474,8 +474,8 @@ namespace AlsaVo
 				case 40:
 					
 					// Pages wrap modulo realcount: with 20 items and count 8, start goes 0, 8, 16,
-					// 4. An empty list makes the modulo throw DivideByZeroException.
-					start = (byte) ((start + count) % realcount);
+					// 4. An empty list stays at 0.
+					start = (byte) (realcount == 0 ? 0 : (start + count) % realcount);
 					
 					if(!_showActive)
 					{
@@ -625,7 +625,7 @@ namespace AlsaVo
                     break;
 
                 case '\uE113':
-                    start = (byte)((start + count) % realcount);
+                    start = (byte)(realcount == 0 ? 0 : (start + count) % realcount);
 
                     if (!_showActive)
                     {

@@ -229,7 +229,10 @@ namespace AlsaVo
 		public override void onKeyEvent (KeyEventArgs key)
 		{
 			// Previous and next move focus with wrap-around. With 3 tabs, previous from 0 goes to
-			// 2 and next from 2 goes to 0. The server is told which tab now has focus.
+			// 2 and next from 2 goes to 0. The server is told which tab now has focus. With no tab
+			// there is nothing to move to.
+			if (telBoxItems.Count == 0)
+				return;
 			switch (((byte)key.KeyCode)) {
 				case (byte)CAPI2Keyboard.Event.VK_PREVIOUS:
 					if (_active > 0) {
@@ -259,6 +262,8 @@ namespace AlsaVo
 		/// <param name="key">l'évenement emis</param>
 		public override void onCodeEvent (char key)
 		{
+			if (telBoxItems.Count == 0)
+				return;
 			switch (key) {
 				case (char)CAPI2SoftKeyboard.Event.VK_PREVIOUS:
 					if (_active > 0) {
