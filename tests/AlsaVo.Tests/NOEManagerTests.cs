@@ -323,6 +323,23 @@ namespace AlsaVo.Tests
             noe(56, frame);
         }
 
+        [Fact]
+        public void ArrowsOnAnEmptyTelephonicBoxOrAddOnListMoveNothing()
+        {
+            // create and delete codes of the telephonic and the AOMV box, and the arrow each takes
+            int[,] kinds = { { 50, 80, 0xE111 }, { 83, 84, 0xE113 } };
+            for (int i = 0; i < kinds.GetLength(0); i++)
+            {
+                string json = "{\"objectid\":940,\"anchorid\":" + NOEManager.CS_OBJECTID + ",\"grid\":1,\"y\":1,\"w\":10,\"h\":2,\"visible\":true,\"count\":0}";
+                noe(kinds[i, 0], json);
+                d.squale.events.Clear();
+                char arrow = (char)kinds[i, 2];
+                d.run(() => d.noe.OnKeyPressed(arrow));
+                Assert.Empty(d.squale.events);
+                noe(kinds[i, 1], json);
+            }
+        }
+
         void aom10()
         {
             if (!AomUserControl.objects.Contains(AomUserControl.AOM10_OBJECTID))
@@ -339,17 +356,34 @@ namespace AlsaVo.Tests
         }
 
         /// <summary>
-        /// Right click on the key, then Aom_setup: a program chosen for it, and OK.
+        /// The first open form that is wanted, waited for.
         /// </summary>
-        void bind(int key, string prog)
+        Form waitForm(Func<Form, bool> wanted)
+        {
+            Form found = null;
+            for (int i = 0; i < 100 && found == null; i++, System.Threading.Thread.Sleep(50))
+                d.run(() => { foreach (Form f in Application.OpenForms) if (wanted(f)) found = f; });
+            Assert.NotNull(found);
+            return found;
+        }
+
+        /// <summary>
+        /// Right click on the key opens Aom_setup.
+        /// </summary>
+        Form setupOf(int key)
         {
             IntPtr handle = IntPtr.Zero;
             d.run(() => handle = d.aom.getAssociatedKeyboardItem(key).Handle);
             NOEManager.PostMessage(handle, 0x205, IntPtr.Zero, IntPtr.Zero); // WM_RBUTTONUP
-            Form setup = null;
-            for (int i = 0; i < 100 && setup == null; i++, System.Threading.Thread.Sleep(50))
-                d.run(() => { foreach (Form f in Application.OpenForms) if (f is Aom_setup) setup = f; });
-            Assert.NotNull(setup);
+            return waitForm(f => f is Aom_setup);
+        }
+
+        /// <summary>
+        /// Aom_setup of the key: a program chosen for it, and OK.
+        /// </summary>
+        void bind(int key, string prog)
+        {
+            Form setup = setupOf(key);
             d.run(() =>
             {
                 ((CheckBox)setup.Controls["check_aom"]).Checked = true;
@@ -385,6 +419,26 @@ namespace AlsaVo.Tests
             d.squale.events.Clear();
             d.run(() => d.aom.getAssociatedKeyboardItem(2).PerformClick());
             Assert.Equal(new[] { NOEManager.OPCODE_EVT_AOM_KEY_PRESS + "/148/0//2/21", NOEManager.OPCODE_EVT_AOM_KEY_RELEASE + "/148/0//2/21" }, d.squale.events);
+        }
+    
+        [Fact]
+        public void AddOnModuleKeySetupKeepsTheTypedProgramWhenBrowsingIsCancelled()
+        {
+            aom10();
+            Form setup = setupOf(3);
+            d.run(() =>
+            {
+                ((CheckBox)setup.Controls["check_aom"]).Checked = true;
+                setup.Controls["name_application"].Text = "/bin/true";
+                setup.BeginInvoke(new Action(((Button)setup.Controls["open_button"]).PerformClick));
+            });
+            Form browse = waitForm(f => f.Modal && f != setup);
+            d.run(() => browse.Close());
+            string typed = "/bin/true";
+            for (int i = 0; i < 20 && typed == "/bin/true"; i++, System.Threading.Thread.Sleep(50))
+                d.run(() => typed = setup.Controls["name_application"].Text);
+            Assert.Equal("/bin/true", typed);
+            d.run(() => ((Button)setup.Controls["Cancel_button"]).PerformClick());
         }
     }
 }
