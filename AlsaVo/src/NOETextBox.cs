@@ -103,8 +103,8 @@ namespace AlsaVo
             double step = (1.0 * absoluteHeight) / lines.Count;
             int y = (int)Math.Round(_firstLineToDraw * step);
             // The lift length is this.h lines scaled by the same step, so lift length over track
-            // length matches this.h over lines.Count.
-            int height = (int)Math.Round(this.h * step);
+            // length matches this.h over lines.Count; with fewer lines it fills the track.
+            int height = (int)Math.Round(Math.Min(this.h, lines.Count) * step);
 
             NOEGraphics.drawImage(g, skins["sbar_lift_top"] as Bitmap, (int)(x - (skins["sbar_lift_top"] as Bitmap).Width / 2), (int)absoluteY + y, true);
             NOEGraphics.drawImage(g, skins["sbar_lift"] as Bitmap, (int)(x - (skins["sbar_lift"] as Bitmap).Width / 2), (int)absoluteY + y + (skins["sbar_lift_top"] as Bitmap).Height, (skins["sbar_lift"] as Bitmap).Width, height - 2 * (skins["sbar_lift_top"] as Bitmap).Height, false);
