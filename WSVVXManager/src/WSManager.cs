@@ -477,7 +477,10 @@ namespace WSVVXManager
                 {
                     disconnect();
                     connect();//try again to reconnect.
-                    sendMsiToVxxServer();
+                    // connect only starts the connection; until it is open the package goes again
+                    // from the version check that follows it.
+                    if (isWsSocketUp())
+                        sendMsiToVxxServer();
                 }
             }
             catch (Exception)

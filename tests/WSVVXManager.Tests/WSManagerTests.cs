@@ -117,4 +117,22 @@ public class WSManagerTests : IDisposable
         Assert.True(received.TryTake(out s, 10000));
         Assert.Equal((int)wsIPDSPVVXMessagesCodes.RESTART_SERVER, json.Deserialize<PcmmMessage>(s).code);
     }
+
+    [Fact]
+    public void PackageWhoseServerWentAwayIsNotSentAgainBeforeItIsBack()
+    {
+        toSend.Add(b => ((FakeVVXServer)b).SendBytes(Encoding.ASCII.GetBytes("Version:0.9")));
+        toSend.CompleteAdding();
+        WSManager.instance().connect();
+        Assert.Equal("WS_CB_CONNECTED:", Next());
+        Assert.Equal("WS_CB_VERSION_WRONG_VERSION:", Next());
+        // The package of this version (1.0.0.0) stands beside the module; the server is gone.
+        string msi = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(WSManager).Assembly.Location), WSManager.MSI_VXX_NAME + "_1.0.0.msi");
+        System.IO.File.WriteAllBytes(msi, new byte[] { 1 });
+        server.Stop();
+        Assert.StartsWith("WS_CB_", Next());
+        WSManager.instance().sendMsiToVxxServer();
+        System.IO.File.Delete(msi);
+        Assert.False(WSManager.instance().isMsiInProgress());
+    }
 }
