@@ -242,8 +242,8 @@ namespace VVXServer
             // second toast and makes no second AutoStop call.
             if ((value == 0) && (value != NetworkDetectionManager.getNetworkLastStatus()))
             {
-                // Any exception, from the toast or from AutoStop, is logged as an unsupported
-                // platform and swallowed.
+                // An exception from the toast is logged as an unsupported platform, and the
+                // application stops all the same.
                 try
                 {
                     string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
@@ -261,15 +261,15 @@ namespace VVXServer
 
 
                     ToastNotificationManagerCompat.OnActivated += ToastNotificationManagerCompat_OnActivated;
-                    // The notice is raised before the application stops, so it is still shown
-                    // after the window goes away.
-                    WSApplicationContext.instance().AutoStop();
 
                 }
                 catch (Exception)
                 {
                     log.Error("ToastContentBuilder not supported on this platform");
                 }
+                // The notice is raised before the application stops, so it is still shown
+                // after the window goes away.
+                WSApplicationContext.instance().AutoStop();
             }
         }
 
