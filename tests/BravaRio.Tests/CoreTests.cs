@@ -263,7 +263,9 @@ namespace BravaRio.Tests
                 l_hSP.SendRaw(l_hStrIn + l_hStrOut);
                 Assert.Equal("in", (string)l_hSP.Expect("AckSFLoggedIn").Element("ReqID"));
                 Assert.Equal("out", (string)l_hSP.Expect("AckSFLoggedOut").Element("ReqID"));
-                // One over two chunks, then one after stray text.
+                // One over two chunks after a message that can't be read, then one after stray text.
+                l_hSP.SendRaw("<ReqUnknown xmlns=\"x\" />\0\0\0\0");
+                Thread.Sleep(300);
                 l_hSP.SendRaw(l_hStrIn.Substring(0, 60));
                 Thread.Sleep(300);
                 l_hSP.SendRaw(l_hStrIn.Substring(60));

@@ -527,10 +527,11 @@ namespace RalleVex
 
             // parseReceivedData fills m_hlstElementNames, which was cleared just above. What the
             // client's earlier chunks left unparsed goes in front of this chunk, and what this
-            // chunk leaves is kept for the next one.
+            // chunk leaves is kept for the next one, unless it ends with the zero bytes that
+            // follow a whole message.
             m_hdictUnparsedData.TryGetValue(hBundle.m_hClientSocket, out strData);
             parseReceivedData(strData + hBundle.m_hXMLMessage);
-            m_hdictUnparsedData[hBundle.m_hClientSocket] = m_hStrUnparsedData;
+            m_hdictUnparsedData[hBundle.m_hClientSocket] = m_hStrUnparsedData.EndsWith("\0") ? null : m_hStrUnparsedData;
 
             while (m_hlstElementNames.Count > 0)
             {
